@@ -1,0 +1,230 @@
+// Stand-in for the workflow registry: in the real product a SQL Server database behind the
+// workflow system's own data layer, which cannot be had here. An in-memory store of users,
+// machines, workflow categories with their workflows (activities holding parameters) and jobs,
+// loaded from Registry.xml beside this assembly. A submitted job runs as a plain stand-in: it is
+// Running, and Completed after a few polls, with outputs made from its parameter values.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace Stubs.Registry
+{
+    [XmlRoot("Registry")]
+    public class WorkflowRegistry
+    {
+        /// <summary>
+        /// How many polls a submitted job answers Running before it completes.
+        /// </summary>
+        public const int PollsWhileRunning = 2;
+
+        [XmlElement("User")]
+        public List<User> Users { get; set; } = new List<User>();
+        [XmlElement("Machine")]
+        public List<Machine> Machines { get; set; } = new List<Machine>();
+        [XmlElement("Category")]
+        public List<Category> Categories { get; set; } = new List<Category>();
+        [XmlIgnore]
+        public List<Job> Jobs { get; set; } = new List<Job>();
+        [XmlIgnore]
+        public IEnumerable<Workflow> Workflows
+        {
+            get { return Categories.SelectMany(category => category.Workflows); }
+        }
+
+        /// <summary>
+        /// Loads Registry.xml from the program's folder.
+        /// </summary>
+        public static WorkflowRegistry Load()
+        {
+            return Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Registry.xml"));
+        }
+        public static WorkflowRegistry Load(string path)
+        {
+            using (Stream stream = File.OpenRead(path))
+                return (WorkflowRegistry)new XmlSerializer(typeof(WorkflowRegistry)).Deserialize(stream);
+        }
+
+        public User FindUser(string name)
+        {
+            return Users.Find(user => user.Name == name);
+        }
+        public Workflow FindWorkflow(Guid id)
+        {
+            return Workflows.FirstOrDefault(workflow => workflow.Id == id);
+        }
+        public Job FindJob(Guid id)
+        {
+            return Jobs.Find(job => job.Id == id);
+        }
+
+        /// <summary>
+        /// Starts a job of the workflow on the machine; both must exist.
+        /// </summary>
+        public Job Submit(Guid workflowId, string machineName, string name, List<JobParameter> parameters)
+        {
+            if (FindWorkflow(workflowId) == null)
+                throw new ArgumentException("There is no workflow " + workflowId + ".");
+            if (!Machines.Exists(machine => machine.Name == machineName))
+                throw new ArgumentException("There is no machine " + machineName + ".");
+            Job job = new Job { Id = Guid.NewGuid(), WorkflowId = workflowId, MachineName = machineName, Name = name, Parameters = parameters, Status = "Running" };
+            Jobs.Add(job);
+            return job;
+        }
+
+        /// <summary>
+        /// Returns the job (null if there is none), first counting this poll: a running job
+        /// completes once polled more than PollsWhileRunning times.
+        /// </summary>
+        public Job Poll(Guid jobId)
+        {
+            Job job = FindJob(jobId);
+            if (job != null && job.Status == "Running" && ++job.Polls > PollsWhileRunning)
+                Complete(job);
+            return job;
+        }
+
+        /// <summary>
+        /// Stops a running job: it stays Terminated and makes no outputs.
+        /// </summary>
+        public void Terminate(Guid jobId)
+        {
+            Job job = FindJob(jobId);
+            if (job == null)
+                throw new ArgumentException("There is no job " + jobId + ".");
+            if (job.Status == "Running")
+                job.Status = "Terminated";
+        }
+
+        /// <summary>
+        /// Makes one output for each output parameter of the job's workflow, holding the job's
+        /// parameter values as text.
+        /// </summary>
+        private void Complete(Job job)
+        {
+            string values = string.Join(Environment.NewLine,
+                job.Parameters.Select(value => value.ActivityName + "." + value.Name + " = " + value.Value));
+            foreach (Activity activity in FindWorkflow(job.WorkflowId).Activities)
+                foreach (Parameter output in activity.Parameters.Where(parameter => !parameter.IsInput))
+                    job.Outputs.Add(new JobOutput
+                    {
+                        Id = Guid.NewGuid(),
+                        Name = output.Name,
+                        Type = output.Type,
+                        Contents = Encoding.UTF8.GetBytes(activity.Name + "." + output.Name + " of job " + job.Name
+                            + " on " + job.MachineName + Environment.NewLine + values)
+                    });
+            job.Status = "Completed";
+        }
+    }
+
+    public class User
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+        /// <summary>
+        /// Guest, User or Admin.
+        /// </summary>
+        [XmlAttribute]
+        public string Role { get; set; }
+    }
+
+    public class Machine
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+        [XmlAttribute]
+        public bool Interactive { get; set; }
+    }
+
+    public class Category
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+        [XmlElement("Workflow")]
+        public List<Workflow> Workflows { get; set; } = new List<Workflow>();
+    }
+
+    public class Workflow
+    {
+        [XmlAttribute]
+        public Guid Id { get; set; }
+        [XmlAttribute]
+        public string Name { get; set; }
+        [XmlAttribute]
+        public string Owner { get; set; }
+        /// <summary>
+        /// Shared workflows are seen by every user, the others by their owner alone.
+        /// </summary>
+        [XmlAttribute]
+        public bool Shared { get; set; }
+        /// <summary>
+        /// True when the workflow holds an activity that needs an interactive machine.
+        /// </summary>
+        [XmlAttribute]
+        public bool Interactive { get; set; }
+        [XmlElement("Activity")]
+        public List<Activity> Activities { get; set; } = new List<Activity>();
+    }
+
+    public class Activity
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+        [XmlElement("Parameter")]
+        public List<Parameter> Parameters { get; set; } = new List<Parameter>();
+    }
+
+    public class Parameter
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+        /// <summary>
+        /// The value's type; for an output, the extension of the file it makes.
+        /// </summary>
+        [XmlAttribute]
+        public string Type { get; set; }
+        [XmlAttribute]
+        public bool IsInput { get; set; }
+        [XmlAttribute]
+        public string DefaultValue { get; set; }
+    }
+
+    public class Job
+    {
+        public Guid Id { get; set; }
+        public Guid WorkflowId { get; set; }
+        public string MachineName { get; set; }
+        public string Name { get; set; }
+        public List<JobParameter> Parameters { get; set; } = new List<JobParameter>();
+        /// <summary>
+        /// Running, Completed or Terminated.
+        /// </summary>
+        public string Status { get; set; }
+        public List<JobOutput> Outputs { get; set; } = new List<JobOutput>();
+        internal int Polls { get; set; }
+    }
+
+    /// <summary>
+    /// The value a job gives to one parameter of one of its workflow's activities.
+    /// </summary>
+    public class JobParameter
+    {
+        public string ActivityName { get; set; }
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class JobOutput
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        /// <summary>
+        /// The file extension of the output.
+        /// </summary>
+        public string Type { get; set; }
+        public byte[] Contents { get; set; }
+    }
+}
