@@ -1,7 +1,6 @@
 namespace Microsoft.Research.ScientificWorkflow.TridentSilverlightService {
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "3.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute()]
     public interface ITridentService {
         
