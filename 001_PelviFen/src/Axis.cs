@@ -1437,7 +1437,7 @@ namespace PelviFen
                         trans[label]["Position"] = pos;
                         // I don't think linear interpolation is the right kind, but unfortunately,
                         // it looks pretty cool, so use it
-                        trans[label].InterpType = InterpolatorType.InterpolatorTypeLinear;
+                        trans[label].InterpType = InterpolatorType.Linear;
 
                         trans[label]["ZRotation"] = 0;
                     }

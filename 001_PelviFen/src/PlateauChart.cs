@@ -7,7 +7,6 @@ using System.Drawing;
 
 using VeldaRia;
 
-using VeldaRia.Controls;
 
 namespace PelviFen {
     /// <summary>

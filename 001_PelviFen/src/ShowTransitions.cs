@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Windows.Media.Media3D;
 
 using VeldaRia;
-using VeldaRia.Controls;
 
 namespace PelviFen {
     public partial class ShowTransitions:Form {

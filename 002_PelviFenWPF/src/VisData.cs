@@ -150,7 +150,7 @@ namespace PelviFen.WPF
         {
             // The second argument is true only for pie shapes, so pie slices and bars get the same
             // brush applied differently.
-            ApplyTexture(framework.BarBrush, shapeType == ShapeType.PIE);
+            ApplyTexture(framework.BarBrush, shapeType == ShapeType.Pie);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace PelviFen.WPF
         {
             // The offset is divided by pieScale so the slice lifts by 10 units whatever the pie
             // scale; only set when not already lifted, so repeated enter events don't stack.
-            if ((shapeType == ShapeType.PIE) && (pieYOffset == 0))
+            if ((shapeType == ShapeType.Pie) && (pieYOffset == 0))
                 PieYOffset = -10f/pieScale;
         }
 
@@ -190,7 +190,7 @@ namespace PelviFen.WPF
         {
             // Clears the lift only when one is present, avoiding a redundant property set on every
             // exit.
-            if ((shapeType == ShapeType.PIE) && (pieYOffset != 0))
+            if ((shapeType == ShapeType.Pie) && (pieYOffset != 0))
                 PieYOffset = 0;
         }
         #endregion
