@@ -479,7 +479,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
         {
             // The dock value is a flag set, so either left or right docking gives the vertical
             // layout.
-            if ((dockPosition & (TaskPaneDockPositions.RightDocked | TaskPaneDockPositions.LeftDocked)) != 0)
+            if ((dockPosition & (TaskPaneDockPositions.Right | TaskPaneDockPositions.Left)) != 0)
             {
                 this.SetVertical(true);
             }

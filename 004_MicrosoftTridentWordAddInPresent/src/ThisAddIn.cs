@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Microsoft.TridentWordAddIn.Common;
+
+namespace Microsoft.TridentWordAddIn.Presentation
+{
+    /// <summary>
+    /// The add-in's start class, which the word processor loads: it makes the controller at
+    /// start-up and shows the task panes that the ribbon's buttons ask for.
+    /// </summary>
+    public class ThisAddIn
+    {
+        private readonly Dictionary<Tuple<string, TaskPaneKey>, Word.TaskPane> taskPanes = new Dictionary<Tuple<string, TaskPaneKey>, Word.TaskPane>();
+
+        private Word.Application application;
+
+        /// <summary>
+        /// Called by the word processor once it has opened its document.
+        /// </summary>
+        /// <param name="application">The host application.</param>
+        public void Startup(Word.Application application)
+        {
+            this.application = application;
+            Controller.Instance(application);
+        }
+
+        /// <summary>
+        /// Ribbon callback of the Dashboard button.
+        /// </summary>
+        public void ShowDashboard()
+        {
+            this.ShowTaskPane(TaskPaneKey.Dashboard);
+        }
+
+        /// <summary>
+        /// Shows the task pane of this key for the active document, made on the first request.
+        /// </summary>
+        /// <param name="key">The task pane to show.</param>
+        /// <returns>The host's pane holding it.</returns>
+        public Word.TaskPane ShowTaskPane(TaskPaneKey key)
+        {
+            Tuple<string, TaskPaneKey> paneKey = Tuple.Create(this.application.ActiveDocument.FullName, key);
+            Word.TaskPane taskPane;
+            if (!this.taskPanes.TryGetValue(paneKey, out taskPane))
+            {
+                UserControl control = null;
+                string title = null;
+                switch (key)
+                {
+                    case TaskPaneKey.Dashboard:
+                        control = new DashboardTaskPane();
+                        title = "Dashboard";
+                        break;
+                }
+
+                taskPane = this.application.AddTaskPane(control, title);
+                taskPane.DockPositionChanged += new EventHandler(this.TaskPane_DockPositionChanged);
+                this.taskPanes.Add(paneKey, taskPane);
+                this.TaskPane_DockPositionChanged(taskPane, EventArgs.Empty);
+            }
+
+            taskPane.Visible = true;
+            return taskPane;
+        }
+
+        /// <summary>
+        /// Hands the side a pane is now docked on to the pane's control.
+        /// </summary>
+        private void TaskPane_DockPositionChanged(object sender, EventArgs e)
+        {
+            Word.TaskPane taskPane = (Word.TaskPane)sender;
+            TaskPaneDockPositions dockPosition = (TaskPaneDockPositions)Enum.Parse(typeof(TaskPaneDockPositions), taskPane.DockPosition.ToString());
+            ((ITaskPaneControl)taskPane.Control).SetDockPosition(dockPosition);
+        }
+    }
+}
