@@ -192,7 +192,7 @@ namespace PelviFen
                     // Values are truncated to int here, so fractional data loses its decimals in
                     // area charts.
                     int val = Convert.ToInt32(obj);
-                    itemHeight = ItemHeightFromValue(val, series, i, h, out itemOffsetHeight);
+                    itemHeight = ItemHeightFromValue(val, series, i, h, ref itemOffsetHeight);
                     if (setPositionForNewItems && item.NewItem)
                         itemHeight = 0.001f;
                     y = b.Y + .02f;
@@ -209,7 +209,7 @@ namespace PelviFen
                     {
                         obj = CurDataTable.Rows[i + 1][row];
                         val = Convert.ToInt32(obj);
-                        thisHeight = ItemHeightFromValue(val, series, i + 1, h, out itemOffsetHeight);
+                        thisHeight = ItemHeightFromValue(val, series, i + 1, h, ref itemOffsetHeight);
                         // Unlike the first height, this ignores item.NewItem, so every segment's
                         // slope flattens while new items are placed.
                         if (setPositionForNewItems)

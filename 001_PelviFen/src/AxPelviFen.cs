@@ -287,7 +287,7 @@ namespace PelviFen
             // PelviFen control interface
             SetDataTable(dt);
 
-            ChartType = VisFramework.AutoVisualize(_dataTable);
+            ChartType = AutoVisualize(_dataTable);
         }
 
         /// <summary>

@@ -180,7 +180,7 @@ namespace PelviFen
                     object obj = CurDataTable.Rows[i][row];
                     float itemOffsetHeight = 0.0f;
                     double val = Convert.ToDouble(obj);
-                    itemHeight = ItemHeightFromValue((float)val, series, i, h, out itemOffsetHeight);
+                    itemHeight = ItemHeightFromValue((float)val, series, i, h, ref itemOffsetHeight);
                     if (setPositionForNewItems)
                         itemHeight = 0.001f;
                     // In Mirror mode, bars hang down from the top of the axis instead of rising

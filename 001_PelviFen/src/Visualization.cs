@@ -1143,8 +1143,8 @@ namespace PelviFen
 
             curAxis.AdjustPosition(t);
 
-            // A 3D chart switches the axis to the tri form; a 2D chart uses the linear form.
-            Axis.AxisType type = (Is3D() ? Axis.AxisType.tri : Axis.AxisType.lin);
+            // A 3D chart switches the axis to the 3D form; a 2D chart uses the flat form.
+            Axis.AxisType type = (Is3D() ? Axis.AxisType.axis3D : Axis.AxisType.axis2D);
             curAxis.ChangeAxisType(type, depth, t);
         }
 
