@@ -249,6 +249,7 @@ namespace PelviFen
                 _visualization = CreateVisualization(dummy, 0.01f, 0.03f, 0.96f, 0.94f,
                     _dataTable, null, null, null, Visualization.AxisScale.Linear, ct, null);
                 AddVisualization(_visualization);
+                StartVisualization(_visualization, null, chartType);
             }
             else
             {

@@ -271,7 +271,7 @@ namespace PelviFen
                 tr.Init["LineYOffset"] = yOffset;
                 tr.Init["XValue"] = width;
                 tr.Init["YValue"] = height;
-                tr["Shape"] = ShapeType.Box;
+                tr["Shape"] = ShapeType.Polyline;
                 tr["Color"] = newColor;
                 tr["Scale"] = new Vector3D(1, 1, 1);
                 tr["ZRotation"] = 0;

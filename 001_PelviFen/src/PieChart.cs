@@ -206,10 +206,10 @@ namespace PelviFen {
 
         private void animateToPieSlice(Transitioner trans, VisData item, float x, float y, float z,float depth,float diameter
             , float angle, float rotAngle, float yOffset,System.Windows.Media.Color col) {
-            // Slices that are already cylinders of the same depth get a smoother update: PieAngle
+            // Slices that are already pie slices of the same depth get a smoother update: PieAngle
             // is animated and alpha dips to 200 then returns to 255.
             ItemTransition transItem = trans[item];
-            bool isPie = item.ShapeType == ShapeType.Cylinder;
+            bool isPie = item.ShapeType == ShapeType.Pie;
             transItem.Init["PieScale"] = diameter;
             if (!isPie)
                 transItem.Init["PieAngle"] = angle;
@@ -218,14 +218,14 @@ namespace PelviFen {
                 rotAngle -= 360;
             Vector3D curAspect = item.Aspect;
             if (!isPie || curAspect.Z != depth) {
-                transItem["Shape"] = ShapeType.Cylinder;
+                transItem["Shape"] = ShapeType.Pie;
                 transItem["Color"] = col;
                 transItem["Position"] = new Vector3D(x, y, z);
                 transItem["Alpha"] = 255;
                 transItem["Aspect"] = new Vector3D(1, 1, depth);
                 transItem["ZRotation"] = rotAngle;
             } else {
-                transItem["Shape"] = ShapeType.Cylinder;
+                transItem["Shape"] = ShapeType.Pie;
                 transItem["Color"] = col;
                 transItem["Position"] = new Vector3D(x, y, z);
                 transItem["Aspect"] = new Vector3D(1, 1, depth);
@@ -240,8 +240,8 @@ namespace PelviFen {
 
         public override void OnResize() {
             base.OnResize();
-            UpdateAxis(null, 0);
-            PlaceDataItems(null);
+            UpdateAxis(0, 0);
+            PlaceDataItems(0);
         }
     }
 }

@@ -295,8 +295,8 @@ namespace PelviFen {
         public override void OnResize() {
             base.OnResize();
             // Axis first, since item placement reads the axis size.
-            UpdateAxis(null, 0);
-            PlaceDataItems(null);
+            UpdateAxis(0, 0);
+            PlaceDataItems(0);
         }
     }
 }

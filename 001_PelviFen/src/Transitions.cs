@@ -214,16 +214,14 @@ namespace PelviFen
 
             this.PreviewTransitions();
             base.Run();
-            // The counter is raised inside the lock after each child starts. A child that finishes
-            // synchronously, such as a CustomTransition, brings the counter back to 0 at once and
-            // ends the whole group early. It can also finish the group more than once.
+            // The counter is set before any child runs, so a child that finishes synchronously,
+            // such as a CustomTransition, cannot bring it to 0 before the others have started.
             lock (this)
             {
-                transRunning = 0;
+                transRunning = transitions.Count;
                 foreach (Transition t in transitions)
                 {
                     t.Run();
-                    ++transRunning;
                 }
             }
         }
@@ -423,9 +421,7 @@ namespace PelviFen
             get { return duration; }
             set
             {
-                // This checks the old value, not the new one, so a negative value is not rejected
-                // by this check.
-                if (duration < 0)
+                if (value < 0)
                     throw new Exception("Duration must be greater than or equal to zero.");
                 duration = value;
             }

@@ -29,7 +29,6 @@ namespace PelviFen
         /// </summary>
         public List<string> GetSupportedVisualizations()
         {
-            List<string> names = new List<string>();
             List<string> namesFinal = new List<string>();
             Type[] types = System.Reflection.Assembly.GetExecutingAssembly().GetTypes();
             foreach (Type type in types)
@@ -38,6 +37,7 @@ namespace PelviFen
                 // found, either here or in GetChartType.
                 if (type.BaseType == typeof(Visualization))
                 {
+                    List<string> names = new List<string>();
                     try
                     {
                         MethodInfo method = type.GetMethod("GetSupportedVisualizations", BindingFlags.Static | BindingFlags.Public);
@@ -53,8 +53,7 @@ namespace PelviFen
                         // are still asked.
                         names = new List<string>();
                     }
-                    // A subtype without the static method adds the names left by the previous type
-                    // again, because names is not reset on each pass.
+                    // A subtype without the static method, such as SampleVis, adds nothing.
                     namesFinal.AddRange(names);
                 }
             }

@@ -41,9 +41,12 @@ namespace PelviFen {
         }
 
         /// <summary>
-        /// Both arguments are unused; the body is empty.
+        /// Hooks the mouse handlers, so the label's full text shows as its tooltip; both arguments
+        /// are unused.
         /// </summary>
         private void initialize(FloContainer container, Color backCol) {
+            MouseEnter = new FloMouseHandler(mouseEnterText);
+            MouseExit = new FloMouseHandler(mouseExitText);
         }
 
         public string theTooltipText {
