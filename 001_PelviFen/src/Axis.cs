@@ -9,7 +9,11 @@ using System.ComponentModel;
 using System.Diagnostics;
 using RectangleF = System.Drawing.RectangleF;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
     public class Axis : FloContainer
     {
@@ -1720,13 +1724,23 @@ namespace PelviFen
         private VisLabel CreateLabel(WhichAxis axis, AxisScale scale, string text, object value, int ord)
         {
             VisFramework vf = mVisualization.Framework;
+#if PELVIFEN_WPF
+            VisLabel vc = new VisLabel(vf, this, this, axis, scale, ord);
+#else
             VisLabel vc = new VisLabel(vf.CurrentView, this, axis, scale, ord);
+#endif
             vc.ZRotation = LabelRotationDegrees(axis);
             vc.Value = value;
             // get the text color
             string toolText = text;
             string labelText = abbreviate(text);
+#if PELVIFEN_WPF
+            // 002's label is itself the text.
+            VisText VisText = vc;
+            vc.SetStuff(labelText, LabelColor(axis), Colors.White);
+#else
             VisText VisText = new VisText(vf, vc, labelText, LabelColor(axis), Colors.White);
+#endif
             VisText.FixedHeight = labelHeight;
             VisText.TextAlignment = System.Windows.TextAlignment.Right;
             VisText.theTooltipText = toolText;

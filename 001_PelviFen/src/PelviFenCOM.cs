@@ -7,7 +7,11 @@ using System.Data;
 
 using VeldaRia;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
 	#region interfaces
 	/// <summary>
@@ -197,7 +201,11 @@ namespace PelviFen
 	#endregion
 }
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF.PelviFen
+#else
 namespace PelviFen.PelviFen
+#endif
 {
 	/// <summary>
 	/// Plain layout of two ints, x then y; field order sets the memory layout.

@@ -8,7 +8,11 @@ using System.Data;
 using System.Windows.Media.Animation;
 using System.Windows.Forms;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
     /// <summary>
     /// Composite chart made of three child charts stacked vertically: incoming bars in the top

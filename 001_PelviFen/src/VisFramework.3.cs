@@ -17,7 +17,11 @@ using System.Windows.Threading;
 using System.Diagnostics;
 using VeldaRia;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
     public partial class VisFramework : ContentControl
     {

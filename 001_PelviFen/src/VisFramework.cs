@@ -14,7 +14,11 @@ using System.Windows.Threading;
 using System.Windows.Markup;
 using VeldaRia;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
     public partial class VisFramework : ContentControl, INotifyPropertyChanged
 

@@ -8,7 +8,11 @@ using System.Windows.Media.Media3D;
 
 using VeldaRia;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
     /// <summary>
     /// FloScene visualization class.

@@ -1,4 +1,8 @@
+#if PELVIFEN_WPF
+namespace PelviFen.WPF
+#else
 namespace PelviFen
+#endif
 {
 	/// <summary>
 	/// Kinds of transition a visualization can run; the order of the members sets their integer

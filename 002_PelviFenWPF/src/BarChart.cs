@@ -234,7 +234,7 @@ namespace PelviFen.WPF
                     Object tableValue = CurDataTable.Rows[index][dataIndex];
                     alpha = 0.0f;
                     float value = (float)Convert.ToDouble(tableValue);
-                    height = ItemHeightFromValue(value, series, index, depth, out alpha);
+                    height = ItemHeightFromValue(value, series, index, depth, ref alpha);
                     if (setPositionForNewItems)
                         height = 0.001f;
                     if (Mirror)

@@ -192,7 +192,7 @@ namespace PelviFen.WPF
             float itemWidth = ItemWidth;
             float itemNextFiller;
             float nextFiller;
-            float tempFiller;
+            float tempFiller = 0.0f;
             float nextValue;
 
 
@@ -234,7 +234,7 @@ namespace PelviFen.WPF
 
                         float filler = 0.0f;
                         float tableFiller = Convert.ToSingle(tableValue);
-                        height = ItemHeightFromValue(tableFiller, series, index, depth, out filler);
+                        height = ItemHeightFromValue(tableFiller, series, index, depth, ref filler);
                         if (setPositionForNewItems && item.NewItem)
                             height = 0.001f;
 
@@ -257,7 +257,7 @@ namespace PelviFen.WPF
                         {
                             Object nextTableValue = CurDataTable.Rows[index + 1][dataIndex];
                             float nextTableFiller = Convert.ToSingle(nextTableValue);
-                            nextValue = ItemHeightFromValue(nextTableFiller, series, index + 1, depth, out tempFiller);
+                            nextValue = ItemHeightFromValue(nextTableFiller, series, index + 1, depth, ref tempFiller);
 
                             if (setPositionForNewItems)
                                 nextValue = 0.001f;

@@ -253,7 +253,7 @@ namespace PelviFen.WPF
         /// <summary>
         /// Update the visualization state by switching chart type
         /// </summary>
-        public void ChangeChartType(ChartType ct1, ChartType ct2)
+        public void ChangeChartType(Visualization.ChartType ct1, Visualization.ChartType ct2)
         {
             Transitioner t = new Transitioner(defDuration);
             Transition comp = t;
@@ -317,12 +317,12 @@ namespace PelviFen.WPF
                 P(d * 0.65f, d1, d2, d3)
             );
         }
-        protected static bool IsStack(ChartType ct1, ChartType ct2)
+        protected static bool IsStack(Visualization.ChartType ct1, Visualization.ChartType ct2)
         {
-            return (ct1 == ChartType.ct2D || ct1 == ChartType.ct3D) && (ct2 == ChartType.ct2DStacked || ct2 == ChartType.ct3DStacked);
+            return (ct1 == Visualization.ChartType.ct2D || ct1 == Visualization.ChartType.ct3D) && (ct2 == Visualization.ChartType.ct2DStacked || ct2 == Visualization.ChartType.ct3DStacked);
         }
 
-        protected static bool IsUnstack(ChartType ct1, ChartType ct2)
+        protected static bool IsUnstack(Visualization.ChartType ct1, Visualization.ChartType ct2)
         {
             // Unstacking is the stack test with the two types swapped.
             return IsStack(ct2, ct1);

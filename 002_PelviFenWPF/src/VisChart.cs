@@ -75,11 +75,11 @@ namespace PelviFen.WPF
 					
 				visualization = CreateVisualization (type, 0.01f, 0.03f,
 				                                     0.96f, 0.94f,
-				                                     dataTable, null, null, null, Visualization.AxisScale.Linear, styleType);
+				                                     dataTable, null, null, null, Visualization.AxisScale.Linear, styleType, null);
 				AddVisualization(visualization);
 				StartVisualization (visualization, null, name);
 			} else {
-				visualization = ChangeVisualization(0, chartType);
+				visualization = ChangeVisualization(0, chartType, null);
 			}
 		}
 	}

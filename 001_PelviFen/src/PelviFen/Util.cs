@@ -3,7 +3,11 @@ using System.Windows.Media.Media3D;
 using System.Windows;
 using VeldaRia;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF.PelviFen
+#else
 namespace PelviFen.PelviFen
+#endif
 {
     //*****************************************************************************
     public class Util

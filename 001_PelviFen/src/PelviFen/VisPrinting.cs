@@ -8,7 +8,11 @@ using System.Data;
 using System.Windows.Controls;
 using System.Printing;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF.PelviFen
+#else
 namespace PelviFen.PelviFen
+#endif
 {
     /// <summary>
     /// Static helpers that save the current chart as SVG, print it scaled to the page, and export

@@ -2,7 +2,11 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
 
+#if PELVIFEN_WPF
+namespace PelviFen.WPF.PelviFen
+#else
 namespace PelviFen.PelviFen
+#endif
 {
     /// <summary>
     /// Mirrors the Win32 RECT layout; the field order must match for GetWindowRect marshalling.
