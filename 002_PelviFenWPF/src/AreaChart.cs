@@ -350,7 +350,7 @@ namespace PelviFen.WPF
                 ti.Init["AreaYLowerOffset"] = yLowerOffset;
                 ti.Init["XValue"] = width;
                 ti.Init["YValue"] = height;
-                ti["Shape"] = ShapeType.Line;
+                ti["Shape"] = ShapeType.Area;
                 ti["Color"] = col;
                 // Scale and ZRotation are reset because the item may arrive from a pie or scatter
                 // with other values.

@@ -35,8 +35,7 @@ namespace PelviFen.WPF
 		public float Duration {
 			get { return duration; }
 			set {
-				// Tests the stored duration, not the new value.
-				if (duration < 0)
+				if (value < 0)
 					throw new Exception("Duration must be greater than or equal to zero.");
 				duration = value;
 			}

@@ -52,6 +52,8 @@ namespace PelviFen.WPF
 
         private void initialize(FloContainer container, Color backCol)
         {
+            MouseEnter = new FloMouseHandler(mouseEnterText);
+            MouseExit = new FloMouseHandler(mouseExitText);
         }
         #endregion
 
@@ -80,9 +82,9 @@ namespace PelviFen.WPF
                 if (par != null)
                 {
                     // The tooltip is taken from the first child of the parent, not from the
-                    // hovered object, so a group of parts shares one tooltip; this is null if that
-                    // child is not a VisText.
-                    VisText tob = par.Children[0] as VisText;
+                    // hovered object, so a group of parts shares one tooltip; a VisLabel is itself
+                    // the text, its parent the axis.
+                    VisText tob = (mo is VisLabel) ? (VisText)mo : par.Children[0] as VisText;
                     visFramework.SetTooltip(tob.theTooltipText);
                 }
             }
