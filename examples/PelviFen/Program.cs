@@ -1,9 +1,14 @@
 // Example: a window holding a VisChart that shows its sample data, above it a list of the chart
 // types the library supports; choosing one morphs the chart into it. WPF: built, not run here.
+// examples/PelviFenWPF builds this file with PELVIFEN_WPF, on PelviFen.WPF's VisChart (002).
 using System;
 using System.Windows;
 using System.Windows.Controls;
+#if PELVIFEN_WPF
+using PelviFen.WPF;
+#else
 using PelviFen;
+#endif
 
 namespace Examples.PelviFen
 {
