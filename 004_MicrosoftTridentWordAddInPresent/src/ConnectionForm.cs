@@ -49,6 +49,10 @@ namespace Microsoft.TridentWordAddIn.Presentation
         {
             // Required for Windows Form Designer support
             InitializeComponent();
+            // Mono closes a modal form as soon as a button's DialogResult is set, before its Click
+            // handlers run; OK sets it after btnOK_Click instead, as Windows Forms does.
+            this.btnOK.DialogResult = DialogResult.None;
+            this.btnOK.Click += delegate { this.DialogResult = DialogResult.OK; };
 
             connectionHelper = new ConnectionXmlReader();
             string selectedSourceName = null;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Common;
+using Microsoft.TridentWordAddIn.ResourceHelper;
 
 namespace Microsoft.TridentWordAddIn.Presentation
 {
@@ -31,6 +32,36 @@ namespace Microsoft.TridentWordAddIn.Presentation
         public void ShowDashboard()
         {
             this.ShowTaskPane(TaskPaneKey.Dashboard);
+        }
+
+        /// <summary>
+        /// Ribbon callback of the New Connection button: the connection dialog for a new connection.
+        /// </summary>
+        public void NewConnection()
+        {
+            TridentConnection connection = null;
+            using (ConnectionForm form = new ConnectionForm(ref connection, false, false, false))
+            {
+                form.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Ribbon callback of the Edit Connection button: the connection dialog for the current connection.
+        /// </summary>
+        public void EditConnection()
+        {
+            TridentConnection connection = Controller.Instance(null).CurrentConnection;
+            if (connection == null)
+            {
+                MessageBoxHelper.ShowDefault(ResourceFetcher.GetString("NoConnection"));
+                return;
+            }
+
+            using (ConnectionForm form = new ConnectionForm(ref connection, false))
+            {
+                form.ShowDialog();
+            }
         }
 
         /// <summary>

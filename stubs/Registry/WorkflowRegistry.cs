@@ -1,8 +1,10 @@
 // Stand-in for the workflow registry: in the real product a SQL Server database behind the
 // workflow system's own data layer, which cannot be had here. An in-memory store of users,
 // machines, workflow categories with their workflows (activities holding parameters) and jobs,
-// loaded from Registry.xml beside this assembly. A submitted job runs as a plain stand-in: it is
-// Running, and Completed after a few polls, with outputs made from its parameter values.
+// loaded from Registry.xml beside this assembly, and the data servers a connection of the add-in
+// reaches (a SQL server with its databases, a cloud database, a storage bucket, the web service).
+// A submitted job runs as a plain stand-in: it is Running, and Completed after a few polls, with
+// outputs made from its parameter values.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +28,8 @@ namespace Stubs.Registry
         public List<Machine> Machines { get; set; } = new List<Machine>();
         [XmlElement("Category")]
         public List<Category> Categories { get; set; } = new List<Category>();
+        [XmlElement("DataServer")]
+        public List<DataServer> DataServers { get; set; } = new List<DataServer>();
         [XmlIgnore]
         public List<Job> Jobs { get; set; } = new List<Job>();
         [XmlIgnore]
@@ -58,6 +62,24 @@ namespace Stubs.Registry
         public Job FindJob(Guid id)
         {
             return Jobs.Find(job => job.Id == id);
+        }
+
+        /// <summary>
+        /// Connects to the data server of this source type and name (names compare ignoring case):
+        /// it must hold the database when one is named, and let in open access (a trusted SQL
+        /// login, an anonymous web service) or a login it knows. Returns the server; throws
+        /// ArgumentException when it refuses.
+        /// </summary>
+        public DataServer Connect(string source, string name, string database, bool openAccess, string userName, string password)
+        {
+            DataServer server = DataServers.Find(candidate => candidate.Source == source && string.Equals(candidate.Name, name, StringComparison.OrdinalIgnoreCase));
+            if (server == null)
+                throw new ArgumentException("There is no server " + name + ".");
+            if (openAccess ? !server.OpenAccess : !server.Logins.Exists(login => login.UserName == userName && login.Password == password))
+                throw new ArgumentException("The server " + name + " refused the login.");
+            if (database != null && !server.Databases.Contains(database, StringComparer.OrdinalIgnoreCase))
+                throw new ArgumentException("The server " + name + " holds no database " + database + ".");
+            return server;
         }
 
         /// <summary>
@@ -129,6 +151,33 @@ namespace Stubs.Registry
         /// </summary>
         [XmlAttribute]
         public string Role { get; set; }
+    }
+
+    /// <summary>
+    /// A store a connection reaches. Source is the connection type: Sql, Sitka (a cloud database:
+    /// Name is its authority, Databases its containers), AmazonWebService (a bucket; a login is an
+    /// access key and its secret) or WebService (Name is its address).
+    /// </summary>
+    public class DataServer
+    {
+        [XmlAttribute]
+        public string Source { get; set; }
+        [XmlAttribute]
+        public string Name { get; set; }
+        [XmlAttribute]
+        public bool OpenAccess { get; set; }
+        [XmlElement("Database")]
+        public List<string> Databases { get; set; } = new List<string>();
+        [XmlElement("Login")]
+        public List<Login> Logins { get; set; } = new List<Login>();
+    }
+
+    public class Login
+    {
+        [XmlAttribute]
+        public string UserName { get; set; }
+        [XmlAttribute]
+        public string Password { get; set; }
     }
 
     public class Machine

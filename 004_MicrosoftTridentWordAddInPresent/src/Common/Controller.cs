@@ -21,6 +21,8 @@ namespace Microsoft.TridentWordAddIn.Common
 
         private readonly Dictionary<string, byte[]> transactionSnapshots = new Dictionary<string, byte[]>();
 
+        private UserData userData;
+
         private Controller(Word.Application application)
         {
             this.application = application;
@@ -39,6 +41,38 @@ namespace Microsoft.TridentWordAddIn.Common
         public event EventHandler<BaseEventArgs> OnDocumentClosing;
 
         public DataStore DataStore { get; private set; }
+
+        /// <summary>
+        /// Gets what is kept for the user between starts, read on first use.
+        /// </summary>
+        public UserData UserData
+        {
+            get { return this.userData ?? (this.userData = UserData.Load()); }
+        }
+
+        /// <summary>
+        /// Gets or sets the connection the add-in works with; a connection set is kept among the
+        /// user's connections under its name, which becomes the current one.
+        /// </summary>
+        public TridentConnection CurrentConnection
+        {
+            get
+            {
+                TridentConnection connection;
+                return this.CurrentConnectionName != null && this.UserData.Connections.TryGetValue(this.CurrentConnectionName, out connection) ? connection : null;
+            }
+
+            set
+            {
+                this.UserData.Connections[value.Name] = value;
+                this.UserData.CurrentConnectionName = value.Name;
+            }
+        }
+
+        public string CurrentConnectionName
+        {
+            get { return this.UserData.CurrentConnectionName; }
+        }
 
         /// <summary>
         /// Gets the key of the document the user works on.
@@ -110,6 +144,20 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             this.models[documentKey] = Deserialize(this.transactionSnapshots[documentKey]);
             this.transactionSnapshots.Remove(documentKey);
+        }
+
+        public void RemoveConnection(string connectionName)
+        {
+            this.UserData.Connections.Remove(connectionName);
+        }
+
+        /// <summary>
+        /// Keeps the user's connections for the next start, once one was added or edited or the
+        /// current one changed.
+        /// </summary>
+        public void ConnectionChanged(bool isDefault, ConnectionOperation operation)
+        {
+            this.UserData.Save();
         }
 
         internal Word.Document GetDocument(string documentKey)

@@ -46,4 +46,32 @@ namespace Microsoft.TridentWordAddIn.Common
 
         public DocumentPicture Picture { get; private set; }
     }
+
+    /// <summary>
+    /// Raised when a connection field is checked: the message to show beside it (empty when it is
+    /// valid) and the kind of control it is, "TextBox" or "ComboBox".
+    /// </summary>
+    public class ConnectionValidateEventArgs : EventArgs
+    {
+        public ConnectionValidateEventArgs(string message, bool isValid, string controlType)
+        {
+            this.Message = message;
+            this.IsValid = isValid;
+            this.ControlType = controlType;
+        }
+
+        public string Message { get; private set; }
+
+        public bool IsValid { get; private set; }
+
+        public string ControlType { get; private set; }
+    }
+
+    /// <summary>
+    /// Raised when the database drop-down opens: the handler fills in the databases to list.
+    /// </summary>
+    public class DatabaseClickedEventArgs : EventArgs
+    {
+        public string[] DatabaseList { get; set; }
+    }
 }

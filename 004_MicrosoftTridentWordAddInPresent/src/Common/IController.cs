@@ -20,6 +20,19 @@ namespace Microsoft.TridentWordAddIn.Common
         /// </summary>
         DataStore DataStore { get; }
 
+        /// <summary>
+        /// Gets the user's connections and the name of the current one, kept between starts.
+        /// </summary>
+        UserData UserData { get; }
+
+        /// <summary>
+        /// Gets or sets the connection the add-in works with; setting one keeps it among the
+        /// user's connections and makes it the current one.
+        /// </summary>
+        TridentConnection CurrentConnection { get; set; }
+
+        string CurrentConnectionName { get; }
+
         ICollection<WorkflowAssociation> GetAllWorkflowAssociations(string documentKey);
 
         Model GetModelByDocumentKey(string documentKey);
@@ -48,5 +61,15 @@ namespace Microsoft.TridentWordAddIn.Common
         /// Drops the changes: the model is again as it was at the beginning of the transaction.
         /// </summary>
         void RollbackModelTransaction(string documentKey);
+
+        /// <summary>
+        /// Removes the user's connection of this name; the current connection's name is left as it is.
+        /// </summary>
+        void RemoveConnection(string connectionName);
+
+        /// <summary>
+        /// Tells that a connection was added, edited or made the current one (isDefault).
+        /// </summary>
+        void ConnectionChanged(bool isDefault, ConnectionOperation operation);
     }
 }
