@@ -4,7 +4,7 @@
 // loaded from Registry.xml beside this assembly, and the data servers a connection of the add-in
 // reaches (a SQL server with its databases, a cloud database, a storage bucket, the web service).
 // A submitted job runs as a plain stand-in: it is Running, and Completed after a few polls, with
-// outputs made from its parameter values.
+// outputs made from its parameter values. The add-in reaches one registry a process (Shared).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,12 +30,22 @@ namespace Stubs.Registry
         public List<Category> Categories { get; set; } = new List<Category>();
         [XmlElement("DataServer")]
         public List<DataServer> DataServers { get; set; } = new List<DataServer>();
-        [XmlIgnore]
+        [XmlElement("Job")]
         public List<Job> Jobs { get; set; } = new List<Job>();
         [XmlIgnore]
         public IEnumerable<Workflow> Workflows
         {
             get { return Categories.SelectMany(category => category.Workflows); }
+        }
+
+        private static readonly Lazy<WorkflowRegistry> shared = new Lazy<WorkflowRegistry>(Load);
+
+        /// <summary>
+        /// The registry of this process, loaded once: every connection of the add-in reaches it.
+        /// </summary>
+        public static WorkflowRegistry Shared
+        {
+            get { return shared.Value; }
         }
 
         /// <summary>
@@ -222,6 +232,11 @@ namespace Stubs.Registry
     {
         [XmlAttribute]
         public string Name { get; set; }
+        /// <summary>
+        /// The name shown to the user.
+        /// </summary>
+        [XmlAttribute]
+        public string Label { get; set; }
         [XmlElement("Parameter")]
         public List<Parameter> Parameters { get; set; } = new List<Parameter>();
     }
@@ -243,15 +258,22 @@ namespace Stubs.Registry
 
     public class Job
     {
+        [XmlAttribute]
         public Guid Id { get; set; }
+        [XmlAttribute]
         public Guid WorkflowId { get; set; }
+        [XmlAttribute]
         public string MachineName { get; set; }
+        [XmlAttribute]
         public string Name { get; set; }
+        [XmlElement("Parameter")]
         public List<JobParameter> Parameters { get; set; } = new List<JobParameter>();
         /// <summary>
         /// Running, Completed or Terminated.
         /// </summary>
+        [XmlAttribute]
         public string Status { get; set; }
+        [XmlElement("Output")]
         public List<JobOutput> Outputs { get; set; } = new List<JobOutput>();
         internal int Polls { get; set; }
     }
@@ -261,19 +283,35 @@ namespace Stubs.Registry
     /// </summary>
     public class JobParameter
     {
+        [XmlAttribute]
         public string ActivityName { get; set; }
+        [XmlAttribute]
         public string Name { get; set; }
+        [XmlAttribute]
         public string Value { get; set; }
     }
 
     public class JobOutput
     {
+        [XmlAttribute]
         public Guid Id { get; set; }
+        [XmlAttribute]
         public string Name { get; set; }
         /// <summary>
         /// The file extension of the output.
         /// </summary>
+        [XmlAttribute]
         public string Type { get; set; }
+        [XmlIgnore]
         public byte[] Contents { get; set; }
+        /// <summary>
+        /// The contents as text, as Registry.xml holds them.
+        /// </summary>
+        [XmlText]
+        public string Text
+        {
+            get { return Encoding.UTF8.GetString(Contents); }
+            set { Contents = Encoding.UTF8.GetBytes(value); }
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the word processor that hosts the add-in: a plain object model
-// of the running program, its document, the document's pictures and the add-in's data parts.
+// of the running program, its document, the document's pictures and links and the add-in's data parts.
 // It is not the real program; it holds only what the add-in calls.
 using System;
 using System.Collections.Generic;
@@ -42,8 +42,9 @@ namespace Word
     }
 
     /// <summary>
-    /// A document: its pictures in order, the selected one, a protection flag and a store of
-    /// named data parts that are saved with the document, where an add-in keeps its data.
+    /// A document: its pictures in order, the selected one, the links between them, a protection
+    /// flag and a store of named data parts that are saved with the document, where an add-in
+    /// keeps its data.
     /// </summary>
     public class Document
     {
@@ -52,6 +53,7 @@ namespace Word
             this.FullName = fullName;
             this.Pictures = new List<Picture>();
             this.Store = new Dictionary<string, byte[]>();
+            this.Hyperlinks = new List<Hyperlink>();
             foreach (string file in pictureFiles)
             {
                 this.Pictures.Add(new Picture(Path.GetFileName(file), Image.FromFile(file)));
@@ -62,6 +64,11 @@ namespace Word
 
         public event EventHandler BeforeClose;
 
+        /// <summary>
+        /// Raised when a link was inserted.
+        /// </summary>
+        public event EventHandler ContentChanged;
+
         public string FullName { get; private set; }
 
         public List<Picture> Pictures { get; private set; }
@@ -71,6 +78,32 @@ namespace Word
         public bool Protected { get; set; }
 
         public Dictionary<string, byte[]> Store { get; private set; }
+
+        public List<Hyperlink> Hyperlinks { get; private set; }
+
+        /// <summary>
+        /// Gets the place of the selection: after the selected picture, or at the end of the
+        /// document when none is selected.
+        /// </summary>
+        public Range SelectionRange
+        {
+            get { return new Range(this.SelectedPicture == null ? this.Pictures.Count : this.Pictures.IndexOf(this.SelectedPicture) + 1); }
+        }
+
+        /// <summary>
+        /// Inserts a link showing this text at the range.
+        /// </summary>
+        public Hyperlink AddHyperlink(Range range, string address, string textToDisplay)
+        {
+            Hyperlink hyperlink = new Hyperlink(range, address, textToDisplay);
+            this.Hyperlinks.Add(hyperlink);
+            if (this.ContentChanged != null)
+            {
+                this.ContentChanged(this, EventArgs.Empty);
+            }
+
+            return hyperlink;
+        }
 
         /// <summary>
         /// Selects a picture (null for none) and scrolls the window to it.
@@ -110,5 +143,43 @@ namespace Word
         public string Key { get; private set; }
 
         public Image Image { get; private set; }
+
+        /// <summary>
+        /// Gets or sets whether the picture stands in the document's appendix, where an add-in
+        /// inserts results.
+        /// </summary>
+        public bool Appendix { get; set; }
+    }
+
+    /// <summary>
+    /// A place in a document: Start counts the pictures before it.
+    /// </summary>
+    public class Range
+    {
+        public Range(int start)
+        {
+            this.Start = start;
+        }
+
+        public int Start { get; private set; }
+    }
+
+    /// <summary>
+    /// A link of the document: its text, the address it leads to and its place.
+    /// </summary>
+    public class Hyperlink
+    {
+        public Hyperlink(Range range, string address, string textToDisplay)
+        {
+            this.Range = range;
+            this.Address = address;
+            this.TextToDisplay = textToDisplay;
+        }
+
+        public Range Range { get; private set; }
+
+        public string Address { get; private set; }
+
+        public string TextToDisplay { get; private set; }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the word processor's window: the document's pictures one below the other, a menu,
-// and the task panes docked around them. Not the real program.
+// Stand-in for the word processor's window: the document's pictures and links one below the
+// other, a menu, and the task panes docked around them. Not the real program.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -40,6 +40,11 @@ namespace Word
             this.MainMenuStrip = menu;
 
             document.SelectionChanged += delegate { this.ShowSelection(); };
+            document.ContentChanged += delegate
+            {
+                this.ShowDocument();
+                this.ShowSelection();
+            };
             this.FormClosing += delegate { document.Close(); };
             this.ShowDocument();
         }
@@ -56,13 +61,30 @@ namespace Word
 
         /// <summary>
         /// Lays out the document's items in their order: each picture is shown at most 480 wide
-        /// and selected by a click.
+        /// and selected by a click; each link after the pictures before its range.
         /// </summary>
         private void ShowDocument()
         {
             this.documentView.Controls.Clear();
-            foreach (Picture picture in this.document.Pictures)
+            for (int position = 0; position <= this.document.Pictures.Count; position++)
             {
+                foreach (Hyperlink hyperlink in this.document.Hyperlinks.FindAll(link => link.Range.Start == position))
+                {
+                    LinkLabel link = new LinkLabel();
+                    link.Text = hyperlink.TextToDisplay;
+                    link.AutoSize = true;
+                    link.Margin = new Padding(20, 4, 20, 4);
+                    link.Tag = hyperlink;
+                    new ToolTip().SetToolTip(link, hyperlink.Address);
+                    this.documentView.Controls.Add(link);
+                }
+
+                if (position == this.document.Pictures.Count)
+                {
+                    break;
+                }
+
+                Picture picture = this.document.Pictures[position];
                 PictureBox item = new PictureBox();
                 item.Image = picture.Image;
                 item.SizeMode = PictureBoxSizeMode.Zoom;
