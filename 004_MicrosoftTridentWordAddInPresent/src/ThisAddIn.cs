@@ -35,6 +35,24 @@ namespace Microsoft.TridentWordAddIn.Presentation
         }
 
         /// <summary>
+        /// Ribbon callback of the Associate Workflow button: the pane that links a job to the
+        /// selected picture.
+        /// </summary>
+        public void ShowAssociateWorkflow()
+        {
+            this.ShowTaskPane(TaskPaneKey.AssociateWorkflow);
+        }
+
+        /// <summary>
+        /// Ribbon callback of the Publish Document button: the pane that links a job to the
+        /// document and inserts a link to it at the selection.
+        /// </summary>
+        public void ShowPublishDocument()
+        {
+            this.ShowTaskPane(TaskPaneKey.PublishDocument);
+        }
+
+        /// <summary>
         /// Ribbon callback of the New Connection button: the connection dialog for a new connection.
         /// </summary>
         public void NewConnection()
@@ -82,6 +100,11 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     case TaskPaneKey.Dashboard:
                         control = new DashboardTaskPane();
                         title = "Dashboard";
+                        break;
+                    case TaskPaneKey.AssociateWorkflow:
+                    case TaskPaneKey.PublishDocument:
+                        control = new AssociateWorkflowTaskPane { AssociationMode = key };
+                        title = key == TaskPaneKey.PublishDocument ? "Publish Document" : "Associate Workflow";
                         break;
                 }
 

@@ -20,6 +20,8 @@ namespace Word
         private static readonly string[][] Ribbon =
         {
             new[] { "Dashboard", "ShowDashboard" },
+            new[] { "Associate Workflow", "ShowAssociateWorkflow" },
+            new[] { "Publish Document", "ShowPublishDocument" },
             new[] { "New Connection...", "NewConnection" },
             new[] { "Edit Connection...", "EditConnection" },
         };

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
+using Microsoft.TridentWordAddIn.Server;
 
 namespace Microsoft.TridentWordAddIn.Common
 {
@@ -40,6 +43,10 @@ namespace Microsoft.TridentWordAddIn.Common
 
         public event EventHandler<BaseEventArgs> OnDocumentClosing;
 
+        public event EventHandler<ProgressEventArgs> AssociationProgress;
+
+        public event EventHandler OnConnectionChanged;
+
         public DataStore DataStore { get; private set; }
 
         /// <summary>
@@ -72,6 +79,22 @@ namespace Microsoft.TridentWordAddIn.Common
         public string CurrentConnectionName
         {
             get { return this.UserData.CurrentConnectionName; }
+        }
+
+        /// <summary>
+        /// Gets the place of the selection in the document the user works on.
+        /// </summary>
+        public PictureRange Range
+        {
+            get { return new PictureRange(this.application.ActiveDocument.SelectionRange); }
+        }
+
+        /// <summary>
+        /// Gets the picture selected in the document the user works on; null when there is none.
+        /// </summary>
+        public DocumentPicture SelectedPicture
+        {
+            get { return ToDocumentPicture(this.application.ActiveDocument.SelectedPicture); }
         }
 
         /// <summary>
@@ -129,6 +152,74 @@ namespace Microsoft.TridentWordAddIn.Common
             }
         }
 
+        /// <summary>
+        /// Links the association's job to the document: keeps in the document's store the workflow's
+        /// package taken from the server (for a workflow referred to on the server, the connection
+        /// to it instead) and the contents of the job's outputs, which the panes read from there in
+        /// either case, and adds the association, with the picture's thumbnail, to the model. Runs
+        /// on a worker thread, in a model transaction.
+        /// </summary>
+        public void AssociateWorkflow(string documentKey, Workflow workflow, WorkflowAssociation association, ITridentServer server)
+        {
+            Word.Document document = this.GetDocument(documentKey);
+            Model model = this.GetModelByDocumentKey(documentKey);
+            if (workflow.Linked)
+            {
+                workflow.LinkedConnection = (TridentConnection)server.CurrentTridentConnection.Clone();
+            }
+            else
+            {
+                this.ReportProgress(documentKey, "Downloading workflow " + workflow.Name + "...");
+                StoreFile(document, model, workflow.Id, server.DownloadWorkflow(workflow.Id));
+            }
+
+            model.Workflows[workflow.Id] = workflow;
+            foreach (ShallowJobOutput output in association.Job.Outputs)
+            {
+                this.ReportProgress(documentKey, "Downloading output " + output.Name + "...");
+                StoreFile(document, model, output.Id, server.GetJobOutputById(output.Id).Contents);
+            }
+
+            association.WorkflowId = workflow.Id;
+            association.LocalId = Guid.NewGuid();
+            association.RerunJob = new RerunJob();
+            if (association.Picture != null)
+            {
+                association.ThumbnailImage = new Bitmap(document.Pictures.Find(picture => picture.Key == association.Picture.Key).Image, 64, 64);
+            }
+
+            model.WorkflowAssociations.Add(association);
+            this.ReportProgress(documentKey, "Workflow associated");
+        }
+
+        /// <summary>
+        /// Returns whether the document is protected, telling the user so when it is.
+        /// </summary>
+        public bool CheckDocumentProtection(string documentKey)
+        {
+            bool isProtected = this.GetDocument(documentKey).Protected;
+            if (isProtected)
+            {
+                MessageBoxHelper.ShowDefault("The document is protected. Unprotect it to change its workflow associations.", MessageBoxIcon.Warning);
+            }
+
+            return isProtected;
+        }
+
+        /// <summary>
+        /// Inserts at the range a link, named after the association, to its workflow and job.
+        /// </summary>
+        public void InsertTridentLink(string documentKey, PictureRange range, WorkflowAssociation association)
+        {
+            string address = string.Format("trident:workflow/{0}/job/{1}", association.WorkflowId, association.Job.Id);
+            this.GetDocument(documentKey).AddHyperlink(range.Range, address, association.Name);
+        }
+
+        public bool IsTransactionActive(string documentKey)
+        {
+            return this.transactionSnapshots.ContainsKey(documentKey);
+        }
+
         public void BeginModelTransaction(string documentKey)
         {
             this.transactionSnapshots[documentKey] = Serialize(this.GetModelByDocumentKey(documentKey));
@@ -158,11 +249,29 @@ namespace Microsoft.TridentWordAddIn.Common
         public void ConnectionChanged(bool isDefault, ConnectionOperation operation)
         {
             this.UserData.Save();
+            if (this.OnConnectionChanged != null)
+            {
+                this.OnConnectionChanged(this, EventArgs.Empty);
+            }
         }
 
         internal Word.Document GetDocument(string documentKey)
         {
             return this.application.Documents.Find(document => document.FullName == documentKey);
+        }
+
+        /// <summary>
+        /// Keeps the contents in the document's store as the module of this id.
+        /// </summary>
+        private static void StoreFile(Word.Document document, Model model, Guid id, byte[] contents)
+        {
+            document.Store[id.ToString()] = contents;
+            model.Modules[id] = new Module { File = new StoredFile { Guid = id, Length = contents.Length } };
+        }
+
+        private static DocumentPicture ToDocumentPicture(Word.Picture picture)
+        {
+            return picture == null ? null : new DocumentPicture { Key = picture.Key, AppendixPicture = picture.Appendix };
         }
 
         private static byte[] Serialize(Model model)
@@ -187,8 +296,15 @@ namespace Microsoft.TridentWordAddIn.Common
             Word.Document document = (Word.Document)sender;
             if (this.OnPictureSelectionChanged != null)
             {
-                DocumentPicture picture = document.SelectedPicture == null ? null : new DocumentPicture { Key = document.SelectedPicture.Key };
-                this.OnPictureSelectionChanged(this, new PictureSelectionChangedEventArgs(document.FullName, picture));
+                this.OnPictureSelectionChanged(this, new PictureSelectionChangedEventArgs(document.FullName, ToDocumentPicture(document.SelectedPicture)));
+            }
+        }
+
+        private void ReportProgress(string documentKey, string statusMessage)
+        {
+            if (this.AssociationProgress != null)
+            {
+                this.AssociationProgress(this, new ProgressEventArgs(documentKey, statusMessage));
             }
         }
 

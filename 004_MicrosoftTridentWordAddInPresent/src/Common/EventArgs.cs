@@ -48,6 +48,49 @@ namespace Microsoft.TridentWordAddIn.Common
     }
 
     /// <summary>
+    /// Raised while the add-in works for a document: what it does now.
+    /// </summary>
+    public class ProgressEventArgs : BaseEventArgs
+    {
+        public ProgressEventArgs(string documentKey, string statusMessage)
+            : base(documentKey)
+        {
+            this.StatusMessage = statusMessage;
+        }
+
+        public string StatusMessage { get; private set; }
+    }
+
+    /// <summary>
+    /// Raised when another job (or none) is selected: the job and its workflow.
+    /// </summary>
+    public class SelectedJobChangedEventArgs : EventArgs
+    {
+        public SelectedJobChangedEventArgs(WorkflowJob job, Workflow workflow)
+        {
+            this.Job = job;
+            this.Workflow = workflow;
+        }
+
+        public WorkflowJob Job { get; private set; }
+
+        public Workflow Workflow { get; private set; }
+    }
+
+    /// <summary>
+    /// Raised when a list of jobs was loaded again: how many it lists.
+    /// </summary>
+    public class JobsUpdatedEventArgs : EventArgs
+    {
+        public JobsUpdatedEventArgs(int count)
+        {
+            this.Count = count;
+        }
+
+        public int Count { get; private set; }
+    }
+
+    /// <summary>
     /// Raised when a connection field is checked: the message to show beside it (empty when it is
     /// valid) and the kind of control it is, "TextBox" or "ComboBox".
     /// </summary>

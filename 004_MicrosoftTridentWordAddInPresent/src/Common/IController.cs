@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Microsoft.TridentWordAddIn.Server;
 
 namespace Microsoft.TridentWordAddIn.Common
 {
@@ -14,6 +15,16 @@ namespace Microsoft.TridentWordAddIn.Common
         event EventHandler<PictureSelectionChangedEventArgs> OnPictureSelectionChanged;
 
         event EventHandler<BaseEventArgs> OnDocumentClosing;
+
+        /// <summary>
+        /// Raised, on the worker thread, at each step of AssociateWorkflow.
+        /// </summary>
+        event EventHandler<ProgressEventArgs> AssociationProgress;
+
+        /// <summary>
+        /// Raised when a connection was added, edited or made the current one.
+        /// </summary>
+        event EventHandler OnConnectionChanged;
 
         /// <summary>
         /// Gets the files stored in the documents.
@@ -33,6 +44,16 @@ namespace Microsoft.TridentWordAddIn.Common
 
         string CurrentConnectionName { get; }
 
+        /// <summary>
+        /// Gets the place of the selection in the document the user works on.
+        /// </summary>
+        PictureRange Range { get; }
+
+        /// <summary>
+        /// Gets the picture selected in the document the user works on; null when there is none.
+        /// </summary>
+        DocumentPicture SelectedPicture { get; }
+
         ICollection<WorkflowAssociation> GetAllWorkflowAssociations(string documentKey);
 
         Model GetModelByDocumentKey(string documentKey);
@@ -46,6 +67,27 @@ namespace Microsoft.TridentWordAddIn.Common
         /// Tells every pane that the associations of the document changed, at this picture.
         /// </summary>
         void AssociationChanged(string documentKey, DocumentPicture picture);
+
+        /// <summary>
+        /// Links the association's job to the document: keeps the workflow (unless it is referred to
+        /// on the server) and the job's outputs in the document and adds the association.
+        /// </summary>
+        void AssociateWorkflow(string documentKey, Workflow workflow, WorkflowAssociation association, ITridentServer server);
+
+        /// <summary>
+        /// Returns whether the document is protected, telling the user so when it is.
+        /// </summary>
+        bool CheckDocumentProtection(string documentKey);
+
+        /// <summary>
+        /// Inserts at the range a link to the association's workflow and job.
+        /// </summary>
+        void InsertTridentLink(string documentKey, PictureRange range, WorkflowAssociation association);
+
+        /// <summary>
+        /// Returns whether a model transaction is open for the document.
+        /// </summary>
+        bool IsTransactionActive(string documentKey);
 
         /// <summary>
         /// Remembers the model as it is, for a rollback.

@@ -1,7 +1,13 @@
+using System;
 using System.Windows.Forms;
 
 namespace Microsoft.TridentWordAddIn.Common
 {
+    /// <summary>
+    /// Shows an exception's message over a window; posted to the UI thread by a worker.
+    /// </summary>
+    public delegate void ShowMessageDelegate(Exception exception, IWin32Window owner);
+
     /// <summary>
     /// The add-in's message boxes, all under one caption.
     /// </summary>
@@ -22,6 +28,11 @@ namespace Microsoft.TridentWordAddIn.Common
         public static DialogResult ShowYesNo(string message)
         {
             return MessageBox.Show(message, Caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+        }
+
+        public static void ShowException(Exception exception, IWin32Window owner)
+        {
+            MessageBox.Show(owner, exception.Message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }

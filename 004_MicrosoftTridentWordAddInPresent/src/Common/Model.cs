@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace Microsoft.TridentWordAddIn.Common
@@ -77,9 +78,18 @@ namespace Microsoft.TridentWordAddIn.Common
         public long Length { get; set; }
     }
 
+    /// <summary>
+    /// A workflow of the registry: its activities and their parameters.
+    /// </summary>
     [Serializable]
-    public class Workflow
+    public class Workflow : ICloneable
     {
+        public Workflow()
+        {
+            this.Activities = new List<WorkflowActivity>();
+            this.Parameters = new List<WorkflowParameter>();
+        }
+
         public Guid Id { get; set; }
 
         public string Name { get; set; }
@@ -88,8 +98,66 @@ namespace Microsoft.TridentWordAddIn.Common
         /// True when the document refers to the workflow on its server instead of storing it.
         /// </summary>
         public bool Linked { get; set; }
+
+        /// <summary>
+        /// Gets or sets the connection to the server that holds a linked workflow.
+        /// </summary>
+        public TridentConnection LinkedConnection { get; set; }
+
+        public List<WorkflowActivity> Activities { get; private set; }
+
+        /// <summary>
+        /// Gets the parameters of all the activities.
+        /// </summary>
+        public List<WorkflowParameter> Parameters { get; private set; }
+
+        /// <summary>
+        /// Returns the parameters of the activity of this name.
+        /// </summary>
+        public List<WorkflowParameter> GetActivityParameters(string activityName)
+        {
+            return this.Parameters.Where(parameter => parameter.BelongsToActivity == activityName).ToList();
+        }
+
+        /// <summary>
+        /// Returns a copy whose own settings (such as Linked) change apart from this one's.
+        /// </summary>
+        public object Clone()
+        {
+            return this.MemberwiseClone();
+        }
     }
 
+    /// <summary>
+    /// A step of a workflow.
+    /// </summary>
+    [Serializable]
+    public class WorkflowActivity
+    {
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name shown to the user.
+        /// </summary>
+        public string Label { get; set; }
+    }
+
+    /// <summary>
+    /// An input or output of an activity of a workflow.
+    /// </summary>
+    [Serializable]
+    public class WorkflowParameter
+    {
+        public string Name { get; set; }
+
+        public string BelongsToActivity { get; set; }
+
+        public bool IsInput { get; set; }
+    }
+
+    /// <summary>
+    /// A run of a workflow and its outputs.
+    /// </summary>
     [Serializable]
     public class WorkflowJob
     {
@@ -97,6 +165,12 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             this.Outputs = new List<ShallowJobOutput>();
         }
+
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public Guid WorkflowId { get; set; }
 
         public List<ShallowJobOutput> Outputs { get; private set; }
     }
@@ -113,12 +187,43 @@ namespace Microsoft.TridentWordAddIn.Common
     }
 
     /// <summary>
+    /// An output of a job with its contents.
+    /// </summary>
+    public class JobOutput
+    {
+        public Guid Id { get; set; }
+
+        public byte[] Contents { get; set; }
+    }
+
+    /// <summary>
+    /// A later run of an association's workflow; it has no job until one is submitted.
+    /// </summary>
+    [Serializable]
+    public class RerunJob
+    {
+        public RerunJob()
+        {
+            this.Job = new WorkflowJob();
+        }
+
+        public WorkflowJob Job { get; set; }
+    }
+
+    /// <summary>
     /// Links a picture of the document to a workflow job.
     /// </summary>
     [Serializable]
     public class WorkflowAssociation
     {
         public string Name { get; set; }
+
+        public string Annotation { get; set; }
+
+        /// <summary>
+        /// Gets or sets the id that tells the association from the others of its document.
+        /// </summary>
+        public Guid LocalId { get; set; }
 
         public WorkflowJob Job { get; set; }
 
@@ -127,6 +232,8 @@ namespace Microsoft.TridentWordAddIn.Common
         public Guid WorkflowId { get; set; }
 
         public Image ThumbnailImage { get; set; }
+
+        public RerunJob RerunJob { get; set; }
     }
 
     /// <summary>
@@ -136,6 +243,12 @@ namespace Microsoft.TridentWordAddIn.Common
     public class DocumentPicture
     {
         public string Key { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the picture is a job's result that the add-in inserted in the
+        /// document's appendix.
+        /// </summary>
+        public bool AppendixPicture { get; set; }
 
         public override bool Equals(object obj)
         {
@@ -176,5 +289,18 @@ namespace Microsoft.TridentWordAddIn.Common
     {
         Workflow,
         Intermediate
+    }
+
+    /// <summary>
+    /// A place in a document, where the add-in inserts a link.
+    /// </summary>
+    public class PictureRange
+    {
+        internal PictureRange(Word.Range range)
+        {
+            this.Range = range;
+        }
+
+        internal Word.Range Range { get; private set; }
     }
 }

@@ -31,6 +31,8 @@ namespace Microsoft.TridentWordAddIn.Common
     /// </summary>
     public enum TaskPaneKey
     {
-        Dashboard
+        Dashboard,
+        AssociateWorkflow,
+        PublishDocument
     }
 }

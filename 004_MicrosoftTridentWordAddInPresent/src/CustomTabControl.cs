@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace Microsoft.TridentWordAddIn.Presentation
+{
+    /// <summary>
+    /// The tab control of the task panes.
+    /// </summary>
+    public class CustomTabControl : TabControl
+    {
+    }
+}
