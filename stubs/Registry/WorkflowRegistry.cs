@@ -224,6 +224,11 @@ namespace Stubs.Registry
         /// </summary>
         [XmlAttribute]
         public bool Interactive { get; set; }
+        /// <summary>
+        /// True once the workflow was deleted: its jobs stay, but it is listed and rerun no more.
+        /// </summary>
+        [XmlAttribute]
+        public bool Deleted { get; set; }
         [XmlElement("Activity")]
         public List<Activity> Activities { get; set; } = new List<Activity>();
     }

@@ -161,7 +161,7 @@ namespace Stubs.Service
 
         private static LeftPaneModel Pane(string name, IEnumerable<Workflow> workflows)
         {
-            return new LeftPaneModel { Name = name, Workflows = workflows.Select(workflow => new WorkflowModel { Id = workflow.Id, Name = workflow.Name }).ToList() };
+            return new LeftPaneModel { Name = name, Workflows = workflows.Where(workflow => !workflow.Deleted).Select(workflow => new WorkflowModel { Id = workflow.Id, Name = workflow.Name }).ToList() };
         }
 
         private static JobDetails Details(Job job)
