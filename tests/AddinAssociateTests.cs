@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -17,26 +16,9 @@ namespace Tests
     /// stand-in's SQL server, used as a user would: pick a job, name it, Save.
     /// </summary>
     [Collection("Word")]
-    public class AddinAssociateTests
+    public class AddinAssociateTests : AddinRegistryDocument
     {
         private static readonly Guid SalinityReport = new Guid("5c1f1e0a-8d4b-4b7e-9f5a-1a2b3c4d5e01");
-
-        private readonly Word.Application application = OpenDocument("a.png", "b.png");
-
-        private readonly ThisAddIn addIn;
-
-        private readonly IController controller;
-
-        private readonly string documentKey;
-
-        public AddinAssociateTests()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
-            this.addIn = Start(this.application);
-            this.controller = Controller.Instance(null);
-            this.controller.CurrentConnection = new TridentConnection { Name = "Lab", SourceName = "SQL Server", SqlParameters = new TridentSqlConnectionParameters { ServerName = "TRIDENTSQL", IsTrusted = true, DatabaseName = "TridentRegistry" } };
-            this.documentKey = this.application.ActiveDocument.FullName;
-        }
 
         [Fact]
         public void SaveKeepsTheJobWithThePictureAndTheDashboardListsIt()

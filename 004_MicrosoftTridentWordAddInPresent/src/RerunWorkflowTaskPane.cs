@@ -630,7 +630,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 splitContainerMiddle.SplitterDistance = (int)(this.Height * 0.44);
 
                 //set the distance of bottom spliter distance,so that transfer and done buttons appears completely.
-                splitContainerBottom.SplitterDistance = (int)(Height * 0.15);
+                splitContainerBottom.SplitterDistance = splitContainerBottom.Height - statusStrip.Height - splitContainerBottom.SplitterWidth;
             }
             else
             {

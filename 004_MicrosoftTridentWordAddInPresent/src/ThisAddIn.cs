@@ -17,12 +17,18 @@ namespace Microsoft.TridentWordAddIn.Presentation
         private Word.Application application;
 
         /// <summary>
+        /// Gets the start class the word processor loaded, for the add-in's commands.
+        /// </summary>
+        internal static ThisAddIn Current { get; private set; }
+
+        /// <summary>
         /// Called by the word processor once it has opened its document.
         /// </summary>
         /// <param name="application">The host application.</param>
         public void Startup(Word.Application application)
         {
             this.application = application;
+            Current = this;
             Controller.Instance(application);
         }
 
@@ -50,6 +56,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
         public void ShowPublishDocument()
         {
             this.ShowTaskPane(TaskPaneKey.PublishDocument);
+        }
+
+        /// <summary>
+        /// Ribbon callback of the Rerun Workflow button: the pane that reruns an association's
+        /// workflow with new parameters.
+        /// </summary>
+        public void ShowRerunWorkflow()
+        {
+            new RerunWorkflowCommand(Controller.Instance(null)).Invoke(true);
         }
 
         /// <summary>
@@ -105,6 +120,10 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     case TaskPaneKey.PublishDocument:
                         control = new AssociateWorkflowTaskPane { AssociationMode = key };
                         title = key == TaskPaneKey.PublishDocument ? "Publish Document" : "Associate Workflow";
+                        break;
+                    case TaskPaneKey.RerunWorkflow:
+                        control = new RerunWorkflowTaskPane();
+                        title = "Rerun Workflow";
                         break;
                 }
 

@@ -22,6 +22,7 @@ namespace Word
             new[] { "Dashboard", "ShowDashboard" },
             new[] { "Associate Workflow", "ShowAssociateWorkflow" },
             new[] { "Publish Document", "ShowPublishDocument" },
+            new[] { "Rerun Workflow", "ShowRerunWorkflow" },
             new[] { "New Connection...", "NewConnection" },
             new[] { "Edit Connection...", "EditConnection" },
         };

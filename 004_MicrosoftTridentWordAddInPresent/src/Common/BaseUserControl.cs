@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Microsoft.TridentWordAddIn.Server;
 
 namespace Microsoft.TridentWordAddIn.Common
 {
@@ -21,6 +22,11 @@ namespace Microsoft.TridentWordAddIn.Common
         /// Gets the key of the document the pane was created for.
         /// </summary>
         public string DocumentKey { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the server the pane works with.
+        /// </summary>
+        public ITridentServer Server { get; set; }
 
         /// <summary>
         /// Takes the controller and the active document; runs before InitializeComponent, so it

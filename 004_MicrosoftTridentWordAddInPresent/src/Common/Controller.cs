@@ -30,6 +30,7 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             this.application = application;
             this.DataStore = new DataStore(this);
+            this.ServerBroker = new ServerBroker();
             foreach (Word.Document document in application.Documents)
             {
                 document.SelectionChanged += new EventHandler(this.Document_SelectionChanged);
@@ -47,7 +48,13 @@ namespace Microsoft.TridentWordAddIn.Common
 
         public event EventHandler OnConnectionChanged;
 
+        public event EventHandler<RerunCompletedEventArgs> OnRerunCompleted;
+
+        public event EventHandler<RerunCompletedEventArgs> OnRerunClicked;
+
         public DataStore DataStore { get; private set; }
+
+        public ServerBroker ServerBroker { get; private set; }
 
         /// <summary>
         /// Gets what is kept for the user between starts, read on first use.
@@ -79,6 +86,15 @@ namespace Microsoft.TridentWordAddIn.Common
         public string CurrentConnectionName
         {
             get { return this.UserData.CurrentConnectionName; }
+        }
+
+        /// <summary>
+        /// Gets a server reached through the current connection (its connection null when there is
+        /// none).
+        /// </summary>
+        public ITridentServer Server
+        {
+            get { return new TridentServer { CurrentTridentConnection = this.CurrentConnection }; }
         }
 
         /// <summary>
@@ -235,6 +251,31 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             this.models[documentKey] = Deserialize(this.transactionSnapshots[documentKey]);
             this.transactionSnapshots.Remove(documentKey);
+        }
+
+        /// <summary>
+        /// Submits a rerun of a workflow to the server and returns the job's id; Guid.Empty when
+        /// the server refuses it, its workflow having been deleted there.
+        /// </summary>
+        public Guid SumbitJob(ITridentServer server, RerunWorkflowInformation information)
+        {
+            return server.IsWorkflowDeleted(information.Workflow.Id) ? Guid.Empty : server.SubmitJob(information);
+        }
+
+        public void RerunCompleted(string documentKey, WorkflowAssociation association)
+        {
+            if (this.OnRerunCompleted != null)
+            {
+                this.OnRerunCompleted(this, new RerunCompletedEventArgs(documentKey, association));
+            }
+        }
+
+        public void RerunClicked(string documentKey, WorkflowAssociation association)
+        {
+            if (this.OnRerunClicked != null)
+            {
+                this.OnRerunClicked(this, new RerunCompletedEventArgs(documentKey, association));
+            }
         }
 
         public void RemoveConnection(string connectionName)

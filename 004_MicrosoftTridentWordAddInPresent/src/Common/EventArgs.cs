@@ -62,6 +62,21 @@ namespace Microsoft.TridentWordAddIn.Common
     }
 
     /// <summary>
+    /// Raised about an association of a document that is rerun: once its rerun job was submitted
+    /// (OnRerunCompleted), or when the user asked to rerun it (OnRerunClicked).
+    /// </summary>
+    public class RerunCompletedEventArgs : BaseEventArgs
+    {
+        public RerunCompletedEventArgs(string documentKey, WorkflowAssociation association)
+            : base(documentKey)
+        {
+            this.Association = association;
+        }
+
+        public WorkflowAssociation Association { get; private set; }
+    }
+
+    /// <summary>
     /// Raised when another job (or none) is selected: the job and its workflow.
     /// </summary>
     public class SelectedJobChangedEventArgs : EventArgs

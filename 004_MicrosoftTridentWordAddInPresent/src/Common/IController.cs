@@ -27,6 +27,16 @@ namespace Microsoft.TridentWordAddIn.Common
         event EventHandler OnConnectionChanged;
 
         /// <summary>
+        /// Raised once a rerun of an association was submitted, its RerunJob holding the job.
+        /// </summary>
+        event EventHandler<RerunCompletedEventArgs> OnRerunCompleted;
+
+        /// <summary>
+        /// Raised when the user asks to rerun an association: the Rerun pane selects it.
+        /// </summary>
+        event EventHandler<RerunCompletedEventArgs> OnRerunClicked;
+
+        /// <summary>
         /// Gets the files stored in the documents.
         /// </summary>
         DataStore DataStore { get; }
@@ -43,6 +53,17 @@ namespace Microsoft.TridentWordAddIn.Common
         TridentConnection CurrentConnection { get; set; }
 
         string CurrentConnectionName { get; }
+
+        /// <summary>
+        /// Gets a server reached through the current connection (its connection null when there is
+        /// none).
+        /// </summary>
+        ITridentServer Server { get; }
+
+        /// <summary>
+        /// Gets what hands out servers whose connection was tested.
+        /// </summary>
+        ServerBroker ServerBroker { get; }
 
         /// <summary>
         /// Gets the place of the selection in the document the user works on.
@@ -103,6 +124,23 @@ namespace Microsoft.TridentWordAddIn.Common
         /// Drops the changes: the model is again as it was at the beginning of the transaction.
         /// </summary>
         void RollbackModelTransaction(string documentKey);
+
+        /// <summary>
+        /// Submits a rerun of a workflow to the server and returns the job's id; Guid.Empty when
+        /// the server refuses it. Throws NoRecordFoundException when the server holds no such
+        /// workflow and DatabaseException when the registry fails to keep the job.
+        /// </summary>
+        Guid SumbitJob(ITridentServer server, RerunWorkflowInformation information);
+
+        /// <summary>
+        /// Tells every pane that a rerun of the association was submitted.
+        /// </summary>
+        void RerunCompleted(string documentKey, WorkflowAssociation association);
+
+        /// <summary>
+        /// Tells the Rerun pane that the user asked to rerun the association.
+        /// </summary>
+        void RerunClicked(string documentKey, WorkflowAssociation association);
 
         /// <summary>
         /// Removes the user's connection of this name; the current connection's name is left as it is.

@@ -30,6 +30,11 @@ namespace Microsoft.TridentWordAddIn.Common
             return MessageBox.Show(message, Caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
         }
 
+        public static void ShowException(Exception exception)
+        {
+            ShowException(exception, null);
+        }
+
         public static void ShowException(Exception exception, IWin32Window owner)
         {
             MessageBox.Show(owner, exception.Message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -153,6 +153,29 @@ namespace Microsoft.TridentWordAddIn.Common
         public string BelongsToActivity { get; set; }
 
         public bool IsInput { get; set; }
+
+        /// <summary>
+        /// Gets or sets the type of the value (such as int or string).
+        /// </summary>
+        public string Type { get; set; }
+
+        /// <summary>
+        /// Gets or sets the value an input takes when a job gives it none.
+        /// </summary>
+        public string DefaultValue { get; set; }
+    }
+
+    /// <summary>
+    /// The value a job gives to an input of one of its workflow's activities.
+    /// </summary>
+    [Serializable]
+    public class JobParameter
+    {
+        public string ActivityName { get; set; }
+
+        public string Name { get; set; }
+
+        public string Value { get; set; }
     }
 
     /// <summary>
@@ -164,6 +187,7 @@ namespace Microsoft.TridentWordAddIn.Common
         public WorkflowJob()
         {
             this.Outputs = new List<ShallowJobOutput>();
+            this.Parameters = new List<JobParameter>();
         }
 
         public Guid Id { get; set; }
@@ -173,6 +197,19 @@ namespace Microsoft.TridentWordAddIn.Common
         public Guid WorkflowId { get; set; }
 
         public List<ShallowJobOutput> Outputs { get; private set; }
+
+        /// <summary>
+        /// Gets the values the job gave to its workflow's inputs.
+        /// </summary>
+        public List<JobParameter> Parameters { get; private set; }
+
+        /// <summary>
+        /// Returns the value the job gave to this input of this activity; null when it gave none.
+        /// </summary>
+        public JobParameter GetParameter(string activityName, string name)
+        {
+            return this.Parameters.Find(parameter => parameter.ActivityName == activityName && parameter.Name == name);
+        }
     }
 
     /// <summary>
@@ -208,6 +245,11 @@ namespace Microsoft.TridentWordAddIn.Common
         }
 
         public WorkflowJob Job { get; set; }
+
+        /// <summary>
+        /// Gets or sets the connection to the server the job was submitted to.
+        /// </summary>
+        public TridentConnection Connection { get; set; }
     }
 
     /// <summary>

@@ -33,6 +33,7 @@ namespace Microsoft.TridentWordAddIn.Common
     {
         Dashboard,
         AssociateWorkflow,
-        PublishDocument
+        PublishDocument,
+        RerunWorkflow
     }
 }

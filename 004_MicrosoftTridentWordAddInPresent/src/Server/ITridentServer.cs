@@ -34,5 +34,49 @@ namespace Microsoft.TridentWordAddIn.Server
         /// Returns the output of this id with its contents.
         /// </summary>
         JobOutput GetJobOutputById(Guid outputId);
+
+        /// <summary>
+        /// Returns the names of the machines jobs run on.
+        /// </summary>
+        List<string> GetMachineNames();
+
+        /// <summary>
+        /// Returns whether the workflow was deleted on the server; false when it holds no such
+        /// workflow.
+        /// </summary>
+        bool IsWorkflowDeleted(Guid workflowId);
+
+        /// <summary>
+        /// Returns whether the workflow holds an activity that needs an interactive machine.
+        /// </summary>
+        bool IsWorkflowIntractive(Guid workflowId);
+
+        /// <summary>
+        /// Returns whether the machine of this name is interactive.
+        /// </summary>
+        bool IsMachineIntractive(string machineName);
+
+        /// <summary>
+        /// Starts a job of the workflow with the information's name, machine and input values and
+        /// returns its id. Throws NoRecordFoundException when the server holds no such workflow
+        /// and DatabaseException when the registry does not take the job.
+        /// </summary>
+        Guid SubmitJob(RerunWorkflowInformation information);
+
+        /// <summary>
+        /// Returns the state of the job (such as Running or Completed); finished tells whether
+        /// it has ended.
+        /// </summary>
+        string JobState(Guid jobId, out bool finished);
+
+        /// <summary>
+        /// Stops the running job.
+        /// </summary>
+        void TerminateJob(Guid jobId);
+
+        /// <summary>
+        /// Returns the job of this id with its input values and outputs.
+        /// </summary>
+        WorkflowJob GetJobById(Guid jobId);
     }
 }

@@ -40,12 +40,7 @@ namespace Microsoft.TridentWordAddIn.Server
         /// </summary>
         public List<WorkflowJob> GetCompletedJobs()
         {
-            return Open(this.CurrentTridentConnection).Jobs.Where(job => job.Status == "Completed").Select(job =>
-            {
-                WorkflowJob workflowJob = new WorkflowJob { Id = job.Id, Name = job.Name, WorkflowId = job.WorkflowId };
-                workflowJob.Outputs.AddRange(job.Outputs.Select(output => new ShallowJobOutput { Id = output.Id, Name = output.Name }));
-                return workflowJob;
-            }).ToList();
+            return Open(this.CurrentTridentConnection).Jobs.Where(job => job.Status == "Completed").Select(ToWorkflowJob).ToList();
         }
 
         /// <summary>
@@ -64,7 +59,7 @@ namespace Microsoft.TridentWordAddIn.Server
             foreach (Activity activity in found.Activities)
             {
                 workflow.Activities.Add(new WorkflowActivity { Name = activity.Name, Label = activity.Label });
-                workflow.Parameters.AddRange(activity.Parameters.Select(parameter => new WorkflowParameter { Name = parameter.Name, BelongsToActivity = activity.Name, IsInput = parameter.IsInput }));
+                workflow.Parameters.AddRange(activity.Parameters.Select(parameter => new WorkflowParameter { Name = parameter.Name, BelongsToActivity = activity.Name, IsInput = parameter.IsInput, Type = parameter.Type, DefaultValue = parameter.DefaultValue }));
             }
 
             return workflow;
@@ -103,8 +98,115 @@ namespace Microsoft.TridentWordAddIn.Server
             return new Common.JobOutput { Id = found.Id, Contents = found.Contents };
         }
 
+        /// <summary>
+        /// Returns the names of the machines jobs run on.
+        /// </summary>
+        public List<string> GetMachineNames()
+        {
+            return Open(this.CurrentTridentConnection).Machines.Select(machine => machine.Name).ToList();
+        }
+
+        /// <summary>
+        /// Returns whether the workflow was deleted on the server; false when it holds no such
+        /// workflow.
+        /// </summary>
+        public bool IsWorkflowDeleted(Guid workflowId)
+        {
+            Stubs.Registry.Workflow found = Open(this.CurrentTridentConnection).FindWorkflow(workflowId);
+            return found != null && found.Deleted;
+        }
+
+        /// <summary>
+        /// Returns whether the workflow holds an activity that needs an interactive machine.
+        /// </summary>
+        public bool IsWorkflowIntractive(Guid workflowId)
+        {
+            Stubs.Registry.Workflow found = Open(this.CurrentTridentConnection).FindWorkflow(workflowId);
+            return found != null && found.Interactive;
+        }
+
+        /// <summary>
+        /// Returns whether the machine of this name is interactive.
+        /// </summary>
+        public bool IsMachineIntractive(string machineName)
+        {
+            return Open(this.CurrentTridentConnection).Machines.Exists(machine => machine.Name == machineName && machine.Interactive);
+        }
+
+        /// <summary>
+        /// Starts a job of the workflow with the information's name, machine and input values and
+        /// returns its id. Throws NoRecordFoundException when the registry holds no such workflow
+        /// and DatabaseException when it does not take the job.
+        /// </summary>
+        public Guid SubmitJob(RerunWorkflowInformation information)
+        {
+            WorkflowRegistry registry = Open(this.CurrentTridentConnection);
+            if (registry.FindWorkflow(information.Workflow.Id) == null)
+            {
+                throw new NoRecordFoundException(string.Format("The registry holds no workflow {0}.", information.Workflow.Id));
+            }
+
+            try
+            {
+                return registry.Submit(information.Workflow.Id, information.MachineName, information.JobName, information.Parameters
+                    .Select(parameter => new Stubs.Registry.JobParameter { ActivityName = parameter.ActivityName, Name = parameter.Name, Value = parameter.Value }).ToList()).Id;
+            }
+            catch (ArgumentException exception)
+            {
+                throw new DatabaseException(exception.Message, exception);
+            }
+        }
+
+        /// <summary>
+        /// Polls the job and returns its state: Running, Completed or Terminated; finished is true
+        /// once it is no longer Running.
+        /// </summary>
+        public string JobState(Guid jobId, out bool finished)
+        {
+            string state = ExistingJob(Open(this.CurrentTridentConnection).Poll(jobId), jobId).Status;
+            finished = state != "Running";
+            return state;
+        }
+
+        /// <summary>
+        /// Stops the running job; it makes no outputs.
+        /// </summary>
+        public void TerminateJob(Guid jobId)
+        {
+            Open(this.CurrentTridentConnection).Terminate(jobId);
+        }
+
+        /// <summary>
+        /// Returns the job of this id with its input values and outputs.
+        /// </summary>
+        public WorkflowJob GetJobById(Guid jobId)
+        {
+            return ToWorkflowJob(ExistingJob(Open(this.CurrentTridentConnection).FindJob(jobId), jobId));
+        }
+
         public void Dispose()
         {
+        }
+
+        /// <summary>
+        /// Returns the job found; throws NoRecordFoundException when none was.
+        /// </summary>
+        private static Job ExistingJob(Job found, Guid jobId)
+        {
+            if (found == null)
+            {
+                throw new NoRecordFoundException(string.Format("The registry holds no job {0}.", jobId));
+            }
+
+            return found;
+        }
+
+        private static WorkflowJob ToWorkflowJob(Job job)
+        {
+            WorkflowJob workflowJob = new WorkflowJob { Id = job.Id, Name = job.Name, WorkflowId = job.WorkflowId };
+            workflowJob.Outputs.AddRange(job.Outputs.Select(output => new ShallowJobOutput { Id = output.Id, Name = output.Name }));
+            workflowJob.Parameters.AddRange(job.Parameters.Select(parameter => new Common.JobParameter { ActivityName = parameter.ActivityName, Name = parameter.Name, Value = parameter.Value }));
+            return workflowJob;
         }
 
         /// <summary>
