@@ -1,6 +1,7 @@
 // Stand-in for the workflow registry: in the real product a SQL Server database behind the
 // workflow system's own data layer, which cannot be had here. An in-memory store of users,
-// machines, workflow categories with their workflows (activities holding parameters) and jobs,
+// machines, workflow categories with their workflows (activities holding parameters, outputs
+// among them that are data products) and jobs with who scheduled them,
 // loaded from Registry.xml beside this assembly, and the data servers a connection of the add-in
 // reaches (a SQL server with its databases, a cloud database, a storage bucket, the web service).
 // A submitted job runs as a plain stand-in: it is Running, and Completed after a few polls, with
@@ -145,6 +146,7 @@ namespace Stubs.Registry
                         Id = Guid.NewGuid(),
                         Name = output.Name,
                         Type = output.Type,
+                        DataProduct = output.DataProduct,
                         Contents = Encoding.UTF8.GetBytes(activity.Name + "." + output.Name + " of job " + job.Name
                             + " on " + job.MachineName + Environment.NewLine + values)
                     });
@@ -259,6 +261,12 @@ namespace Stubs.Registry
         public bool IsInput { get; set; }
         [XmlAttribute]
         public string DefaultValue { get; set; }
+        /// <summary>
+        /// True for an output that is a data product an activity makes, not an output of the
+        /// workflow.
+        /// </summary>
+        [XmlAttribute]
+        public bool DataProduct { get; set; }
     }
 
     public class Job
@@ -271,6 +279,11 @@ namespace Stubs.Registry
         public string MachineName { get; set; }
         [XmlAttribute]
         public string Name { get; set; }
+        /// <summary>
+        /// The user who scheduled the job.
+        /// </summary>
+        [XmlAttribute]
+        public string ScheduledBy { get; set; }
         [XmlElement("Parameter")]
         public List<JobParameter> Parameters { get; set; } = new List<JobParameter>();
         /// <summary>
@@ -307,6 +320,8 @@ namespace Stubs.Registry
         /// </summary>
         [XmlAttribute]
         public string Type { get; set; }
+        [XmlAttribute]
+        public bool DataProduct { get; set; }
         [XmlIgnore]
         public byte[] Contents { get; set; }
         /// <summary>

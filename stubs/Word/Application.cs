@@ -1,5 +1,6 @@
 // Stand-in for the word processor that hosts the add-in: a plain object model
-// of the running program, its document, the document's pictures and links and the add-in's data parts.
+// of the running program, its document, the document's pictures, links and paragraphs and the
+// add-in's data parts.
 // It is not the real program; it holds only what the add-in calls.
 using System;
 using System.Collections.Generic;
@@ -42,9 +43,9 @@ namespace Word
     }
 
     /// <summary>
-    /// A document: its pictures in order, the selected one, the links between them, a protection
-    /// flag and a store of named data parts that are saved with the document, where an add-in
-    /// keeps its data.
+    /// A document: its pictures in order, the selected one, the links and paragraphs between them,
+    /// a protection flag and a store of named data parts that are saved with the document, where
+    /// an add-in keeps its data.
     /// </summary>
     public class Document
     {
@@ -54,6 +55,7 @@ namespace Word
             this.Pictures = new List<Picture>();
             this.Store = new Dictionary<string, byte[]>();
             this.Hyperlinks = new List<Hyperlink>();
+            this.Paragraphs = new List<Paragraph>();
             foreach (string file in pictureFiles)
             {
                 this.Pictures.Add(new Picture(Path.GetFileName(file), Image.FromFile(file)));
@@ -65,7 +67,7 @@ namespace Word
         public event EventHandler BeforeClose;
 
         /// <summary>
-        /// Raised when a link was inserted.
+        /// Raised when a link, a paragraph or a picture was inserted.
         /// </summary>
         public event EventHandler ContentChanged;
 
@@ -80,6 +82,8 @@ namespace Word
         public Dictionary<string, byte[]> Store { get; private set; }
 
         public List<Hyperlink> Hyperlinks { get; private set; }
+
+        public List<Paragraph> Paragraphs { get; private set; }
 
         /// <summary>
         /// Gets the place of the selection: after the selected picture, or at the end of the
@@ -97,12 +101,35 @@ namespace Word
         {
             Hyperlink hyperlink = new Hyperlink(range, address, textToDisplay);
             this.Hyperlinks.Add(hyperlink);
-            if (this.ContentChanged != null)
-            {
-                this.ContentChanged(this, EventArgs.Empty);
-            }
-
+            this.OnContentChanged();
             return hyperlink;
+        }
+
+        /// <summary>
+        /// Adds a paragraph of text at the end of the document.
+        /// </summary>
+        public Paragraph AddParagraph(string text)
+        {
+            return this.Add(new Paragraph(new Range(this.Pictures.Count), text, null));
+        }
+
+        /// <summary>
+        /// Embeds the file at the end of the document, in a paragraph of its own.
+        /// </summary>
+        public Paragraph AddEmbeddedFile(string fileName)
+        {
+            return this.Add(new Paragraph(new Range(this.Pictures.Count), Path.GetFileName(fileName), File.ReadAllBytes(fileName)));
+        }
+
+        /// <summary>
+        /// Adds the picture file at the end of the document.
+        /// </summary>
+        public Picture AddPicture(string fileName)
+        {
+            Picture picture = new Picture(Path.GetFileName(fileName), Image.FromFile(fileName));
+            this.Pictures.Add(picture);
+            this.OnContentChanged();
+            return picture;
         }
 
         /// <summary>
@@ -114,6 +141,21 @@ namespace Word
             if (this.SelectionChanged != null)
             {
                 this.SelectionChanged(this, EventArgs.Empty);
+            }
+        }
+
+        private Paragraph Add(Paragraph paragraph)
+        {
+            this.Paragraphs.Add(paragraph);
+            this.OnContentChanged();
+            return paragraph;
+        }
+
+        private void OnContentChanged()
+        {
+            if (this.ContentChanged != null)
+            {
+                this.ContentChanged(this, EventArgs.Empty);
             }
         }
 
@@ -181,5 +223,28 @@ namespace Word
         public string Address { get; private set; }
 
         public string TextToDisplay { get; private set; }
+    }
+
+    /// <summary>
+    /// A paragraph of the document: its text, or the name of the file embedded in it with the
+    /// file's contents; and its place.
+    /// </summary>
+    public class Paragraph
+    {
+        public Paragraph(Range range, string text, byte[] embeddedFile)
+        {
+            this.Range = range;
+            this.Text = text;
+            this.EmbeddedFile = embeddedFile;
+        }
+
+        public Range Range { get; private set; }
+
+        public string Text { get; private set; }
+
+        /// <summary>
+        /// Gets the contents of the embedded file; null for a paragraph of text.
+        /// </summary>
+        public byte[] EmbeddedFile { get; private set; }
     }
 }

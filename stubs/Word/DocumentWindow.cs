@@ -1,5 +1,5 @@
-// Stand-in for the word processor's window: the document's pictures and links one below the
-// other, a menu, and the task panes docked around them. Not the real program.
+// Stand-in for the word processor's window: the document's pictures, links and paragraphs one
+// below the other, a menu, and the task panes docked around them. Not the real program.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -61,7 +61,8 @@ namespace Word
 
         /// <summary>
         /// Lays out the document's items in their order: each picture is shown at most 480 wide
-        /// and selected by a click; each link after the pictures before its range.
+        /// and selected by a click; each link, then each paragraph (an embedded file as its name
+        /// in a frame), after the pictures before its range.
         /// </summary>
         private void ShowDocument()
         {
@@ -77,6 +78,17 @@ namespace Word
                     link.Tag = hyperlink;
                     new ToolTip().SetToolTip(link, hyperlink.Address);
                     this.documentView.Controls.Add(link);
+                }
+
+                foreach (Paragraph paragraph in this.document.Paragraphs.FindAll(text => text.Range.Start == position))
+                {
+                    Label label = new Label();
+                    label.Text = paragraph.Text;
+                    label.AutoSize = true;
+                    label.MaximumSize = new Size(480, 0);
+                    label.Margin = new Padding(20, 4, 20, 4);
+                    label.BorderStyle = paragraph.EmbeddedFile == null ? BorderStyle.None : BorderStyle.FixedSingle;
+                    this.documentView.Controls.Add(label);
                 }
 
                 if (position == this.document.Pictures.Count)

@@ -23,6 +23,7 @@ namespace Word
             new[] { "Associate Workflow", "ShowAssociateWorkflow" },
             new[] { "Publish Document", "ShowPublishDocument" },
             new[] { "Rerun Workflow", "ShowRerunWorkflow" },
+            new[] { "View Associated Workflows", "ShowViewAssociatedWorkflows" },
             new[] { "New Connection...", "NewConnection" },
             new[] { "Edit Connection...", "EditConnection" },
         };
