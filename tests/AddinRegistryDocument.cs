@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.TridentWordAddIn.Common;
 using Microsoft.TridentWordAddIn.Presentation;
+using Microsoft.TridentWordAddIn.Server;
 using static Tests.AddinDashboardTests;
 
 namespace Tests
@@ -27,6 +29,21 @@ namespace Tests
             this.controller = Controller.Instance(null);
             this.controller.CurrentConnection = new TridentConnection { Name = "Lab", SourceName = "SQL Server", SqlParameters = new TridentSqlConnectionParameters { ServerName = "TRIDENTSQL", IsTrusted = true, DatabaseName = "TridentRegistry" } };
             this.documentKey = this.application.ActiveDocument.FullName;
+        }
+
+        /// <summary>
+        /// Links the completed job of this name to the document (to the picture of this key, if
+        /// one is given), as the Associate pane does.
+        /// </summary>
+        protected WorkflowAssociation Associate(string jobName, string pictureKey = null)
+        {
+            using (ITridentServer server = new TridentServer { CurrentTridentConnection = this.controller.CurrentConnection })
+            {
+                WorkflowJob job = server.GetCompletedJobs().Single(candidate => candidate.Name == jobName);
+                WorkflowAssociation association = new WorkflowAssociation { Name = jobName, Job = job, Picture = pictureKey == null ? null : new DocumentPicture { Key = pictureKey } };
+                this.controller.AssociateWorkflow(this.documentKey, server.GetWorkflowById(job.WorkflowId), association, server);
+                return association;
+            }
         }
     }
 }

@@ -157,20 +157,6 @@ namespace Tests
             return states;
         }
 
-        /// <summary>
-        /// Links the completed job of this name to the document, as the Associate pane does.
-        /// </summary>
-        private WorkflowAssociation Associate(string jobName)
-        {
-            using (ITridentServer server = new TridentServer { CurrentTridentConnection = this.controller.CurrentConnection })
-            {
-                WorkflowJob job = server.GetCompletedJobs().Single(candidate => candidate.Name == jobName);
-                WorkflowAssociation association = new WorkflowAssociation { Name = jobName, Job = job };
-                this.controller.AssociateWorkflow(this.documentKey, server.GetWorkflowById(job.WorkflowId), association, server);
-                return association;
-            }
-        }
-
         private Control OpenPane()
         {
             Control pane = this.addIn.ShowTaskPane(TaskPaneKey.RerunWorkflow).Control;

@@ -68,6 +68,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
         }
 
         /// <summary>
+        /// Ribbon callback of the View Associated Workflows button: the pane that shows the
+        /// associations of the selected picture, their jobs' outputs and parameters.
+        /// </summary>
+        public void ShowViewAssociatedWorkflows()
+        {
+            this.ShowTaskPane(TaskPaneKey.ViewAssociatedWorkflows);
+        }
+
+        /// <summary>
         /// Ribbon callback of the New Connection button: the connection dialog for a new connection.
         /// </summary>
         public void NewConnection()
@@ -124,6 +133,10 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     case TaskPaneKey.RerunWorkflow:
                         control = new RerunWorkflowTaskPane();
                         title = "Rerun Workflow";
+                        break;
+                    case TaskPaneKey.ViewAssociatedWorkflows:
+                        control = new ViewAssociatedWorkflowsTaskPane();
+                        title = "View Associated Workflows";
                         break;
                 }
 

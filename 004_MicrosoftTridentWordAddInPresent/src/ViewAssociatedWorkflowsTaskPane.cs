@@ -374,8 +374,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
         {
             IEnumerable<ShallowJobOutput> dataProducts = results.Where(output => output.IsDataProduct);
             IEnumerable<ShallowJobOutput> workflowOutputs = results.Where(output => !output.IsDataProduct);
-            ctrWorkflowOutput.UpdateResult(dataProducts.ToList());
-            ctrDataProductOutput.UpdateResult(workflowOutputs.ToList());
+            ctrWorkflowOutput.UpdateResult(workflowOutputs.ToList());
+            ctrDataProductOutput.UpdateResult(dataProducts.ToList());
         }
 
         private void ShowOriginalJobResult(WorkflowJob job)
@@ -592,7 +592,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 }
             }
 
-            return parameters.Distinct();
+            return parameters.Distinct().ToList();
         }
 
         private void lvWorkflowAssociations_SelectedIndexChanged(object sender, EventArgs e)
@@ -707,7 +707,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 {
                     for (int i = 0; i < e.Associations.Count; i++)
                     {
-                        if (e.Associations[i].Picture.Key.Compare(e.Picture.Key))
+                        if (e.Picture.Equals(e.Associations[i].Picture))
                         {
                             this.workflowAssociationList.Add(e.Associations[i]);
                         }

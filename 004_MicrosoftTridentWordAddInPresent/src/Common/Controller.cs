@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
 using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Server;
 
@@ -140,6 +141,83 @@ namespace Microsoft.TridentWordAddIn.Common
             return this.GetModelByDocumentKey(documentKey).WorkflowAssociations;
         }
 
+        /// <summary>
+        /// Returns the associations of the picture; none for no picture.
+        /// </summary>
+        public ICollection<WorkflowAssociation> GetAllWorkflowAssociations(string documentKey, DocumentPicture picture)
+        {
+            return this.GetModelByDocumentKey(documentKey).WorkflowAssociations.FindAll(association => picture != null && picture.Equals(association.Picture));
+        }
+
+        public Workflow WorkflowById(string documentKey, Guid workflowId)
+        {
+            return this.GetModelByDocumentKey(documentKey).Workflows[workflowId];
+        }
+
+        /// <summary>
+        /// Removes the association, and from the document the workflow and outputs that no other
+        /// association needs, and tells every pane.
+        /// </summary>
+        public void DeleteWorkflowAssociation(string documentKey, Guid localId)
+        {
+            Word.Document document = this.GetDocument(documentKey);
+            Model model = this.GetModelByDocumentKey(documentKey);
+            WorkflowAssociation association = model.WorkflowAssociations.Find(candidate => candidate.LocalId == localId);
+            model.WorkflowAssociations.Remove(association);
+            if (!model.WorkflowAssociations.Exists(other => other.WorkflowId == association.WorkflowId))
+            {
+                model.Workflows.Remove(association.WorkflowId);
+                RemoveFile(document, model, association.WorkflowId);
+            }
+
+            foreach (ShallowJobOutput output in association.Job.Outputs)
+            {
+                if (!model.WorkflowAssociations.Exists(other => other.Job.Outputs.Exists(kept => kept.Id == output.Id)))
+                {
+                    RemoveFile(document, model, output.Id);
+                }
+            }
+
+            this.AssociationChanged(documentKey, association.Picture);
+        }
+
+        /// <summary>
+        /// Inserts results of a job at the end of the document the user works on, as an appendix
+        /// entry: a paragraph naming the association, the run, who scheduled it, the comment and
+        /// the parameters, then the results: a picture (marked as an appendix picture) for an
+        /// image, else each file embedded.
+        /// </summary>
+        public void AddAppendixEntry(AppendixResult appendixResult)
+        {
+            Word.Document document = this.application.ActiveDocument;
+            StringBuilder text = new StringBuilder("Appendix: " + appendixResult.AssociationName);
+            text.AppendFormat(
+                "{0}{1} of the {2}, scheduled by {3}",
+                Environment.NewLine,
+                appendixResult.OutputType == OutputType.DataProduct ? "Data products" : "Workflow outputs",
+                appendixResult.IsOriginal ? "original run" : "rerun",
+                appendixResult.ScheduledBy);
+            if (!appendixResult.Comment.IsNullOrEmpty())
+            {
+                text.Append(Environment.NewLine + appendixResult.Comment);
+            }
+
+            AppendParameters(text, "Input parameters", appendixResult.RequiredInputParameters);
+            AppendParameters(text, "Output parameters", appendixResult.RequiredOutputParameters);
+            document.AddParagraph(text.ToString());
+            foreach (string path in appendixResult.ResultFilePaths)
+            {
+                if (appendixResult.IsImage)
+                {
+                    document.AddPicture(path).Appendix = true;
+                }
+                else
+                {
+                    document.AddEmbeddedFile(path);
+                }
+            }
+        }
+
         public Model GetModelByDocumentKey(string documentKey)
         {
             Model model;
@@ -159,8 +237,17 @@ namespace Microsoft.TridentWordAddIn.Common
             document.Select(document.Pictures.Find(picture => picture.Key == pictureKey));
         }
 
+        /// <summary>
+        /// Raises OnAssociationChanged; a change made outside a model transaction is written to
+        /// the document's store at once.
+        /// </summary>
         public void AssociationChanged(string documentKey, DocumentPicture picture)
         {
+            if (!this.IsTransactionActive(documentKey))
+            {
+                this.GetDocument(documentKey).Store[ModelPartName] = Serialize(this.GetModelByDocumentKey(documentKey));
+            }
+
             if (this.OnAssociationChanged != null)
             {
                 IList<WorkflowAssociation> associations = new List<WorkflowAssociation>(this.GetAllWorkflowAssociations(documentKey));
@@ -308,6 +395,30 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             document.Store[id.ToString()] = contents;
             model.Modules[id] = new Module { File = new StoredFile { Guid = id, Length = contents.Length } };
+        }
+
+        /// <summary>
+        /// Removes the module of this id and its file from the document's store.
+        /// </summary>
+        private static void RemoveFile(Word.Document document, Model model, Guid id)
+        {
+            model.Modules.Remove(id);
+            document.Store.Remove(id.ToString());
+        }
+
+        /// <summary>
+        /// Appends the parameters under their heading, one a line, when there are any.
+        /// </summary>
+        private static void AppendParameters(StringBuilder text, string heading, IList<AppendixParameter> parameters)
+        {
+            if (parameters.Count > 0)
+            {
+                text.Append(Environment.NewLine + heading + ":");
+                foreach (AppendixParameter parameter in parameters)
+                {
+                    text.Append(Environment.NewLine + "    " + parameter.Name + (parameter.Value == null ? string.Empty : " = " + parameter.Value));
+                }
+            }
         }
 
         private static DocumentPicture ToDocumentPicture(Word.Picture picture)

@@ -106,6 +106,22 @@ namespace Microsoft.TridentWordAddIn.Common
     }
 
     /// <summary>
+    /// Raised about a job's output the user chose: its name and its kind.
+    /// </summary>
+    public class SelectedFileEventArgs : EventArgs
+    {
+        public SelectedFileEventArgs(string fileName, OutputType outPutType)
+        {
+            this.FileName = fileName;
+            this.OutPutType = outPutType;
+        }
+
+        public string FileName { get; private set; }
+
+        public OutputType OutPutType { get; private set; }
+    }
+
+    /// <summary>
     /// Raised when a connection field is checked: the message to show beside it (empty when it is
     /// valid) and the kind of control it is, "TextBox" or "ComboBox".
     /// </summary>

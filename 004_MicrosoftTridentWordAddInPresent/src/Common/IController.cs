@@ -77,6 +77,28 @@ namespace Microsoft.TridentWordAddIn.Common
 
         ICollection<WorkflowAssociation> GetAllWorkflowAssociations(string documentKey);
 
+        /// <summary>
+        /// Returns the associations of the picture; none for no picture.
+        /// </summary>
+        ICollection<WorkflowAssociation> GetAllWorkflowAssociations(string documentKey, DocumentPicture picture);
+
+        /// <summary>
+        /// Returns the document's workflow of this id; null when the document has none.
+        /// </summary>
+        Workflow WorkflowById(string documentKey, Guid workflowId);
+
+        /// <summary>
+        /// Removes the association of this local id, with the workflow and outputs no other
+        /// association needs, and tells every pane.
+        /// </summary>
+        void DeleteWorkflowAssociation(string documentKey, Guid localId);
+
+        /// <summary>
+        /// Inserts results of a job at the end of the document the user works on, as an appendix
+        /// entry.
+        /// </summary>
+        void AddAppendixEntry(AppendixResult appendixResult);
+
         Model GetModelByDocumentKey(string documentKey);
 
         /// <summary>
@@ -85,7 +107,8 @@ namespace Microsoft.TridentWordAddIn.Common
         void SelectPictureByDocument(string documentKey, string pictureKey);
 
         /// <summary>
-        /// Tells every pane that the associations of the document changed, at this picture.
+        /// Tells every pane that the associations of the document changed, at this picture; a
+        /// change made outside a model transaction is written to the document's store.
         /// </summary>
         void AssociationChanged(string documentKey, DocumentPicture picture);
 

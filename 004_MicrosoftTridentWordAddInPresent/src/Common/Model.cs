@@ -140,6 +140,11 @@ namespace Microsoft.TridentWordAddIn.Common
         /// Gets or sets the name shown to the user.
         /// </summary>
         public string Label { get; set; }
+
+        /// <summary>
+        /// Gets or sets the activity's parameters, where a pane lists them by activity.
+        /// </summary>
+        public List<WorkflowParameter> Parameters { get; set; }
     }
 
     /// <summary>
@@ -196,6 +201,24 @@ namespace Microsoft.TridentWordAddIn.Common
 
         public Guid WorkflowId { get; set; }
 
+        /// <summary>
+        /// Gets or sets the state of the job as the registry last gave it.
+        /// </summary>
+        public WorkflowJobStatus Status { get; set; }
+
+        /// <summary>
+        /// Gets the id shown to the user.
+        /// </summary>
+        public string DisplayId
+        {
+            get { return this.Id.ToString(); }
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the user who scheduled the job.
+        /// </summary>
+        public string ScheduledBy { get; set; }
+
         public List<ShallowJobOutput> Outputs { get; private set; }
 
         /// <summary>
@@ -210,6 +233,35 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             return this.Parameters.Find(parameter => parameter.ActivityName == activityName && parameter.Name == name);
         }
+
+        /// <summary>
+        /// Returns the file name of the job's output of this id: its name and extension.
+        /// </summary>
+        public string GetWorkflowOutputFileName(Guid outputId)
+        {
+            ShallowJobOutput output = this.Outputs.Find(candidate => candidate.Id == outputId);
+            return output.Name + output.Extension;
+        }
+    }
+
+    /// <summary>
+    /// The state of a job.
+    /// </summary>
+    public enum WorkflowJobStatus
+    {
+        Running,
+        Completed,
+        PartiallyCompleted,
+        Failed
+    }
+
+    /// <summary>
+    /// The kind of a job's output: an output of the workflow, or a data product an activity made.
+    /// </summary>
+    public enum OutputType
+    {
+        WorkflowOutput,
+        DataProduct
     }
 
     /// <summary>
@@ -221,6 +273,17 @@ namespace Microsoft.TridentWordAddIn.Common
         public Guid Id { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the extension of the output's file, with its dot (such as ".txt").
+        /// </summary>
+        public string Extension { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the output is a data product an activity made rather than an
+        /// output of the workflow.
+        /// </summary>
+        public bool IsDataProduct { get; set; }
     }
 
     /// <summary>
@@ -242,14 +305,55 @@ namespace Microsoft.TridentWordAddIn.Common
         public RerunJob()
         {
             this.Job = new WorkflowJob();
+            this.PromptForReconnect = true;
         }
 
         public WorkflowJob Job { get; set; }
 
         /// <summary>
+        /// Gets the id of the job; Guid.Empty until one is submitted.
+        /// </summary>
+        public Guid JobId
+        {
+            get { return this.Job.Id; }
+        }
+
+        /// <summary>
+        /// Gets the state of the job as the registry last gave it.
+        /// </summary>
+        public WorkflowJobStatus JobStatus
+        {
+            get { return this.Job.Status; }
+        }
+
+        /// <summary>
         /// Gets or sets the connection to the server the job was submitted to.
         /// </summary>
         public TridentConnection Connection { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the server of the job is to be reached again; cleared once it
+        /// could not be.
+        /// </summary>
+        public bool PromptForReconnect { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the finished job was found to have outputs.
+        /// </summary>
+        public bool IsOutputPresent { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether outputs of the job were inserted in the document.
+        /// </summary>
+        public bool ResultInserted { get; set; }
+
+        /// <summary>
+        /// Returns the file name of the job's output of this id: its name and extension.
+        /// </summary>
+        public string GetJobOutputFileName(Guid outputId)
+        {
+            return this.Job.GetWorkflowOutputFileName(outputId);
+        }
     }
 
     /// <summary>

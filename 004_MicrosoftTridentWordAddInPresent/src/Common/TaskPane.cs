@@ -34,6 +34,7 @@ namespace Microsoft.TridentWordAddIn.Common
         Dashboard,
         AssociateWorkflow,
         PublishDocument,
-        RerunWorkflow
+        RerunWorkflow,
+        ViewAssociatedWorkflows
     }
 }

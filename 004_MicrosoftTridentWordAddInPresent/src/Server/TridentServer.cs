@@ -134,9 +134,10 @@ namespace Microsoft.TridentWordAddIn.Server
         }
 
         /// <summary>
-        /// Starts a job of the workflow with the information's name, machine and input values and
-        /// returns its id. Throws NoRecordFoundException when the registry holds no such workflow
-        /// and DatabaseException when it does not take the job.
+        /// Starts a job of the workflow with the information's name, machine and input values,
+        /// scheduled by the user of this program, and returns its id. Throws
+        /// NoRecordFoundException when the registry holds no such workflow and DatabaseException
+        /// when it does not take the job.
         /// </summary>
         public Guid SubmitJob(RerunWorkflowInformation information)
         {
@@ -148,8 +149,10 @@ namespace Microsoft.TridentWordAddIn.Server
 
             try
             {
-                return registry.Submit(information.Workflow.Id, information.MachineName, information.JobName, information.Parameters
-                    .Select(parameter => new Stubs.Registry.JobParameter { ActivityName = parameter.ActivityName, Name = parameter.Name, Value = parameter.Value }).ToList()).Id;
+                Job job = registry.Submit(information.Workflow.Id, information.MachineName, information.JobName, information.Parameters
+                    .Select(parameter => new Stubs.Registry.JobParameter { ActivityName = parameter.ActivityName, Name = parameter.Name, Value = parameter.Value }).ToList());
+                job.ScheduledBy = Environment.UserName;
+                return job.Id;
             }
             catch (ArgumentException exception)
             {
@@ -203,8 +206,10 @@ namespace Microsoft.TridentWordAddIn.Server
 
         private static WorkflowJob ToWorkflowJob(Job job)
         {
-            WorkflowJob workflowJob = new WorkflowJob { Id = job.Id, Name = job.Name, WorkflowId = job.WorkflowId };
-            workflowJob.Outputs.AddRange(job.Outputs.Select(output => new ShallowJobOutput { Id = output.Id, Name = output.Name }));
+            // A terminated job is one that failed to give its outputs.
+            WorkflowJobStatus status = job.Status == "Terminated" ? WorkflowJobStatus.Failed : (WorkflowJobStatus)Enum.Parse(typeof(WorkflowJobStatus), job.Status);
+            WorkflowJob workflowJob = new WorkflowJob { Id = job.Id, Name = job.Name, WorkflowId = job.WorkflowId, Status = status, ScheduledBy = job.ScheduledBy };
+            workflowJob.Outputs.AddRange(job.Outputs.Select(output => new ShallowJobOutput { Id = output.Id, Name = output.Name, Extension = "." + output.Type, IsDataProduct = output.DataProduct }));
             workflowJob.Parameters.AddRange(job.Parameters.Select(parameter => new Common.JobParameter { ActivityName = parameter.ActivityName, Name = parameter.Name, Value = parameter.Value }));
             return workflowJob;
         }
