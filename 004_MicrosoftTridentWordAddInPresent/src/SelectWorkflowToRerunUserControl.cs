@@ -75,11 +75,13 @@ namespace Microsoft.TridentWordAddIn.Presentation
         }
 
         /// <summary>
-        /// Lists the document's associations again, the one selected before staying selected.
+        /// Lists the document's associations again, the one selected before staying selected
+        /// without being announced again, so the pane keeps the user's edits.
         /// </summary>
         private void RefreshAssociations()
         {
             Guid selectedId = this.selectedLocalId;
+            this.lvAssociations.SelectedIndexChanged -= this.lvAssociations_SelectedIndexChanged;
             this.lvAssociations.Items.Clear();
             foreach (WorkflowAssociation association in this.ControllerInstance.GetAllWorkflowAssociations(this.DocumentKey))
             {
@@ -89,13 +91,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 item.Selected = association.LocalId == selectedId;
             }
 
+            this.lvAssociations.SelectedIndexChanged += this.lvAssociations_SelectedIndexChanged;
+
             if (this.OnAssociationListUpdated != null)
             {
                 this.OnAssociationListUpdated(this, new JobsUpdatedEventArgs(this.lvAssociations.Items.Count));
             }
 
-            // Clearing the list dropped the selection.
-            if (this.lvAssociations.SelectedItems.Count == 0)
+            // The association selected before is gone.
+            if (this.lvAssociations.SelectedItems.Count == 0 && selectedId != Guid.Empty)
             {
                 this.lvAssociations_SelectedIndexChanged(this.lvAssociations, EventArgs.Empty);
             }
@@ -127,9 +131,13 @@ namespace Microsoft.TridentWordAddIn.Presentation
         {
             if (e.DocumentKey == this.DocumentKey)
             {
+                // The list selects one item at a time: selecting this one deselects the others.
                 foreach (ListViewItem item in this.lvAssociations.Items)
                 {
-                    item.Selected = ((WorkflowAssociation)item.Tag).LocalId == e.Association.LocalId;
+                    if (((WorkflowAssociation)item.Tag).LocalId == e.Association.LocalId)
+                    {
+                        item.Selected = true;
+                    }
                 }
             }
         }
