@@ -78,7 +78,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
             {
                 errorMessage = ResourceFetcher.GetString("AssociationNameBlank");
             }
-            else if (this.controller.GetAllWorkflowAssociations(this.documentKey).Any(other => other != this.association && other.Name == this.AssociationName))
+            else if (this.controller.GetAllWorkflowAssociations(this.documentKey).Any(other => other.LocalId != this.association.LocalId && other.Name == this.AssociationName))
             {
                 errorMessage = string.Format(ResourceFetcher.GetString("AssociationByNameAlreadyExists"), this.AssociationName);
             }
