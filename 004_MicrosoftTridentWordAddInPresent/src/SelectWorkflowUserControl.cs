@@ -15,7 +15,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
         #region Private Fields
 
         /// <summary>
-        /// The workflows of the jobs listed, by id.
+        /// The workflows of the jobs listed, by id, read once for each connection.
         /// </summary>
         private readonly Dictionary<Guid, Workflow> workflows = new Dictionary<Guid, Workflow>();
 
@@ -117,12 +117,11 @@ namespace Microsoft.TridentWordAddIn.Presentation
         }
 
         /// <summary>
-        /// Reads the completed jobs and their workflows through the current connection; none when
-        /// there is no connection or it fails, which the user is told.
+        /// Reads the completed jobs, and the workflows not read yet, through the current
+        /// connection; none when there is no connection or it fails, which the user is told.
         /// </summary>
         private List<WorkflowJob> LoadJobs()
         {
-            this.workflows.Clear();
             TridentConnection connection = this.ControllerInstance.CurrentConnection;
             this.lblConnection.Text = connection == null ? "No connection to a workflow registry" : "Completed jobs on " + connection.Name;
             if (connection == null)
@@ -173,6 +172,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
         private void Controller_OnConnectionChanged(object sender, EventArgs e)
         {
+            this.workflows.Clear();
             this.RefreshJobs(true);
         }
 
