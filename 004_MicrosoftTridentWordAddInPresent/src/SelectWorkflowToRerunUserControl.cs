@@ -111,7 +111,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
             this.selectedLocalId = association == null ? Guid.Empty : association.LocalId;
             if (this.OnSelectedAssociationChanged != null)
             {
-                Workflow workflow = association == null ? null : this.ControllerInstance.GetModelByDocumentKey(this.DocumentKey).Workflows[association.WorkflowId];
+                Workflow workflow = association == null ? null : this.ControllerInstance.WorkflowById(this.DocumentKey, association.WorkflowId);
                 this.OnSelectedAssociationChanged(this, new SelectedJobChangedEventArgs(association == null ? null : association.Job, workflow));
             }
         }
