@@ -131,9 +131,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
             try
             {
-                using (ITridentServer server = new TridentServer())
+                using (ITridentServer server = this.ControllerInstance.Server)
                 {
-                    server.CurrentTridentConnection = connection;
                     List<WorkflowJob> jobs = server.GetCompletedJobs();
                     foreach (WorkflowJob job in jobs)
                     {
