@@ -4,7 +4,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
 {
     /// <summary>
     /// Shows the Rerun pane of the document the user works on, through the add-in's start class;
-    /// the ribbon's Rerun Workflow button and the View pane's Rerun button call it.
+    /// the View pane's Rerun button calls it.
     /// </summary>
     public class RerunWorkflowCommand
     {

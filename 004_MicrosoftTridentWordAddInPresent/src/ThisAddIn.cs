@@ -64,7 +64,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
         /// </summary>
         public void ShowRerunWorkflow()
         {
-            new RerunWorkflowCommand(Controller.Instance(null)).Invoke(true);
+            this.ShowTaskPane(TaskPaneKey.RerunWorkflow);
         }
 
         /// <summary>
