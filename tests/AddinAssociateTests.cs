@@ -139,6 +139,7 @@ namespace Tests
                 Assert.Empty(model.WorkflowAssociations);
                 Assert.Empty(model.Workflows);
                 Assert.Empty(model.Modules);
+                Assert.DoesNotContain(SalinityReport.ToString(), this.application.ActiveDocument.Store.Keys);
                 Assert.Equal("Workflow association failed", Find<StatusStrip>(pane, "statusStrip").Items[0].Text);
             }
             finally

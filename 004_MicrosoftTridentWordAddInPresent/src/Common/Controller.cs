@@ -25,6 +25,8 @@ namespace Microsoft.TridentWordAddIn.Common
 
         private readonly Dictionary<string, byte[]> transactionSnapshots = new Dictionary<string, byte[]>();
 
+        private readonly Dictionary<string, Dictionary<string, byte[]>> storeSnapshots = new Dictionary<string, Dictionary<string, byte[]>>();
+
         private UserData userData;
 
         private Controller(Word.Application application)
@@ -326,11 +328,13 @@ namespace Microsoft.TridentWordAddIn.Common
         public void BeginModelTransaction(string documentKey)
         {
             this.transactionSnapshots[documentKey] = Serialize(this.GetModelByDocumentKey(documentKey));
+            this.storeSnapshots[documentKey] = new Dictionary<string, byte[]>(this.GetDocument(documentKey).Store);
         }
 
         public void CommitModelTransaction(string documentKey)
         {
             this.transactionSnapshots.Remove(documentKey);
+            this.storeSnapshots.Remove(documentKey);
             this.GetDocument(documentKey).Store[ModelPartName] = Serialize(this.GetModelByDocumentKey(documentKey));
         }
 
@@ -338,6 +342,14 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             this.models[documentKey] = Deserialize(this.transactionSnapshots[documentKey]);
             this.transactionSnapshots.Remove(documentKey);
+            Dictionary<string, byte[]> store = this.GetDocument(documentKey).Store;
+            store.Clear();
+            foreach (KeyValuePair<string, byte[]> file in this.storeSnapshots[documentKey])
+            {
+                store.Add(file.Key, file.Value);
+            }
+
+            this.storeSnapshots.Remove(documentKey);
         }
 
         /// <summary>

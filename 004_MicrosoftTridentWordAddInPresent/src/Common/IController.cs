@@ -134,7 +134,7 @@ namespace Microsoft.TridentWordAddIn.Common
         bool IsTransactionActive(string documentKey);
 
         /// <summary>
-        /// Remembers the model as it is, for a rollback.
+        /// Remembers the model and the files of the document's store as they are, for a rollback.
         /// </summary>
         void BeginModelTransaction(string documentKey);
 
@@ -144,7 +144,8 @@ namespace Microsoft.TridentWordAddIn.Common
         void CommitModelTransaction(string documentKey);
 
         /// <summary>
-        /// Drops the changes: the model is again as it was at the beginning of the transaction.
+        /// Drops the changes: the model and the document's store are again as they were at the
+        /// beginning of the transaction.
         /// </summary>
         void RollbackModelTransaction(string documentKey);
 
