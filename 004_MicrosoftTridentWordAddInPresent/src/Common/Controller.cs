@@ -354,11 +354,11 @@ namespace Microsoft.TridentWordAddIn.Common
 
         /// <summary>
         /// Submits a rerun of a workflow to the server and returns the job's id; Guid.Empty when
-        /// the server refuses it, its workflow having been deleted there.
+        /// the server refuses it.
         /// </summary>
         public Guid SumbitJob(ITridentServer server, RerunWorkflowInformation information)
         {
-            return server.IsWorkflowDeleted(information.Workflow.Id) ? Guid.Empty : server.SubmitJob(information);
+            return server.SubmitJob(information);
         }
 
         public void RerunCompleted(string documentKey, WorkflowAssociation association)

@@ -58,8 +58,9 @@ namespace Microsoft.TridentWordAddIn.Server
 
         /// <summary>
         /// Starts a job of the workflow with the information's name, machine and input values and
-        /// returns its id. Throws NoRecordFoundException when the server holds no such workflow
-        /// and DatabaseException when the registry does not take the job.
+        /// returns its id; Guid.Empty when the server refuses it, the workflow having been deleted
+        /// there. Throws NoRecordFoundException when the server holds no such workflow and
+        /// DatabaseException when the registry does not take the job.
         /// </summary>
         Guid SubmitJob(RerunWorkflowInformation information);
 

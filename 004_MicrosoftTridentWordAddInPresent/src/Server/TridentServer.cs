@@ -135,16 +135,22 @@ namespace Microsoft.TridentWordAddIn.Server
 
         /// <summary>
         /// Starts a job of the workflow with the information's name, machine and input values,
-        /// scheduled by the user of this program, and returns its id. Throws
-        /// NoRecordFoundException when the registry holds no such workflow and DatabaseException
-        /// when it does not take the job.
+        /// scheduled by the user of this program, and returns its id; Guid.Empty when the registry
+        /// refuses it, the workflow having been deleted there. Throws NoRecordFoundException when
+        /// the registry holds no such workflow and DatabaseException when it does not take the job.
         /// </summary>
         public Guid SubmitJob(RerunWorkflowInformation information)
         {
             WorkflowRegistry registry = Open(this.CurrentTridentConnection);
-            if (registry.FindWorkflow(information.Workflow.Id) == null)
+            Stubs.Registry.Workflow found = registry.FindWorkflow(information.Workflow.Id);
+            if (found == null)
             {
                 throw new NoRecordFoundException(string.Format("The registry holds no workflow {0}.", information.Workflow.Id));
+            }
+
+            if (found.Deleted)
+            {
+                return Guid.Empty;
             }
 
             try
