@@ -247,7 +247,7 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             if (!this.IsTransactionActive(documentKey))
             {
-                this.GetDocument(documentKey).Store[ModelPartName] = Serialize(this.GetModelByDocumentKey(documentKey));
+                this.SaveModel(documentKey);
             }
 
             if (this.OnAssociationChanged != null)
@@ -335,7 +335,7 @@ namespace Microsoft.TridentWordAddIn.Common
         {
             this.transactionSnapshots.Remove(documentKey);
             this.storeSnapshots.Remove(documentKey);
-            this.GetDocument(documentKey).Store[ModelPartName] = Serialize(this.GetModelByDocumentKey(documentKey));
+            this.SaveModel(documentKey);
         }
 
         public void RollbackModelTransaction(string documentKey)
@@ -453,6 +453,14 @@ namespace Microsoft.TridentWordAddIn.Common
             {
                 return (Model)new BinaryFormatter().Deserialize(stream);
             }
+        }
+
+        /// <summary>
+        /// Writes the document's model to its store.
+        /// </summary>
+        private void SaveModel(string documentKey)
+        {
+            this.GetDocument(documentKey).Store[ModelPartName] = Serialize(this.GetModelByDocumentKey(documentKey));
         }
 
         private void Document_SelectionChanged(object sender, EventArgs e)
