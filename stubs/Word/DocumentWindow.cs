@@ -88,6 +88,7 @@ namespace Word
                     label.MaximumSize = new Size(480, 0);
                     label.Margin = new Padding(20, 4, 20, 4);
                     label.BorderStyle = paragraph.EmbeddedFile == null ? BorderStyle.None : BorderStyle.FixedSingle;
+                    label.Tag = paragraph;
                     this.documentView.Controls.Add(label);
                 }
 
