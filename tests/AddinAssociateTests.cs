@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Common;
 using Microsoft.TridentWordAddIn.Presentation;
@@ -154,13 +153,6 @@ namespace Tests
             Find<ListView>(pane, "lvJobs").Items.Cast<ListViewItem>().Single(item => item.Text == jobName).Selected = true;
         }
 
-        private Control OpenPane(TaskPaneKey key)
-        {
-            Control pane = this.addIn.ShowTaskPane(key).Control;
-            this.application.Window.Show();
-            return pane;
-        }
-
         /// <summary>
         /// Presses Save and pumps the message loop until the association's worker and the pane's
         /// timer have ended its transaction.
@@ -168,14 +160,7 @@ namespace Tests
         private void Save(Control pane)
         {
             Find<Button>(pane, "btnSave").PerformClick();
-            DateTime deadline = DateTime.Now.AddSeconds(20);
-            while (this.controller.IsTransactionActive(this.documentKey) && DateTime.Now < deadline)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-
-            Assert.False(this.controller.IsTransactionActive(this.documentKey));
+            PumpUntil(() => !this.controller.IsTransactionActive(this.documentKey));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Common;
@@ -20,7 +19,7 @@ namespace Tests
         [Fact]
         public void OkStoresANewSqlConnectionAsTheCurrentOneForTheNextStart()
         {
-            ThisAddIn addIn = StartAsNewUser();
+            ThisAddIn addIn = StartAsNewUser(OpenDocument("a.png"));
             string[] databases = null;
             using (ModalForms modal = new ModalForms(form =>
             {
@@ -46,7 +45,7 @@ namespace Tests
         [Fact]
         public void EmptyFieldsAreNamedAndMarkedAndTheFormStaysOpen()
         {
-            ThisAddIn addIn = StartAsNewUser();
+            ThisAddIn addIn = StartAsNewUser(OpenDocument("a.png"));
             string passwordError = null;
             using (ModalForms modal = new ModalForms(
                 form =>
@@ -73,7 +72,7 @@ namespace Tests
         [Fact]
         public void ALoginTheRegistryRefusesKeepsTheFormOpenWithTheError()
         {
-            ThisAddIn addIn = StartAsNewUser();
+            ThisAddIn addIn = StartAsNewUser(OpenDocument("a.png"));
             bool stillOpen = false;
             using (ModalForms modal = new ModalForms(
                 form =>
@@ -99,7 +98,7 @@ namespace Tests
         [Fact]
         public void SavingOverAnExistingNameAsksFirst()
         {
-            ThisAddIn addIn = StartAsNewUser();
+            ThisAddIn addIn = StartAsNewUser(OpenDocument("a.png"));
             IController controller = Controller.Instance(null);
             controller.CurrentConnection = new TridentConnection { Name = "Lab", SourceName = "SQL Server", SqlParameters = new TridentSqlConnectionParameters { ServerName = "OLDSQL", IsTrusted = true, DatabaseName = "Old" } };
             using (ModalForms modal = new ModalForms(
@@ -124,7 +123,7 @@ namespace Tests
         [Fact]
         public void ACredentialNotSavedIsAskedForWhenEditingAfterARestart()
         {
-            ThisAddIn addIn = StartAsNewUser();
+            ThisAddIn addIn = StartAsNewUser(OpenDocument("a.png"));
             using (ModalForms modal = new ModalForms(
                 form =>
                 {
@@ -150,16 +149,6 @@ namespace Tests
             }
 
             Assert.Equal(new[] { "trident", string.Empty, "Credentials are required for this connection." }, shown);
-        }
-
-        /// <summary>
-        /// Starts the add-in on a new document for a user with no data yet: the application-data
-        /// folder (XDG_CONFIG_HOME under Mono) points at a new temporary folder.
-        /// </summary>
-        private static ThisAddIn StartAsNewUser()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
-            return Start(OpenDocument("a.png"));
         }
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace Tests
         /// </summary>
         internal static Word.Application OpenDocument(params string[] pictureNames)
         {
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            string folder = DirectoryHelper.CreateTemporaryDirectory();
             string[] files = pictureNames.Select(name => Path.Combine(folder, name)).ToArray();
             foreach (string file in files)
             {
@@ -102,6 +102,16 @@ namespace Tests
             ThisAddIn addIn = new ThisAddIn();
             addIn.Startup(application);
             return addIn;
+        }
+
+        /// <summary>
+        /// Starts the add-in for a user with no data yet: the application-data folder
+        /// (XDG_CONFIG_HOME under Mono) points at a new temporary folder.
+        /// </summary>
+        internal static ThisAddIn StartAsNewUser(Word.Application application)
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DirectoryHelper.CreateTemporaryDirectory());
+            return Start(application);
         }
 
         internal static T Find<T>(Control parent, string name) where T : Control

@@ -1,9 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Common;
 using Microsoft.TridentWordAddIn.Presentation;
 using Microsoft.TridentWordAddIn.Server;
+using Xunit;
 using static Tests.AddinDashboardTests;
 
 namespace Tests
@@ -24,11 +26,36 @@ namespace Tests
 
         protected AddinRegistryDocument()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
-            this.addIn = Start(this.application);
+            this.addIn = StartAsNewUser(this.application);
             this.controller = Controller.Instance(null);
             this.controller.CurrentConnection = new TridentConnection { Name = "Lab", SourceName = "SQL Server", SqlParameters = new TridentSqlConnectionParameters { ServerName = "TRIDENTSQL", IsTrusted = true, DatabaseName = "TridentRegistry" } };
             this.documentKey = this.application.ActiveDocument.FullName;
+        }
+
+        /// <summary>
+        /// Pumps the message loop, for the panes' workers and timers, until done or the seconds
+        /// have passed; done must then hold.
+        /// </summary>
+        protected static void PumpUntil(Func<bool> done, int seconds = 20)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < deadline)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// Shows the task pane of this key, in the word processor's window.
+        /// </summary>
+        protected Control OpenPane(TaskPaneKey key)
+        {
+            Control pane = this.addIn.ShowTaskPane(key).Control;
+            this.application.Window.Show();
+            return pane;
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Common;
 using Microsoft.TridentWordAddIn.Presentation;
@@ -32,7 +31,7 @@ namespace Tests
             new RerunWorkflowCommand(this.controller).Invoke(true);
             this.controller.RerunClicked(this.documentKey, association);
 
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.RerunWorkflow);
             DataGridView parameters = Find<DataGridView>(pane, "dgvParameters");
             Assert.Equal(new[] { "Station = Pier 3", "Depth = 120" }, parameters.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].Value + " = " + row.Cells[2].Value));
             parameters.Rows[1].Cells[2].Value = "200";
@@ -60,7 +59,7 @@ namespace Tests
             this.Associate("Salinity at Pier 3");
             this.Associate("Plankton at Pier 3");
             this.Associate("Tide table for 2 days");
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.RerunWorkflow);
             string connectionName = this.controller.CurrentConnectionName;
             Action<string> select = name =>
             {
@@ -119,7 +118,7 @@ namespace Tests
         public void TerminateStopsARunningRerun()
         {
             this.Associate("Bases of GATTACAGATTACA");
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.RerunWorkflow);
             Find<ListView>(pane, "lvAssociations").Items[0].Selected = true;
             Find<TextBox>(pane, "txtJobName").Text = "Stopped";
             Find<Button>(pane, "btnRerun").PerformClick();
@@ -142,26 +141,16 @@ namespace Tests
         {
             ToolStripItem status = Find<StatusStrip>(pane, "statusStrip").Items[0];
             List<string> states = new List<string> { status.Text };
-            DateTime deadline = DateTime.Now.AddSeconds(20);
-            while (!done() && DateTime.Now < deadline)
+            PumpUntil(() =>
             {
-                Application.DoEvents();
-                Thread.Sleep(20);
                 if (states.Last() != status.Text)
                 {
                     states.Add(status.Text);
                 }
-            }
 
-            Assert.True(done());
+                return done();
+            });
             return states;
-        }
-
-        private Control OpenPane()
-        {
-            Control pane = this.addIn.ShowTaskPane(TaskPaneKey.RerunWorkflow).Control;
-            this.application.Window.Show();
-            return pane;
         }
 
         /// <summary>

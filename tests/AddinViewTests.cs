@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Threading;
 using System.Windows.Forms;
 using Microsoft.TridentWordAddIn.Common;
 using Microsoft.TridentWordAddIn.Presentation;
@@ -29,7 +28,7 @@ namespace Tests
             this.Associate("Plankton at Pier 3");
             this.Associate("Salinity at Pier 3", "a.png");
             this.Associate("Bases of GATTACAGATTACA", "b.png");
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.ViewAssociatedWorkflows);
 
             // As the Associate pane does once it has saved an association (here after a published
             // one, which has no picture): the pane shows the picture's associations and the
@@ -58,7 +57,7 @@ namespace Tests
         {
             this.Associate("Salinity at Pier 3", "a.png");
             WorkflowAssociation bases = this.Associate("Bases of GATTACAGATTACA", "a.png");
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.ViewAssociatedWorkflows);
             this.Select(0);
             Find<ListView>(pane, "lvWorkflowAssociations").Items[1].Selected = true;
             using (ModalForms modal = new ModalForms(Edit("Salinity at Pier 3", "Figure 3"), ModalForms.Press("OK"), Edit("Base counts", "Figure 3")))
@@ -86,7 +85,7 @@ namespace Tests
         public void SaveWritesTheSelectedOutputsBytesToTheFileTheUserNames()
         {
             this.Associate("Bases of GATTACAGATTACA", "b.png");
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.ViewAssociatedWorkflows);
             this.Select(1);
             Find<TabControl>(pane, "tabctrResults").SelectedIndex = 1;
             OuputUserControl dataProducts = Find<OuputUserControl>(pane, "ctrDataProductOutput");
@@ -125,7 +124,7 @@ namespace Tests
             try
             {
                 this.Associate("Profile of Pier 3", "a.png");
-                Control pane = this.OpenPane();
+                Control pane = this.OpenPane(TaskPaneKey.ViewAssociatedWorkflows);
                 this.Select(0);
                 Find<TabControl>(pane, "tabctrResults").SelectedIndex = 1;
             OuputUserControl dataProducts = Find<OuputUserControl>(pane, "ctrDataProductOutput");
@@ -158,7 +157,7 @@ namespace Tests
         public void TheRerunViewFollowsARunningRerunAndShowsItsOutputsOnceItHasFinished()
         {
             WorkflowAssociation association = this.Associate("Salinity at Pier 3", "a.png");
-            Control pane = this.OpenPane();
+            Control pane = this.OpenPane(TaskPaneKey.ViewAssociatedWorkflows);
             this.Select(0);
             OuputUserControl outputs = Find<OuputUserControl>(pane, "ctrWorkflowOutput");
             Guid original = association.Job.Outputs.Single().Id;
@@ -179,12 +178,7 @@ namespace Tests
             {
             }
 
-            DateTime deadline = DateTime.Now.AddSeconds(10);
-            while (!Find<ListView>(outputs, "lvResults").Visible && DateTime.Now < deadline)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            PumpUntil(() => Find<ListView>(outputs, "lvResults").Visible, 10);
 
             Assert.Equal(new[] { "Report" }, Texts(outputs, "lvResults"));
             Assert.NotEqual(original, association.RerunJob.Job.Outputs.Single().Id);
@@ -221,13 +215,6 @@ namespace Tests
                 form.Controls.OfType<ComboBox>().Single(box => box.Text == offeredName).Text = path;
                 ModalForms.Press("Save")(form);
             };
-        }
-
-        private Control OpenPane()
-        {
-            Control pane = this.addIn.ShowTaskPane(TaskPaneKey.ViewAssociatedWorkflows).Control;
-            this.application.Window.Show();
-            return pane;
         }
 
         private void Select(int picture)
