@@ -77,11 +77,12 @@ namespace VeldaRia {
             set { SetBackgroundColor(value); }
         }
         /// <summary>
-        /// When set, the view handles its own mouse events; otherwise the host passes them in.
+        /// Only stored: the host passes the mouse events in (ProcessMouseMove, ProcessMouseDown,
+        /// ProcessMouseUp, OnMouseClick, OnMouseDoubleClick).
         /// </summary>
         public bool HookMouseEvents {
             get { return hookMouseEvents; }
-            set { SetHookMouseEvents(value); }
+            set { hookMouseEvents = value; }
         }
         /// <summary>
         /// When set, the objects under the mouse get their mouse handlers called.
@@ -120,19 +121,6 @@ namespace VeldaRia {
         private void SetBackgroundColor(Color value) {
             backgroundColor = value;
             Background = new SolidColorBrush(value);
-        }
-
-        private void SetHookMouseEvents(bool value) {
-            if (value && !hookMouseEvents) {
-                MouseMove += FloView_MouseMove;
-                MouseDown += FloView_MouseDown;
-                MouseUp += FloView_MouseUp;
-            } else if (!value && hookMouseEvents) {
-                MouseMove -= FloView_MouseMove;
-                MouseDown -= FloView_MouseDown;
-                MouseUp -= FloView_MouseUp;
-            }
-            hookMouseEvents = value;
         }
 
         /// <summary>
@@ -378,28 +366,6 @@ namespace VeldaRia {
             FloObj hit = HitTest(e.GetPosition(this));
             if (hit != null) {
                 Call(hit.DoubleClick, hit, GetFlags(e));
-            }
-        }
-
-        private void FloView_MouseMove(object sender, MouseEventArgs e) {
-            ProcessMouseMove(e);
-        }
-
-        private void FloView_MouseDown(object sender, MouseButtonEventArgs e) {
-            if (e.ClickCount == 2) {
-                OnMouseDoubleClick(e);
-            } else {
-                ProcessMouseDown(e);
-            }
-        }
-
-        /// <summary>
-        /// A release over the object pressed is also a click on it.
-        /// </summary>
-        private void FloView_MouseUp(object sender, MouseButtonEventArgs e) {
-            ProcessMouseUp(e);
-            if (hitObject != null && HitTest(e.GetPosition(this)) == hitObject) {
-                OnMouseClick(e);
             }
         }
 
