@@ -33,6 +33,7 @@ namespace VeldaRia {
         private Point3D lookAtPoint;
         private float zoomFactor = 1;
         private bool usingOrthtoCamera = true;
+        private bool cameraPending;
         private Color backgroundColor = Colors.White;
         private bool hookMouseEvents;
         private bool passMouseEventsToKids;
@@ -105,17 +106,21 @@ namespace VeldaRia {
         public IFlo HitObject {
             get { return hitObject; }
         }
+        /// <summary>
+        /// The camera values are read at once (GetCamera..., WorldToScreen, ScreenToWorld); the
+        /// WPF camera and the roots follow on the next frame, once however many changed before it.
+        /// </summary>
         public Point3D CameraPosition {
             get { return cameraPosition; }
-            set { cameraPosition = value; UpdateCamera(); }
+            set { cameraPosition = value; cameraPending = true; }
         }
         public Point3D LookAtPoint {
             get { return lookAtPoint; }
-            set { lookAtPoint = value; UpdateCamera(); }
+            set { lookAtPoint = value; cameraPending = true; }
         }
         public float ZoomFactor {
             get { return zoomFactor; }
-            set { zoomFactor = value; UpdateCamera(); }
+            set { zoomFactor = value; cameraPending = true; }
         }
 
         private void SetBackgroundColor(Color value) {
@@ -374,6 +379,10 @@ namespace VeldaRia {
         }
 
         private void CompositionTarget_Rendering(object sender, EventArgs e) {
+            if (cameraPending) {
+                cameraPending = false;
+                UpdateCamera();
+            }
             foreach (FloContainer root in roots.ToArray()) {
                 root.OnFrame();
             }
