@@ -363,10 +363,11 @@ namespace VeldaRia {
         }
 
         /// <summary>
-        /// A new view size changes the projection, as a camera move does.
+        /// A new view size changes the projection, but the view's own size change already sends
+        /// the camera change through its roots, and flat objects and containers redo their part
+        /// here (FlatObj, FloContainer); a plain object has nothing to redo.
         /// </summary>
         public virtual void OnResize() {
-            OnContainerChange(ContainerChange.Camera);
         }
 
         public virtual void OnFrame() {
