@@ -139,9 +139,17 @@ namespace VeldaRia {
             set { SetDrawYAlign(value); }
         }
 
+        /// <summary>
+        /// Every depth change comes through here, so the container's depth order is checked only
+        /// when z changes.
+        /// </summary>
         public void SetPosition(double x, double y, double z) {
+            bool depthChanged = z != position.Z;
             position = new Vector3D(x, y, z);
             OnPositionChanged();
+            if (depthChanged && parent != null) {
+                parent.ZOrderCheck(this);
+            }
         }
 
         public void SetAspect(double x, double y, double z) {
@@ -295,9 +303,6 @@ namespace VeldaRia {
 
         protected virtual void OnPositionChanged() {
             UpdateTransform();
-            if (parent != null) {
-                parent.ZOrderCheck(this);
-            }
         }
 
         protected virtual void OnScaleChanged() {
