@@ -383,7 +383,7 @@ namespace VeldaRia {
                 cameraPending = false;
                 UpdateCamera();
             }
-            foreach (FloContainer root in roots.ToArray()) {
+            foreach (FloContainer root in roots) {
                 root.OnFrame();
             }
         }
