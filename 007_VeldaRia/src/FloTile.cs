@@ -9,9 +9,12 @@ namespace VeldaRia {
     /// </summary>
     public class FloTile : FloObj {
 
+        /// <summary>
+        /// The material is built when the colour or texture is set (the constructor below,
+        /// FloView.CreateTile(Brush)); a container builds one only to draw itself.
+        /// </summary>
         public FloTile(FloView view) : base(view) {
             BuildMesh();
-            BuildMaterial();
         }
 
         public FloTile(FloView view, float ax, float ay, float az, Color col) : this(view) {
