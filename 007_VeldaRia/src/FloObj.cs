@@ -139,9 +139,17 @@ namespace VeldaRia {
             set { SetDrawYAlign(value); }
         }
 
+        /// <summary>
+        /// Every depth change comes through here, so the container's depth order is checked only
+        /// when z changes.
+        /// </summary>
         public void SetPosition(double x, double y, double z) {
+            bool depthChanged = z != position.Z;
             position = new Vector3D(x, y, z);
             OnPositionChanged();
+            if (depthChanged && parent != null) {
+                parent.ZOrderCheck(this);
+            }
         }
 
         public void SetAspect(double x, double y, double z) {
@@ -295,9 +303,6 @@ namespace VeldaRia {
 
         protected virtual void OnPositionChanged() {
             UpdateTransform();
-            if (parent != null) {
-                parent.ZOrderCheck(this);
-            }
         }
 
         protected virtual void OnScaleChanged() {
@@ -363,10 +368,11 @@ namespace VeldaRia {
         }
 
         /// <summary>
-        /// A new view size changes the projection, as a camera move does.
+        /// A new view size changes the projection, but the view's own size change already sends
+        /// the camera change through its roots, and flat objects and containers redo their part
+        /// here (FlatObj, FloContainer); a plain object has nothing to redo.
         /// </summary>
         public virtual void OnResize() {
-            OnContainerChange(ContainerChange.Camera);
         }
 
         public virtual void OnFrame() {

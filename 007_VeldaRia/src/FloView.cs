@@ -33,6 +33,7 @@ namespace VeldaRia {
         private Point3D lookAtPoint;
         private float zoomFactor = 1;
         private bool usingOrthtoCamera = true;
+        private bool cameraPending;
         private Color backgroundColor = Colors.White;
         private bool hookMouseEvents;
         private bool passMouseEventsToKids;
@@ -77,11 +78,12 @@ namespace VeldaRia {
             set { SetBackgroundColor(value); }
         }
         /// <summary>
-        /// When set, the view handles its own mouse events; otherwise the host passes them in.
+        /// Only stored: the host passes the mouse events in (ProcessMouseMove, ProcessMouseDown,
+        /// ProcessMouseUp, OnMouseClick, OnMouseDoubleClick).
         /// </summary>
         public bool HookMouseEvents {
             get { return hookMouseEvents; }
-            set { SetHookMouseEvents(value); }
+            set { hookMouseEvents = value; }
         }
         /// <summary>
         /// When set, the objects under the mouse get their mouse handlers called.
@@ -104,35 +106,26 @@ namespace VeldaRia {
         public IFlo HitObject {
             get { return hitObject; }
         }
+        /// <summary>
+        /// The camera values are read at once (GetCamera..., WorldToScreen, ScreenToWorld); the
+        /// WPF camera and the roots follow on the next frame, once however many changed before it.
+        /// </summary>
         public Point3D CameraPosition {
             get { return cameraPosition; }
-            set { cameraPosition = value; UpdateCamera(); }
+            set { cameraPosition = value; cameraPending = true; }
         }
         public Point3D LookAtPoint {
             get { return lookAtPoint; }
-            set { lookAtPoint = value; UpdateCamera(); }
+            set { lookAtPoint = value; cameraPending = true; }
         }
         public float ZoomFactor {
             get { return zoomFactor; }
-            set { zoomFactor = value; UpdateCamera(); }
+            set { zoomFactor = value; cameraPending = true; }
         }
 
         private void SetBackgroundColor(Color value) {
             backgroundColor = value;
             Background = new SolidColorBrush(value);
-        }
-
-        private void SetHookMouseEvents(bool value) {
-            if (value && !hookMouseEvents) {
-                MouseMove += FloView_MouseMove;
-                MouseDown += FloView_MouseDown;
-                MouseUp += FloView_MouseUp;
-            } else if (!value && hookMouseEvents) {
-                MouseMove -= FloView_MouseMove;
-                MouseDown -= FloView_MouseDown;
-                MouseUp -= FloView_MouseUp;
-            }
-            hookMouseEvents = value;
         }
 
         /// <summary>
@@ -381,34 +374,16 @@ namespace VeldaRia {
             }
         }
 
-        private void FloView_MouseMove(object sender, MouseEventArgs e) {
-            ProcessMouseMove(e);
-        }
-
-        private void FloView_MouseDown(object sender, MouseButtonEventArgs e) {
-            if (e.ClickCount == 2) {
-                OnMouseDoubleClick(e);
-            } else {
-                ProcessMouseDown(e);
-            }
-        }
-
-        /// <summary>
-        /// A release over the object pressed is also a click on it.
-        /// </summary>
-        private void FloView_MouseUp(object sender, MouseButtonEventArgs e) {
-            ProcessMouseUp(e);
-            if (hitObject != null && HitTest(e.GetPosition(this)) == hitObject) {
-                OnMouseClick(e);
-            }
-        }
-
         private void FloView_SizeChanged(object sender, SizeChangedEventArgs e) {
             UpdateCamera();
         }
 
         private void CompositionTarget_Rendering(object sender, EventArgs e) {
-            foreach (FloContainer root in roots.ToArray()) {
+            if (cameraPending) {
+                cameraPending = false;
+                UpdateCamera();
+            }
+            foreach (FloContainer root in roots) {
                 root.OnFrame();
             }
         }
