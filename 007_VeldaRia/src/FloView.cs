@@ -67,11 +67,16 @@ namespace VeldaRia {
             return lights;
         }
 
+        /// <summary>
+        /// The size in pixels the camera works with: before the first layout, while WPF gives 0,
+        /// one pixel, so a chart given its data then lays out on finite values; the host's size
+        /// change then lays it out again (VisFramework's SizeChanged, Visualization.OnResize).
+        /// </summary>
         public new float Width {
-            get { return (float)ActualWidth; }
+            get { return (float)ViewWidth(); }
         }
         public new float Height {
-            get { return (float)ActualHeight; }
+            get { return (float)ViewHeight(); }
         }
         public Color BackgroundColor {
             get { return backgroundColor; }
@@ -170,6 +175,20 @@ namespace VeldaRia {
         }
 
         /// <summary>
+        /// Where the WPF camera stands. An orthographic picture does not change with the distance
+        /// along the look direction, so that camera stands half its far plane back from
+        /// CameraPosition and takes in the scene on both sides of that point.
+        /// </summary>
+        private Point3D CameraEye() {
+            if (!usingOrthtoCamera) {
+                return cameraPosition;
+            }
+            Vector3D look = lookAtPoint - cameraPosition;
+            look.Normalize();
+            return cameraPosition - look * (FarPlane / 2);
+        }
+
+        /// <summary>
         /// Rebuilds the WPF camera from the camera values, and tells the roots, whose flat objects
         /// follow the projection.
         /// </summary>
@@ -177,7 +196,7 @@ namespace VeldaRia {
             Vector3D look = lookAtPoint - cameraPosition;
             ProjectionCamera camera;
             if (usingOrthtoCamera) {
-                camera = new OrthographicCamera(cameraPosition, look, UpDirection, ViewWidth() / zoomFactor);
+                camera = new OrthographicCamera(CameraEye(), look, UpDirection, ViewWidth() / zoomFactor);
             } else {
                 camera = new PerspectiveCamera(cameraPosition, look, UpDirection, FloUtils.ToDegrees(zoomFactor));
             }
@@ -198,7 +217,7 @@ namespace VeldaRia {
             Vector3D xAxis = Vector3D.CrossProduct(UpDirection, zAxis);
             xAxis.Normalize();
             Vector3D yAxis = Vector3D.CrossProduct(zAxis, xAxis);
-            Vector3D pos = (Vector3D)cameraPosition;
+            Vector3D pos = (Vector3D)CameraEye();
             return new Matrix3D(
                 xAxis.X, yAxis.X, zAxis.X, 0,
                 xAxis.Y, yAxis.Y, zAxis.Y, 0,
