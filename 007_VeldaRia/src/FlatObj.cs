@@ -54,12 +54,13 @@ namespace VeldaRia {
     }
 
     public FlatObj(FloContainer container)
-      : this(null, container) {
+      : this(container.PrimaryView, container) {
     }
 
     public FlatObj(FloView view, FloContainer container)
       : base(view) {
       this.renderTransform = new MatrixTransform();
+      SetParentDirect(container);
     }
 
     protected override void BuildMesh() {

@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Security;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -146,8 +148,8 @@ namespace VeldaRia
                 anchor = "";
 
             str = NewIndentedString(indent) +
-                "<text x=\"" + pos.X.ToString() + "\" y =\"" + pos.Y.ToString() + "\" font-size=\"" + size.ToString() +
-                "\" fill=\"#" + rgb.ToString("x6") + "\"" + anchor + ">" + text + "</text>";
+                "<text x=\"" + pos.X.ToString(CultureInfo.InvariantCulture) + "\" y =\"" + pos.Y.ToString(CultureInfo.InvariantCulture) + "\" font-size=\"" + size.ToString() +
+                "\" fill=\"#" + rgb.ToString("x6") + "\"" + anchor + ">" + SecurityElement.Escape(text) + "</text>";
             sw.WriteLine(str);
         }
     }

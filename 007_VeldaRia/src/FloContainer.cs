@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -75,6 +76,9 @@ namespace VeldaRia {
 
         private void SetRootContainer(bool value) {
             rootContainer = value;
+            if (!rootContainer) {
+                contain2D.RenderTransform = new TranslateTransform();
+            }
             this.Rebuild2DTransform();
         }
 
@@ -350,8 +354,8 @@ namespace VeldaRia {
             if (!visible || alpha == 0) return;
 
             // Rotation is negated and written with no decimals. Position is written with two
-            // decimals in the current culture.
-            string txt = NewIndentedString(indent) +  "<g transform=\"translate(" + position.X.ToString("f2") + "," + position.Y.ToString("f2") + ") rotate(" + (-GetZRotationDegrees()).ToString("f0") + ")\">";
+            // decimals, in the invariant culture as SVG needs.
+            string txt = NewIndentedString(indent) +  "<g transform=\"translate(" + position.X.ToString("f2", CultureInfo.InvariantCulture) + "," + position.Y.ToString("f2", CultureInfo.InvariantCulture) + ") rotate(" + (-GetZRotationDegrees()).ToString("f0", CultureInfo.InvariantCulture) + ")\">";
             sw.WriteLine(txt);
             indent++;
             foreach (FloObj child in children)

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Windows;
@@ -443,13 +444,13 @@ namespace VeldaRia {
 
             StringBuilder points = new StringBuilder();
             foreach (Vector pt in svgPoints) {
-                points.Append(pt.X.ToString("f2") + "," + pt.Y.ToString("f2") + " ");
+                points.Append(pt.X.ToString("f2", CultureInfo.InvariantCulture) + "," + pt.Y.ToString("f2", CultureInfo.InvariantCulture) + " ");
             }
             string txt = NewIndentedString(indent) + "<polygon points=\"" + points.ToString().Trim() +
-                "\" fill=\"#" + FloUtils.GetRgb(color).ToString("x6") + "\" fill-opacity=\"" + (alpha / 255.0).ToString("f2") +
-                "\" transform=\"translate(" + position.X.ToString("f2") + "," + position.Y.ToString("f2") +
-                ") rotate(" + (-zRotation).ToString("f0") + ") scale(" + (aspect.X * scale.X).ToString("f2") + "," +
-                (aspect.Y * scale.Y).ToString("f2") + ")\" />";
+                "\" fill=\"#" + FloUtils.GetRgb(color).ToString("x6") + "\" fill-opacity=\"" + (alpha / 255.0).ToString("f2", CultureInfo.InvariantCulture) +
+                "\" transform=\"translate(" + position.X.ToString("f2", CultureInfo.InvariantCulture) + "," + position.Y.ToString("f2", CultureInfo.InvariantCulture) +
+                ") rotate(" + (-zRotation).ToString("f0", CultureInfo.InvariantCulture) + ") scale(" + (aspect.X * scale.X).ToString("f2", CultureInfo.InvariantCulture) + "," +
+                (aspect.Y * scale.Y).ToString("f2", CultureInfo.InvariantCulture) + ")\" />";
             sw.WriteLine(txt);
         }
 

@@ -240,18 +240,18 @@ namespace VeldaRia {
                         seg = seg + 1 + slices % 3;
                 }
             }
-            this.AddSVGPoint(cx - rx, cy + 1);
-            this.AddSVGPoint(cx - 1, cy + 1);
-            this.AddSVGPoint(cx - 1, cy + ry);
-            this.AddSVGPoint(cx + 1, cy + ry);
-            this.AddSVGPoint(cx + 1, cy + 1);
-            this.AddSVGPoint(cx + rx, cy + 1);
-            this.AddSVGPoint(cx + rx, cy - 1);
-            this.AddSVGPoint(cx + 1, cy - 1);
-            this.AddSVGPoint(cx + 1, cy - ry);
-            this.AddSVGPoint(cx - 1, cy - ry);
-            this.AddSVGPoint(cx - 1, cy - 1);
-            this.AddSVGPoint(cx - rx, cy - 1);
+            this.AddSVGPoint(cx - rx, cy + w / 2);
+            this.AddSVGPoint(cx - w / 2, cy + w / 2);
+            this.AddSVGPoint(cx - w / 2, cy + ry);
+            this.AddSVGPoint(cx + w / 2, cy + ry);
+            this.AddSVGPoint(cx + w / 2, cy + w / 2);
+            this.AddSVGPoint(cx + rx, cy + w / 2);
+            this.AddSVGPoint(cx + rx, cy - w / 2);
+            this.AddSVGPoint(cx + w / 2, cy - w / 2);
+            this.AddSVGPoint(cx + w / 2, cy - ry);
+            this.AddSVGPoint(cx - w / 2, cy - ry);
+            this.AddSVGPoint(cx - w / 2, cy - w / 2);
+            this.AddSVGPoint(cx - rx, cy - w / 2);
         }
 
         /// <summary>
@@ -484,9 +484,9 @@ namespace VeldaRia {
         }
 
         /// <summary>
-        /// Expects two layers of faceSize = 2 × (slices + 1) points: front at 0, back at faceSize.
-        /// The back layer uses reversed winding, and the later surfaces close the left end, right
-        /// end, top row and bottom row.
+        /// Expects two layers of faceSize = 2 × (slices + 1) points: the back (lower z) at 0, the
+        /// front at faceSize. The front layer uses reversed winding, and the later surfaces close
+        /// the left end, right end, top row and bottom row.
         /// </summary>
         public void FillTwoLayerMesh ( int slices) {
             int slice1offset = slices;
@@ -494,7 +494,7 @@ namespace VeldaRia {
             int faceSize = 2 * slice2offset;
             bool reverse = false;
 
-            this.SetSurfaceInfo(0, new Vector3D(0, 0, 1));
+            this.SetSurfaceInfo(0, new Vector3D(0, 0, -1));
             for (int lastPos = 0; lastPos <= faceSize; lastPos += faceSize) {
                 for (Int16 i = 0; i < slices; i++) {
                     this.FillRect(i + lastPos, i + 1 + lastPos, i + slice2offset + lastPos, i + slice2offset + 1 + lastPos, reverse);
@@ -515,7 +515,7 @@ namespace VeldaRia {
                 this.FillRect(i, i + 1, faceSize + i, faceSize + i + 1, true);
             }
 
-            this.SetSurfaceInfo(5, new Vector3D(0, 1, 0));
+            this.SetSurfaceInfo(5, new Vector3D(0, -1, 0));
             for (Int16 i = 0; i < slices; i++) {
                 this.FillRect(slice2offset + i, slice2offset + i + 1, faceSize + slice2offset + i, faceSize + slice2offset + i + 1, false);
             }
