@@ -134,7 +134,7 @@ namespace PelviFen.WPF
             if (IsTimeLine)
                 mItemSpacing = fAdjustedChartRight / TimeLineDays;
             else if (CurDataTable != null)
-                mItemSpacing = fAdjustedChartRight / CurDataTable.Rows.Count;
+                mItemSpacing = fAdjustedChartRight / (CurDataTable.Rows.Count + 1);
             else
                 mItemSpacing = 0.1f;
             // if 3d calculate depth to account for all data items

@@ -116,7 +116,7 @@ namespace PelviFen.WPF
             if (IsTimeLine)
                 ItemWidth = fAdjustedChartRight / TimeLineDays;
             else if (CurDataTable != null)
-                ItemWidth = fAdjustedChartRight / CurDataTable.Rows.Count;
+                ItemWidth = fAdjustedChartRight / (CurDataTable.Rows.Count + 1);
             else
                 ItemWidth = 0.1f;
             // if 3d calculate depth to account for all data items
