@@ -125,7 +125,7 @@ namespace PelviFen.WPF
                 // line up with dates.
                 ItemWidth = width / TimeLineDays;
             }
-            else if (CurDataTable != null)
+            else if (CurDataTable != null && CurDataTable.Rows.Count > 0)
             {
                 ItemWidth = width / CurDataTable.Rows.Count;
             }

@@ -59,7 +59,7 @@ namespace PelviFen.WPF
             float w = (sz.Width - margin * 2);
             if (IsTimeLine)
                 ItemWidth = w / TimeLineDays;
-            else if (CurDataTable != null)
+            else if (CurDataTable != null && CurDataTable.Rows.Count > 0)
                 ItemWidth = w / (CurDataTable.Rows.Count);
             else ItemWidth = 0.1f;
             if (CurChartType == ChartType.ct3D)
