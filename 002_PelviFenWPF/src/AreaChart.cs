@@ -228,7 +228,7 @@ namespace PelviFen.WPF
 
                     object val1 = CurDataTable.Rows[row][columnIndex];
                     float stackVal = 0f;
-                    float val1f = Convert.ToSingle(val1);
+                    float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
                     float newHeight = ItemHeightFromValue(val1f, ds, row, maxHeight, ref stackVal);
                     if (setPositionForNewItems && item.NewItem)
                     {
@@ -248,7 +248,7 @@ namespace PelviFen.WPF
                     if (row < CurDataTable.Rows.Count - 1)
                     {
                         object val2 = CurDataTable.Rows[row + 1][columnIndex];
-                        float val2f = Convert.ToSingle(val2);
+                        float val2f = (val2 is DBNull) ? 0f : Convert.ToSingle(val2);
                         // stackVal is passed by ref and overwritten with the next row's stacking
                         // base; it is not read again this iteration.
                         nextY = ItemHeightFromValue(val2f, ds, row + 1, maxHeight, ref stackVal);

@@ -233,7 +233,7 @@ namespace PelviFen.WPF
                     // get the value of the data
                     Object tableValue = CurDataTable.Rows[index][dataIndex];
                     alpha = 0.0f;
-                    float value = (float)Convert.ToDouble(tableValue);
+                    float value = (tableValue is DBNull) ? 0.0f : (float)Convert.ToDouble(tableValue);
                     height = ItemHeightFromValue(value, series, index, depth, ref alpha);
                     if (setPositionForNewItems)
                         height = 0.001f;

@@ -145,7 +145,7 @@ namespace PelviFen.WPF
                     //////////Get the value, so we can calculate the line segment length.
                     object val = CurDataTable.Rows[curRow][itemCol];
                     thisItemYOffset = 0;
-                    float curValue = Convert.ToSingle(val);
+                    float curValue = (val is DBNull) ? 0 : Convert.ToSingle(val);
                     y = ItemHeightFromValue(curValue, series, curRow, maxY, ref thisItemYOffset);
                     // New items start collapsed to a tiny height so the animation has a baseline
                     // to grow from.
@@ -165,7 +165,7 @@ namespace PelviFen.WPF
                     if (curRow < CurDataTable.Rows.Count - 1)
                     {
                         object nextval = CurDataTable.Rows[curRow + 1][itemCol];
-                        float nextValue = Convert.ToSingle(nextval);
+                        float nextValue = (nextval is DBNull) ? 0 : Convert.ToSingle(nextval);
                         nextHeight = ItemHeightFromValue(nextValue, series, curRow + 1, maxY, ref nextItemYOffset);
                         
                         if (setPositionForNewItems) nextHeight = 0.001f;

@@ -225,7 +225,7 @@ namespace PelviFen.WPF
                 float total = 0;
                 curRow = 0;
                 for (; curRow < CurDataTable.Rows.Count; curRow++)
-                    total += Convert.ToSingle(CurDataTable.Rows[curRow][colRotIndex]);
+                    total += (CurDataTable.Rows[curRow][colRotIndex] is DBNull) ? 0f : Convert.ToSingle(CurDataTable.Rows[curRow][colRotIndex]);
 
                 // Slices start at 180 degrees and follow each other around the circle.
                 float curAngle = 180f;
@@ -245,7 +245,7 @@ namespace PelviFen.WPF
                         item.DisplayRow = curRow;
                         item.Series = dsi;
                         object val1 = CurDataTable.Rows[curRow][columnIndex];
-                        float val1f = Convert.ToSingle(val1);
+                        float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
                         float portion = val1f / total;
                         float value = 360f * portion;
                         item.DisplayAngle = curAngle;

@@ -233,7 +233,7 @@ namespace PelviFen.WPF
                         Object tableValue = CurDataTable.Rows[index][dataIndex];
 
                         float filler = 0.0f;
-                        float tableFiller = Convert.ToSingle(tableValue);
+                        float tableFiller = (tableValue is DBNull) ? 0.0f : Convert.ToSingle(tableValue);
                         height = ItemHeightFromValue(tableFiller, series, index, depth, ref filler);
                         if (setPositionForNewItems && item.NewItem)
                             height = 0.001f;
@@ -256,7 +256,7 @@ namespace PelviFen.WPF
                         if (index < CurDataTable.Rows.Count - 1)
                         {
                             Object nextTableValue = CurDataTable.Rows[index + 1][dataIndex];
-                            float nextTableFiller = Convert.ToSingle(nextTableValue);
+                            float nextTableFiller = (nextTableValue is DBNull) ? 0.0f : Convert.ToSingle(nextTableValue);
                             nextValue = ItemHeightFromValue(nextTableFiller, series, index + 1, depth, ref tempFiller);
 
                             if (setPositionForNewItems)
