@@ -268,7 +268,7 @@ namespace PelviFen.WPF
             ItemTransition ti = trans[item];
             bool fPieExists = item.ShapeType == ShapeType.Pie;
             ti.Init["PieScale"] = diameter;
-            if (!fPieExists)
+            if (!fPieExists || item.Aspect.Z != depth)
                 ti.Init["PieAngle"] = angle;
 
             // The rotation is kept in the range -180 to 180 so the animation takes the short way
