@@ -246,7 +246,7 @@ namespace PelviFen.WPF
                         item.Series = dsi;
                         object val1 = CurDataTable.Rows[curRow][columnIndex];
                         float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
-                        float portion = val1f / total;
+                        float portion = (total != 0f) ? val1f / total : 0f;
                         float value = 360f * portion;
                         item.DisplayAngle = curAngle;
                         // Each slice is turned to its midpoint, half its sweep past its start.
