@@ -83,8 +83,9 @@ namespace PelviFen.WPF
                 {
                     // The tooltip is taken from the first child of the parent, not from the
                     // hovered object, so a group of parts shares one tooltip; a VisLabel is itself
-                    // the text, its parent the axis.
-                    VisText tob = (mo is VisLabel) ? (VisText)mo : par.Children[0] as VisText;
+                    // the text, its parent the axis, and a text whose parent starts with no text
+                    // gives its own.
+                    VisText tob = (mo is VisLabel) ? (VisText)mo : (par.Children[0] as VisText ?? this);
                     visFramework.SetTooltip(tob.theTooltipText);
                 }
             }
