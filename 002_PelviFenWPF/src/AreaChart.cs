@@ -205,8 +205,8 @@ namespace PelviFen.WPF
                 alpha = 125;
             if (CurChartType == ChartType.ct2D || CurChartType == ChartType.ct2DStacked)
             {
-                // Flat series are pushed back 0.1 each so later series draw in front of earlier
-                // ones without z-fighting.
+                // Flat series start 0.1 back per series and come 0.1 forward each, so later series
+                // draw in front of earlier ones without z-fighting.
                 z = -0.1f * CurDataSeriesList.Count;
             }
             bool fStacked = CurChartType == ChartType.ct2DStacked || CurChartType == ChartType.ct3DStacked;
@@ -314,7 +314,7 @@ namespace PelviFen.WPF
                 }
                 else if (CurChartType == ChartType.ct2D || CurChartType == ChartType.ct2DStacked)
                 {
-                    z -= 0.1f;
+                    z += 0.1f;
                 }
 
                 // Every series starts again at the left edge; only z changes between series.
