@@ -35,7 +35,7 @@ namespace PelviFen.WPF
             object arg)
             : base(vf, leftPercent, topPercent, widthPercent, heightPercent,
                   table, columnList, dataItemContainer, dataSeriesList, previousAxis,
-                  enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
+                  enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
         {
             ;
         }
@@ -125,7 +125,7 @@ namespace PelviFen.WPF
                 // line up with dates.
                 ItemWidth = width / TimeLineDays;
             }
-            else if (CurDataTable != null)
+            else if (CurDataTable != null && CurDataTable.Rows.Count > 0)
             {
                 ItemWidth = width / CurDataTable.Rows.Count;
             }
@@ -205,8 +205,8 @@ namespace PelviFen.WPF
                 alpha = 125;
             if (CurChartType == ChartType.ct2D || CurChartType == ChartType.ct2DStacked)
             {
-                // Flat series are pushed back 0.1 each so later series draw in front of earlier
-                // ones without z-fighting.
+                // Flat series start 0.1 back per series and come 0.1 forward each, so later series
+                // draw in front of earlier ones without z-fighting.
                 z = -0.1f * CurDataSeriesList.Count;
             }
             bool fStacked = CurChartType == ChartType.ct2DStacked || CurChartType == ChartType.ct3DStacked;
@@ -228,7 +228,7 @@ namespace PelviFen.WPF
 
                     object val1 = CurDataTable.Rows[row][columnIndex];
                     float stackVal = 0f;
-                    float val1f = Convert.ToSingle(val1);
+                    float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
                     float newHeight = ItemHeightFromValue(val1f, ds, row, maxHeight, ref stackVal);
                     if (setPositionForNewItems && item.NewItem)
                     {
@@ -248,7 +248,7 @@ namespace PelviFen.WPF
                     if (row < CurDataTable.Rows.Count - 1)
                     {
                         object val2 = CurDataTable.Rows[row + 1][columnIndex];
-                        float val2f = Convert.ToSingle(val2);
+                        float val2f = (val2 is DBNull) ? 0f : Convert.ToSingle(val2);
                         // stackVal is passed by ref and overwritten with the next row's stacking
                         // base; it is not read again this iteration.
                         nextY = ItemHeightFromValue(val2f, ds, row + 1, maxHeight, ref stackVal);
@@ -314,7 +314,7 @@ namespace PelviFen.WPF
                 }
                 else if (CurChartType == ChartType.ct2D || CurChartType == ChartType.ct2DStacked)
                 {
-                    z -= 0.1f;
+                    z += 0.1f;
                 }
 
                 // Every series starts again at the left edge; only z changes between series.

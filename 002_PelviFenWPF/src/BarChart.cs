@@ -52,7 +52,7 @@ namespace PelviFen.WPF
         /// 3D Stacked</param>
         /// <param name="arg">unused</param>
 
-        public BarChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<Int32> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg) : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
+        public BarChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<Int32> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg) : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
         {
         }
 
@@ -132,7 +132,7 @@ namespace PelviFen.WPF
             if( IsTimeLine )
                 mItemSpacing = fAdjustedChartRight / TimeLineDays;
             else if( CurDataTable != null )
-                mItemSpacing = fAdjustedChartRight / CurDataTable.Rows.Count;
+                mItemSpacing = fAdjustedChartRight / (CurDataTable.Rows.Count + 1);
             else
                 mItemSpacing = 0.1f;
             // if 3d calculate depth to account for all data items
@@ -233,7 +233,7 @@ namespace PelviFen.WPF
                     // get the value of the data
                     Object tableValue = CurDataTable.Rows[index][dataIndex];
                     alpha = 0.0f;
-                    float value = (float)Convert.ToDouble(tableValue);
+                    float value = (tableValue is DBNull) ? 0.0f : (float)Convert.ToDouble(tableValue);
                     height = ItemHeightFromValue(value, series, index, depth, ref alpha);
                     if (setPositionForNewItems)
                         height = 0.001f;

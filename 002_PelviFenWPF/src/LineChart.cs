@@ -17,7 +17,7 @@ namespace PelviFen.WPF
     public class LineChart : Visualization
     {
         public LineChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<int> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg)
-            : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
+            : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
         {
         }
 
@@ -59,7 +59,7 @@ namespace PelviFen.WPF
             float w = (sz.Width - margin * 2);
             if (IsTimeLine)
                 ItemWidth = w / TimeLineDays;
-            else if (CurDataTable != null)
+            else if (CurDataTable != null && CurDataTable.Rows.Count > 0)
                 ItemWidth = w / (CurDataTable.Rows.Count);
             else ItemWidth = 0.1f;
             if (CurChartType == ChartType.ct3D)
@@ -145,7 +145,7 @@ namespace PelviFen.WPF
                     //////////Get the value, so we can calculate the line segment length.
                     object val = CurDataTable.Rows[curRow][itemCol];
                     thisItemYOffset = 0;
-                    float curValue = Convert.ToSingle(val);
+                    float curValue = (val is DBNull) ? 0 : Convert.ToSingle(val);
                     y = ItemHeightFromValue(curValue, series, curRow, maxY, ref thisItemYOffset);
                     // New items start collapsed to a tiny height so the animation has a baseline
                     // to grow from.
@@ -165,7 +165,7 @@ namespace PelviFen.WPF
                     if (curRow < CurDataTable.Rows.Count - 1)
                     {
                         object nextval = CurDataTable.Rows[curRow + 1][itemCol];
-                        float nextValue = Convert.ToSingle(nextval);
+                        float nextValue = (nextval is DBNull) ? 0 : Convert.ToSingle(nextval);
                         nextHeight = ItemHeightFromValue(nextValue, series, curRow + 1, maxY, ref nextItemYOffset);
                         
                         if (setPositionForNewItems) nextHeight = 0.001f;

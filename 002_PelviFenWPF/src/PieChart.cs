@@ -39,7 +39,7 @@ namespace PelviFen.WPF
             object arg)
             : base(vf, leftPercent, topPercent, widthPercent, heightPercent,
                   table, columnList, dataItemContainer, dataSeriesList, previousAxis,
-                  enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
+                  enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
         {
             ;
         }
@@ -225,7 +225,7 @@ namespace PelviFen.WPF
                 float total = 0;
                 curRow = 0;
                 for (; curRow < CurDataTable.Rows.Count; curRow++)
-                    total += Convert.ToSingle(CurDataTable.Rows[curRow][colRotIndex]);
+                    total += (CurDataTable.Rows[curRow][colRotIndex] is DBNull) ? 0f : Convert.ToSingle(CurDataTable.Rows[curRow][colRotIndex]);
 
                 // Slices start at 180 degrees and follow each other around the circle.
                 float curAngle = 180f;
@@ -245,8 +245,8 @@ namespace PelviFen.WPF
                         item.DisplayRow = curRow;
                         item.Series = dsi;
                         object val1 = CurDataTable.Rows[curRow][columnIndex];
-                        float val1f = Convert.ToSingle(val1);
-                        float portion = val1f / total;
+                        float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
+                        float portion = (total != 0f) ? val1f / total : 0f;
                         float value = 360f * portion;
                         item.DisplayAngle = curAngle;
                         // Each slice is turned to its midpoint, half its sweep past its start.
@@ -268,7 +268,7 @@ namespace PelviFen.WPF
             ItemTransition ti = trans[item];
             bool fPieExists = item.ShapeType == ShapeType.Pie;
             ti.Init["PieScale"] = diameter;
-            if (!fPieExists)
+            if (!fPieExists || item.Aspect.Z != depth)
                 ti.Init["PieAngle"] = angle;
 
             // The rotation is kept in the range -180 to 180 so the animation takes the short way

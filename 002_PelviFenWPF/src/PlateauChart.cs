@@ -49,7 +49,7 @@ namespace PelviFen.WPF
         /// changing between different chartTypes(e.g. 2D, 2D Stacked, 3D,
         /// 3D Stacked</param>
         /// <param name="arg">unused</param>
-        public PlateauChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<Int32> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg) : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
+        public PlateauChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<Int32> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg) : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
         {
         }
 
@@ -116,7 +116,7 @@ namespace PelviFen.WPF
             if (IsTimeLine)
                 ItemWidth = fAdjustedChartRight / TimeLineDays;
             else if (CurDataTable != null)
-                ItemWidth = fAdjustedChartRight / CurDataTable.Rows.Count;
+                ItemWidth = fAdjustedChartRight / (CurDataTable.Rows.Count + 1);
             else
                 ItemWidth = 0.1f;
             // if 3d calculate depth to account for all data items
@@ -233,7 +233,7 @@ namespace PelviFen.WPF
                         Object tableValue = CurDataTable.Rows[index][dataIndex];
 
                         float filler = 0.0f;
-                        float tableFiller = Convert.ToSingle(tableValue);
+                        float tableFiller = (tableValue is DBNull) ? 0.0f : Convert.ToSingle(tableValue);
                         height = ItemHeightFromValue(tableFiller, series, index, depth, ref filler);
                         if (setPositionForNewItems && item.NewItem)
                             height = 0.001f;
@@ -256,7 +256,7 @@ namespace PelviFen.WPF
                         if (index < CurDataTable.Rows.Count - 1)
                         {
                             Object nextTableValue = CurDataTable.Rows[index + 1][dataIndex];
-                            float nextTableFiller = Convert.ToSingle(nextTableValue);
+                            float nextTableFiller = (nextTableValue is DBNull) ? 0.0f : Convert.ToSingle(nextTableValue);
                             nextValue = ItemHeightFromValue(nextTableFiller, series, index + 1, depth, ref tempFiller);
 
                             if (setPositionForNewItems)
