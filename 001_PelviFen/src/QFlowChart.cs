@@ -107,6 +107,9 @@ namespace PelviFen
         public override void Close()
         {
             base.Close();
+            inBarChart.Close();
+            outBarChart.Close();
+            plateauChart.Close();
         }
 
         public override void Initialize(Transitioner trans)

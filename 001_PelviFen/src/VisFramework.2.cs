@@ -260,7 +260,7 @@ namespace PelviFen
                             arg);
 
                         // Suspend layout so that we can proceed with animation
-                        if (IsLayoutSuspended)
+                        if (newVis != null && IsLayoutSuspended)
                             newVis.SuspendLayout();
                     }
                     else

@@ -143,17 +143,17 @@ namespace PelviFen
         public float MaxValue
         {
             get { return maxValue; }
-            set { maxValue = (int)value; }
+            set { maxValue = value; }
         }
         public float MaxStackedValue
         {
             get { return maxStackedValue; }
-            set { maxStackedValue = (int)value; }
+            set { maxStackedValue = value; }
         }
         public float MinValue
         {
             get { return minValue; }
-            set { minValue = (int)value; }
+            set { minValue = value; }
         }
 
         public float MarginPixels
@@ -558,12 +558,12 @@ namespace PelviFen
                 {
                     UnhookItemEvents(item);
                 }
-                break;
             }
         }
 
         public virtual void Close()
         {
+            framework.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(vf_PropertyChanged);
         }
 
         public void ReportError(string errmsg)
