@@ -913,9 +913,9 @@ namespace PelviFen
             AdjustGridLinePlacement(t);
 
             // The bottom edge is the upper edge when the chart is mirrored.
-            float gridBottom = mVisualization.Mirror ? mGridY + mGridHeight * 0.5f : mGridY - mGridHeight * 0.5f;
+            float gridBottom = mVisualization.Mirror ? mGridY + mGridHeight * 0.5f + 0.1f : mGridY - mGridHeight * 0.5f - 0.1f;
 
-            t[curAxisGrid]["Position"] = new Vector3D(mGridX, mGridY, mGridZ + 0.1f);
+            t[curAxisGrid]["Position"] = new Vector3D(mGridX, mGridY, mGridZ - 0.1f);
             foreach (FloBox fb in mVBackGridLines)
             {
                 ItemTransition ti = t[fb];
@@ -931,7 +931,7 @@ namespace PelviFen
                 ti["Position"] = new Vector3D(pos.X, pos.Y, mGridZ - 0.6f);
             }
 
-            t[curAxisGridLeft]["Position"] = new Vector3D(mGridX - mGridWidth * 0.5f, mGridY, mGridZ * 0.5f);
+            t[curAxisGridLeft]["Position"] = new Vector3D(mGridX - mGridWidth * 0.5f - 0.1f, mGridY, mGridZ * 0.5f);
             t[curAxisGridLeftBox]["Position"] = new Vector3D(-0.1f, 0, 0);
             t[curAxisGridLeftBox]["Aspect"] = new Vector3D(.01f, mGridHeight, mGridZ);
 
@@ -1193,8 +1193,8 @@ namespace PelviFen
                     labelList = mXLabels;
                     gridList = mVBackGridLines;
                     sGridList = mVBottomGridLines;
-                    lblStart = left;
-                    interval = mGridWidth;
+                    lblStart = left + margin;
+                    interval = mGridWidth - 2 * margin;
                     top -= ((xLabelAngle == 0) ? 10 : 5) * unitsPerPixel;
                     bShowVGridLines = showGrid;  // X axis selected, BottomGridLines displayed
                     break;
@@ -2382,9 +2382,9 @@ namespace PelviFen
                 {
                     t[mXAxis]["Aspect"] = new Vector3D(mGridWidth, yPad, 1);
                     if (mVisualization.Mirror)
-                        t[mXAxis]["Position"] = new Vector3D(mGridX, mGridY + mGridHeight * 0.5f, 0);
+                        t[mXAxis]["Position"] = new Vector3D(mGridX, mGridY + mGridHeight * 0.5f, -0.5);
                     else
-                        t[mXAxis]["Position"] = new Vector3D(mGridX, mGridY - mGridHeight * 0.5f, 0);
+                        t[mXAxis]["Position"] = new Vector3D(mGridX, mGridY - mGridHeight * 0.5f, -0.5);
                 }
                 if (mYAxis != null)
                 {
