@@ -107,13 +107,12 @@ namespace PelviFen
             RectangleF axRect = CurAxis.GetAxisSize();
             float leftMargin = GetXMargin();
             float graphWidth = axRect.Width - (leftMargin * 2);
-            // Spacing here divides by the row count, while PlaceBarItems divides by row count plus
-            // one, so the two can differ for the same table. An empty table gives a division by
-            // zero, which yields infinity for floats rather than an exception.
+            // Spacing here divides by the row count plus one, as PlaceBarItems does, so the axis
+            // depth matches the rows the bars are placed in.
             if (IsTimeLine)
                 mItemSpacing = graphWidth / TimeLineDays;
             else if (CurDataTable != null)
-                mItemSpacing = graphWidth / CurDataTable.Rows.Count;
+                mItemSpacing = graphWidth / (CurDataTable.Rows.Count + 1);
             else
                 mItemSpacing = .1f;
 

@@ -99,7 +99,7 @@ namespace PelviFen
             if (IsTimeLine)
                 mItemSpacing = totalWidth / TimeLineDays;
             else if (CurDataTable != null)
-                mItemSpacing = totalWidth / CurDataTable.Rows.Count;
+                mItemSpacing = totalWidth / (CurDataTable.Rows.Count + 1);
             else
                 mItemSpacing = .1f; // Currently, this is only so that the web cylinder chart can have a starting size
             if (CurChartType == ChartType.ct3D)

@@ -88,7 +88,7 @@ namespace PelviFen {
             if (IsTimeLine)
                 ItemWidth = chartsize / TimeLineDays;
             else
-                ItemWidth = chartsize / CurDataTable.Rows.Count;
+                ItemWidth = chartsize / (CurDataTable.Rows.Count + 1);
             if (CurChartType == ChartType.ct3D) {
                 // Each series gets a 1.2-wide slot plus half a width of padding; e.g. width 2 and
                 // 3 series gives 2*1.2*3+1 = 8.2.
