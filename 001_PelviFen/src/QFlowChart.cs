@@ -170,6 +170,8 @@ namespace PelviFen
                     MaxValue = (float)inFlow;
                 if (outFlow > MaxValue)
                     MaxValue = (float)outFlow;
+                if (flow > MaxValue)
+                    MaxValue = (float)flow;
             }
             // Negative values are not currently supported in the QFlow, so we
             // simply offset everything so that the minimum is zero

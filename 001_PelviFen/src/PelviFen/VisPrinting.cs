@@ -225,9 +225,9 @@ namespace PelviFen.PelviFen
                 {
                     if (col == vis.IdIndex)
                         continue;
-                    // The separator goes before every column past index 0. If the id column is
-                    // column 0, the first line starts with ", ".
-                    if (col > 0)
+                    // The separator goes before every column past the first one written, which is
+                    // column 1 when the id column is column 0.
+                    if (col > (vis.IdIndex == 0 ? 1 : 0))
                         w.Write(", ");
                     w.Write(t.Columns[col].Caption);
                 }
@@ -241,7 +241,7 @@ namespace PelviFen.PelviFen
                             continue;
                         object c = t.Rows[row][col];
 
-                        if (col > 0)
+                        if (col > (vis.IdIndex == 0 ? 1 : 0))
                             w.Write(", ");
                         w.Write(c.ToString());
                     }
