@@ -107,6 +107,9 @@ namespace PelviFen
         public override void Close()
         {
             base.Close();
+            inBarChart.Close();
+            outBarChart.Close();
+            plateauChart.Close();
         }
 
         public override void Initialize(Transitioner trans)
@@ -167,6 +170,8 @@ namespace PelviFen
                     MaxValue = (float)inFlow;
                 if (outFlow > MaxValue)
                     MaxValue = (float)outFlow;
+                if (flow > MaxValue)
+                    MaxValue = (float)flow;
             }
             // Negative values are not currently supported in the QFlow, so we
             // simply offset everything so that the minimum is zero
