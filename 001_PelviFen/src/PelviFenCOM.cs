@@ -61,13 +61,14 @@ namespace PelviFen
 	}
 
 	/// <summary>
-	/// Declared as IDispatch here, so the host reaches these members by DispId.
+	/// Declared as the IUnknown-based interface it is, so its members keep their vtable slots
+	/// and hand back their HRESULT.
 	/// </summary>
-	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
 	Guid("9BFBBC02-EFF1-101A-84ED-00AA00341D07")]
 	public interface IPropertyNotifySink
 	{
-		[DispId(1)]
+		[PreserveSig]
 		int OnChanged(int dispId);
 
 		[PreserveSig]
