@@ -7,6 +7,7 @@ using VeldaRia;
 using System.Data;
 using System.Windows.Controls;
 using System.Printing;
+using System.Globalization;
 
 #if PELVIFEN_WPF
 namespace PelviFen.WPF.PelviFen
@@ -52,12 +53,12 @@ namespace PelviFen.PelviFen
                 // by 6 units it runs from (-4,-3) to (4,3).
                 float tlx = -screenUnitsX / 2.0f;
                 float tly = -screenUnitsY / 2.0f;
-                w.Write("<svg width=\"100%\" height=\"100%\" viewBox=\"" + tlx.ToString("f2") + " " + tly.ToString("f2") + " ");
-                w.WriteLine(screenUnitsX.ToString("f2") + " " + screenUnitsY.ToString("f2") + "\">");
+                w.Write("<svg width=\"100%\" height=\"100%\" viewBox=\"" + tlx.ToString("f2", CultureInfo.InvariantCulture) + " " + tly.ToString("f2", CultureInfo.InvariantCulture) + " ");
+                w.WriteLine(screenUnitsX.ToString("f2", CultureInfo.InvariantCulture) + " " + screenUnitsY.ToString("f2", CultureInfo.InvariantCulture) + "\">");
                 Color bkColor = FloUtils.GetDrawColor(vis.Framework.BackgroundColor);
                 String outLine = tlx.ToString("f2");
 
-                w.Write("  <rect x=\"" + tlx.ToString("f2") + "\" y=\"" + tly.ToString("f2") + "\" width=\"" + screenUnitsX.ToString("f2") + "\" height=\"" + screenUnitsY.ToString("f2") + "\"");
+                w.Write("  <rect x=\"" + tlx.ToString("f2", CultureInfo.InvariantCulture) + "\" y=\"" + tly.ToString("f2", CultureInfo.InvariantCulture) + "\" width=\"" + screenUnitsX.ToString("f2", CultureInfo.InvariantCulture) + "\" height=\"" + screenUnitsY.ToString("f2", CultureInfo.InvariantCulture) + "\"");
                 // Background fill is written as #rrggbb from the colour's RGB bytes, and alpha is
                 // dropped.
                 w.WriteLine(" fill=\"#" + bkColor.R.ToString("x2") + bkColor.G.ToString("x2") + bkColor.B.ToString("x2") + "\" stroke=\"grey\" />");
@@ -137,10 +138,10 @@ namespace PelviFen.PelviFen
 
 
 
-                // Fills the longer side of the printable area and scales the other side by the
-                // view's aspect ratio. With a zero-size view the division produces infinity or
-                // NaN.
-                if (rWidth > rHeight)
+                // Fills the printable width when the view is wider in proportion than the area,
+                // else the height, and scales the other side by the view's aspect ratio, so the
+                // chart fits the page. With a zero-size view the division produces infinity or NaN.
+                if (rWidth * iHeight < rHeight * iWidth)
                 {
                     rFinalWidth = rWidth;
                     rFinalHeight = (rFinalWidth / iWidth) * iHeight;
