@@ -341,6 +341,8 @@ namespace PelviFen
                         mXLabel.Text = label;
                     mXLabel.FixedHeight = (double)labelPixelHeight;
 
+                    if (mXLabelBackground != null)
+                        mXLabelContainer.Remove(mXLabelBackground);
                     if (showBackground)
                     {
                         // remeasure background; it may depend on how large the text measures
@@ -365,6 +367,8 @@ namespace PelviFen
                         mYLabel.Text = label;
                     mYLabel.FixedHeight = (double)labelPixelHeight;
 
+                    if (mYLabelBackground != null)
+                        mYLabelContainer.Remove(mYLabelBackground);
                     if (showBackground)
                     {
                         // remeasure background; it may depend on how large the text measures
@@ -421,8 +425,8 @@ namespace PelviFen
         }
 
         /// <summary>
-        /// Copies one table column into strings, with a non-string cell becoming null, and forwards
-        /// to the list overload.
+        /// Copies one table column into strings, each cell as its text, and forwards to the list
+        /// overload.
         /// </summary>
         public void SetLabelsOld(WhichAxis axis, LabelAction action, bool showGrid,
             float margin, DataTable table, int column, Color textColor,
@@ -431,7 +435,7 @@ namespace PelviFen
             // create a list containing constants from the table
             List<string> texts = new List<string>();
             for (int i = 0; i < table.Rows.Count; i++)
-                texts.Add(table.Rows[i][column] as string);
+                texts.Add(Convert.ToString(table.Rows[i][column]));
             SetLabels(axis, action, showGrid, margin, texts, textColor, labelPixelHeight, angle,bTimeLine, startTime, endTime, duration);
         }
 
@@ -532,7 +536,7 @@ namespace PelviFen
                     if (mXLabel != null)
                         xLabelsHeight = xUnitsPerPixel * mLabelPixelHeight;
                     // add gridlabel height; it depends on angle
-                    xLabelsHeight += (xLabelAngle == 0) ? labelHeight : maxLabelLength; 
+                    xLabelsHeight += (xLabelAngle == 0) ? labelHeight * unitsPerPixel : maxLabelLength; 
                     break;
                 case WhichAxis.Y:
                     yLabelsWidth = 0;
@@ -1671,8 +1675,10 @@ namespace PelviFen
             trans[curAxisGridLeft]["Alpha"] = alpha;
             trans[curAxisGridBottom]["Alpha"] = alpha;
 
-            trans[mXAxis]["Alpha"] = alpha;
-            trans[mYAxis]["Alpha"] = alpha;
+            if (mXAxis != null)
+                trans[mXAxis]["Alpha"] = alpha;
+            if (mYAxis != null)
+                trans[mYAxis]["Alpha"] = alpha;
 
             if (mXLabelContainer != null)
                 trans[mXLabelContainer]["Alpha"] = alpha;
