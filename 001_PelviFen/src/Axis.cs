@@ -592,7 +592,7 @@ namespace PelviFen
             // timeline layout
             float timeLineWidth = mVisualization.GetTimeLineWidth();
             TimeSpan diff = endTime.Subtract(startTime);
-            int nDays = diff.Days;
+            int nDays = Math.Max(diff.Days, 1);
 
             switch(axis)
             {
@@ -1501,7 +1501,7 @@ namespace PelviFen
             // number of days in the range, without caring about a particular scale 
             TimeSpan test = hi.Subtract(lo);
             // number of days in the date range view
-            int days1 = test.Days; // number of days in the range, regardless of scale type
+            int days1 = Math.Max(test.Days, 1); // number of days in the range (at least one), regardless of scale type
 
             float xTextWidth=0;
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();

@@ -150,12 +150,11 @@ namespace PelviFen
                 itemId = GetIdFromRow(i);
                 item = dataSeries[itemId];
                 item.DisplayRow = i;
-                float valX = (float)Convert.ToDouble(table.Rows[i][xType]);
-                float valY = (float)Convert.ToDouble(table.Rows[i][yType]);
-                // The position is scaled from 0 to the series max, not to MinValue, so axes and
-                // points line up only when MinValue is 0.
-                float xPos = totalX * AdjustValue(valX, 0, SeriesMax(xSeries));
-                float yPos = totalY * AdjustValue(valY, 0, SeriesMax(ySeries));
+                float valX = (table.Rows[i][xType] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][xType]);
+                float valY = (table.Rows[i][yType] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][yType]);
+                // The position is scaled from MinValue to the series max, as the axes are.
+                float xPos = totalX * AdjustValue(valX, MinValue, SeriesMax(xSeries));
+                float yPos = totalY * AdjustValue(valY, MinValue, SeriesMax(ySeries));
                 if (IsTimeLine)
                     x = (px + (timeLineWidth * GetTimeLinePercent(i)));
                 // The point goes at the value-derived xPos, so the timeline x computed above has

@@ -737,10 +737,10 @@ namespace PelviFen
                                     mTimeEnd = date;
                             }
                         }
-                        // Days truncates partial days. If all dates are equal, mTimeLineDays is 0,
-                        // and GetTimeLinePercent divides by zero.
+                        // Days truncates partial days. A span under one day counts as one day, so
+                        // GetTimeLinePercent and the item widths never divide by zero.
                         TimeSpan timeSpan = mTimeEnd.Subtract(mTimeStart);
-                        mTimeLineDays = timeSpan.Days;
+                        mTimeLineDays = Math.Max(timeSpan.Days, 1);
                     }
                 }
 
@@ -867,7 +867,7 @@ namespace PelviFen
             float powerOfTen = 0;
 
             // Round up to the nearest power of ten
-            while (roundedValue != 0 && roundedValue < 1)
+            while (roundedValue > 0 && roundedValue < 1)
             {
                 roundedValue *= mMarginPixels;
                 powerOfTen--;
@@ -1534,8 +1534,9 @@ namespace PelviFen
         {
             Debug.WriteLine("Double Click");
             // Cancels the pending single click so the double click doesn't also toggle selection
-            // twice. This assumes a single click already created the timer.
-            aClickTimer.Stop(); // Stop the single click timer from firing
+            // twice. No timer exists before the first left single click.
+            if (aClickTimer != null)
+                aClickTimer.Stop(); // Stop the single click timer from firing
 
             if (mb == MouseButtonFlags.Left)
             {
@@ -1652,14 +1653,14 @@ namespace PelviFen
                 Vector3D itempos = item.Position;
                 System.Drawing.RectangleF axisBounds = vis.curAxis.GetAxisSize();
                 // The item's position is converted to a 0..1 fraction of the axis bounds,
-                // negatives are clamped to 0, then scaled by each series' rounded maximum. The
-                // result is kept for CompleteMoveItem2D.
+                // negatives are clamped to 0, then mapped from MinValue to each series' rounded
+                // maximum, as the points are placed. The result is kept for CompleteMoveItem2D.
                 double xpos = PelviFen.Util.LinearInterp(itempos.X, axisBounds.Left, axisBounds.Right);
                 double ypos = PelviFen.Util.LinearInterp(itempos.Y, axisBounds.Top, axisBounds.Bottom);
                 xpos = Math.Max(xpos, 0);
                 ypos = Math.Max(ypos, 0);
-                mResizeXData = vis.SeriesMax(vis.XSeries) * xpos;
-                mResizeYData = vis.SeriesMax(vis.YSeries) * ypos;
+                mResizeXData = vis.MinValue + (vis.SeriesMax(vis.XSeries) - vis.MinValue) * xpos;
+                mResizeYData = vis.MinValue + (vis.SeriesMax(vis.YSeries) - vis.MinValue) * ypos;
 
                 msg = mResizeXData.ToString("f2") + ", " +
                             mResizeYData.ToString("f2");
@@ -1916,9 +1917,8 @@ namespace PelviFen
                 // Calc new date based on X position
                 SetCursor(Cursors.Wait);
                 DateTime itemDate = DateTime.Now;
-                // Row and column are indexed with item.Id and column 0, not the row from
-                // GetRowFromId or mLabelsIndex.
-                if (DateTime.TryParse(vis.curDataTable.Rows[item.Id][0] as string, out itemDate))
+                // The item's row comes from GetRowFromId; a timeline's labels are in column 0.
+                if (DateTime.TryParse(vis.curDataTable.Rows[vis.GetRowFromId(item.Id)][0] as string, out itemDate))
                 {
                     DateTime newDate = vis.GetDateFromMouseXY((int)mousePos.X, (int)mousePos.Y);
                     if (itemDate != newDate)
