@@ -31,19 +31,17 @@ namespace PelviFen {
         /// </summary>
         private void BuildAnimTable() {
             lvItems.Items.Clear();
+            string lastItem = "";
             foreach (Transition trans in transitions) {
                 if (trans is ItemTransition) {
                     ItemTransition curItemTrans = (ItemTransition)trans;
                     Dictionary<string, object> propList = curItemTrans.Props ;
-                    string lastItem = "";
                     foreach (KeyValuePair<string, object> kv in propList) {
                         string key = kv.Key;
                         object val = kv.Value;
                         ListViewItem lvi = new ListViewItem();
                         lvItems.Items.Add(lvi);
                         string itemName = FloUtils.GetBestName(curItemTrans.TheItem);
-                        // lastItem resets per transition, so every transition restarts its group
-                        // even for the same item.
                         if (itemName != lastItem)
                             lvi.Text = itemName;
                         lvi.SubItems.Add(key);
@@ -65,11 +63,11 @@ namespace PelviFen {
             // Removes the fourth (Duration) column; this relies on the designer creating exactly
             // four columns.
             lvItems.Columns.RemoveAt(3);
+            string lastItem = "";
             foreach (Transition trans in transitions) {
                 if (trans is ItemTransition) {
                     ItemTransition curItemTrans = (ItemTransition)trans;
                     Dictionary<string, object> propList = curItemTrans.Init;
-                    string lastItem = "";
                     foreach (KeyValuePair<string, object> kv in propList) {
                         string key = kv.Key;
                         object val = kv.Value;
