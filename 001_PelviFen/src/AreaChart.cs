@@ -189,9 +189,7 @@ namespace PelviFen
                     r = item.Position;
                     object obj = CurDataTable.Rows[i][row];
                     float itemOffsetHeight = 0.0f;
-                    // Values are truncated to int here, so fractional data loses its decimals in
-                    // area charts.
-                    int val = Convert.ToInt32(obj);
+                    float val = (obj is DBNull) ? 0 : (float)Convert.ToDouble(obj);
                     itemHeight = ItemHeightFromValue(val, series, i, h, ref itemOffsetHeight);
                     if (setPositionForNewItems && item.NewItem)
                         itemHeight = 0.001f;
@@ -208,7 +206,7 @@ namespace PelviFen
                     if (i < CurDataTable.Rows.Count - 1)
                     {
                         obj = CurDataTable.Rows[i + 1][row];
-                        val = Convert.ToInt32(obj);
+                        val = (obj is DBNull) ? 0 : (float)Convert.ToDouble(obj);
                         thisHeight = ItemHeightFromValue(val, series, i + 1, h, ref itemOffsetHeight);
                         // Unlike the first height, this ignores item.NewItem, so every segment's
                         // slope flattens while new items are placed.

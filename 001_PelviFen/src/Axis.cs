@@ -1373,8 +1373,8 @@ namespace PelviFen
             // Find angles for each slice in the pie
             float[] angles = new float[table.Rows.Count];  // angles needed, from orig
             float[] vals = new float[table.Rows.Count]; // actual values from list per angle
-            // Slice sizes are always read from column 1 of the table. Each cell must convert to
-            // double.
+            // Slice sizes are always read from column 1 of the table. A null cell counts as 0;
+            // any other cell must convert to double.
             int column = 1;
             float xRangeT = 0; // total of all count values
             // Angles start at 180, so the first slice begins half a turn from where coordR puts
@@ -1382,13 +1382,13 @@ namespace PelviFen
             float angleTotal = 180;
             // accumulate a total from the range of greyscale weights
             for (int i = 0; i < table.Rows.Count; i++)
-                xRangeT += (float)Convert.ToDouble(table.Rows[i][column]);
+                xRangeT += (table.Rows[i][column] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][column]);
             // get the angle of each (id cell) slice as a fraction of the whole
             for (int i = 0; i < table.Rows.Count; i++)
             {
                 int id = mVisualization.GetIdFromRow(i);  // id column is zero
                 object bar = table.Rows[i][column];
-                float xValue = (float)Convert.ToDouble(bar);
+                float xValue = (bar is DBNull) ? 0 : (float)Convert.ToDouble(bar);
                 vals[i] = xValue;
                 float fFrac = xValue / xRangeT;
                 float dblvAngle = 360 * fFrac;  // angle for this slice

@@ -210,7 +210,7 @@ namespace PelviFen
 
                     barY = 0;
 
-                    value = (float)Convert.ToDouble(rawValue);
+                    value = (rawValue is DBNull) ? 0 : (float)Convert.ToDouble(rawValue);
                     itemHeight = ItemHeightFromValue(value, s, srcRow, yBase, ref barY);
 
                     // A tiny nonzero height keeps the mesh valid while still looking empty.

@@ -179,7 +179,7 @@ namespace PelviFen
                     item.Series = series;
                     object obj = CurDataTable.Rows[i][row];
                     float itemOffsetHeight = 0.0f;
-                    double val = Convert.ToDouble(obj);
+                    double val = (obj is DBNull) ? 0 : Convert.ToDouble(obj);
                     itemHeight = ItemHeightFromValue((float)val, series, i, h, ref itemOffsetHeight);
                     if (setPositionForNewItems)
                         itemHeight = 0.001f;

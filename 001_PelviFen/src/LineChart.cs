@@ -165,8 +165,8 @@ namespace PelviFen
                     object o = CurDataTable.Rows[j][colIndex];
 
                     valueOffset = 0;
-                    int valueInt = Convert.ToInt32(o);
-                    itemHeight = ItemHeightFromValue(valueInt, i, j, vertSize, ref valueOffset);
+                    float value = (o is DBNull) ? 0 : (float)Convert.ToDouble(o);
+                    itemHeight = ItemHeightFromValue(value, i, j, vertSize, ref valueOffset);
                     if (setPositionForNewItems)
                         itemHeight = 0.001f;
 
@@ -182,9 +182,9 @@ namespace PelviFen
                     if (j < CurDataTable.Rows.Count - 1)
                     {
                         o = CurDataTable.Rows[j + 1][colIndex];
-                        int nextValueInt = Convert.ToInt32(o);
+                        float nextValue = (o is DBNull) ? 0 : (float)Convert.ToDouble(o);
 
-                        nextItemHeight = ItemHeightFromValue(nextValueInt, i, j + 1, vertSize, ref valueOffset);
+                        nextItemHeight = ItemHeightFromValue(nextValue, i, j + 1, vertSize, ref valueOffset);
                         if (setPositionForNewItems)
                             nextItemHeight = 0.001f;
 

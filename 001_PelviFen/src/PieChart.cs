@@ -159,11 +159,12 @@ namespace PelviFen {
                 float thisAngle, prevAngle, rotAngle;
                 List<VisData> dataList = CurDataSeriesList[seriesIndex];
                 columnIndex = DataSeriesIndexToColumnIndex(seriesIndex);
-                int totalValueForColumn = 0;
+                float totalValueForColumn = 0;
                 for (i = 0; i < CurDataTable.Rows.Count; i++) {
                     // Totals always come from the first series column; a zero total gives infinite
                     // or NaN angles.
-                    totalValueForColumn += Convert.ToInt32(CurDataTable.Rows[i][firstColumnIndex]);
+                    object cell = CurDataTable.Rows[i][firstColumnIndex];
+                    totalValueForColumn += (cell is DBNull) ? 0 : (float)Convert.ToDouble(cell);
                 }
                 // The first slice starts at 180 degrees.
                 rotAngle = 180;
@@ -182,7 +183,7 @@ namespace PelviFen {
                         dataItem.DisplayRow = i;
                         dataItem.Series = seriesIndex;
                         object objval = CurDataTable.Rows[i][columnIndex];
-                        int valOriginal = Convert.ToInt32(objval);
+                        float valOriginal = (objval is DBNull) ? 0 : (float)Convert.ToDouble(objval);
                         // Fraction of the total; e.g. 25 of 100 gives 0.25, a 90 degree slice.
                         thisAngle = ((float)(valOriginal * 1.0 / totalValueForColumn));
                         prevAngle = thisAngle * 360;

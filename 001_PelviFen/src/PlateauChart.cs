@@ -179,9 +179,9 @@ namespace PelviFen {
 
                         object objval = CurDataTable.Rows[i][columnIndex];
                         float stackHeight=0;
-                        // Cell values are truncated to int; a null or non-numeric cell throws.
-                        int itemHeightInt = Convert.ToInt32(objval);
-                        itemHeight = ItemHeightFromValue(itemHeightInt, seriesIndex, i, baseLineHeight, ref stackHeight);
+                        // A null cell counts as 0; a non-numeric cell throws.
+                        float itemValue = (objval is DBNull) ? 0 : (float)Convert.ToDouble(objval);
+                        itemHeight = ItemHeightFromValue(itemValue, seriesIndex, i, baseLineHeight, ref stackHeight);
                         if (setPositionForNewItems && dataItem.NewItem)
                             itemHeight = .001f;
                         itemY = (r.Y + 0.02f);
@@ -194,10 +194,10 @@ namespace PelviFen {
 
                         if (i < CurDataTable.Rows.Count - 1) {
                             object objnextval = CurDataTable.Rows[i + 1][columnIndex];
-                            int itemNextHeightInt = Convert.ToInt32(objnextval);
+                            float itemNextValue = (objnextval is DBNull) ? 0 : (float)Convert.ToDouble(objnextval);
                             // stackHeight is passed by ref again here, but itemY was already taken
                             // from the current row above.
-                            itemNextHeight = ItemHeightFromValue(itemNextHeightInt, seriesIndex, i+1, baseLineHeight, ref stackHeight);
+                            itemNextHeight = ItemHeightFromValue(itemNextValue, seriesIndex, i+1, baseLineHeight, ref stackHeight);
                             if (setPositionForNewItems) itemNextHeight = .001f;
 
                             itemDeltaHeight = itemNextHeight - itemHeight;

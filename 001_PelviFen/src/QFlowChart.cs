@@ -156,8 +156,8 @@ namespace PelviFen
             double flow = 0;
             for (int i = 0; i < CurDataTable.Rows.Count; i++)
             {
-                double inFlow = Convert.ToDouble(CurDataTable.Rows[i][inCol]);
-                double outFlow = Convert.ToDouble(CurDataTable.Rows[i][outCol]);
+                double inFlow = (CurDataTable.Rows[i][inCol] is DBNull) ? 0 : Convert.ToDouble(CurDataTable.Rows[i][inCol]);
+                double outFlow = (CurDataTable.Rows[i][outCol] is DBNull) ? 0 : Convert.ToDouble(CurDataTable.Rows[i][outCol]);
                 flow += inFlow - outFlow;
                 CurDataTable.Rows[i][qFlowCol] = flow;
                 if (flow < minFlow)
@@ -283,9 +283,7 @@ namespace PelviFen
             // A null result means the two series are missing, so the children are left unchanged.
             if (UpdateQFlowData() != null)
             {
-                // Now set them all to be the same max
-                MaxValue = Math.Max(Math.Max(inBarChart.MaxValue, outBarChart.MaxValue),
-                    (float)plateauChart.MaxValue);
+                // Now set them all to the max just computed from the new data
                 inBarChart.UpdateDataTable(table, inBarChart.CurColumnList, (int)MaxValue, 0, fUpdateTextures, duration);
                 outBarChart.UpdateDataTable(table, outBarChart.CurColumnList, (int)MaxValue, 0, fUpdateTextures, duration);
                 plateauChart.UpdateDataTable(table, plateauChart.CurColumnList, (int)MaxValue, 0, fUpdateTextures, duration);

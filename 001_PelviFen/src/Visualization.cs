@@ -992,7 +992,7 @@ namespace PelviFen
 
         /// <summary>
         /// This sums the raw table values of the lower series. It assumes those columns directly
-        /// follow mSeriesIndexStart, and a DBNull value here throws.
+        /// follow mSeriesIndexStart; a DBNull value counts as 0.
         /// </summary>
         protected float GetStackingDataSum(int series, int row)
         {
@@ -1002,7 +1002,7 @@ namespace PelviFen
             for (int i = this.mSeriesIndexStart; i < series + mSeriesIndexStart; i++)
             {
                 varobj = CurDataTable.Rows[row][i];
-                val += (float)Convert.ToDouble(varobj);
+                val += (varobj is System.DBNull) ? 0 : (float)Convert.ToDouble(varobj);
             }
             return val;
         }
@@ -1732,7 +1732,7 @@ namespace PelviFen
                 // Show value of new rectangle size in a tooltip
                 int rowIndex = vis.GetRowFromId(item.Id);
                 object varobj = vis.GetData(rowIndex, item.Series);
-                double val = Convert.ToSingle(varobj) * newYScale;
+                double val = ((varobj is System.DBNull) ? 0 : Convert.ToSingle(varobj)) * newYScale;
                 string tooltip = val.ToString("f2");
                 vis.SetMoveTooltip(tooltip, (int)pos.X, (int)pos.Y);
             }
@@ -1780,7 +1780,7 @@ namespace PelviFen
                 // Show value of new rectangle size in a tooltip
                 int rowIndex = vis.GetRowFromId(item.Id);
                 object varobj = vis.GetData(rowIndex, item.Series);
-                double val = Convert.ToSingle(varobj) * newXScale;
+                double val = ((varobj is System.DBNull) ? 0 : Convert.ToSingle(varobj)) * newXScale;
                 string tooltip = val.ToString("f2");
                 vis.SetMoveTooltip(tooltip, (int)pos.X, (int)pos.Y);
             }
@@ -1874,7 +1874,7 @@ namespace PelviFen
             object varobj = vis.GetData(rowIndex, item.Series);
             // The new value is the original value times the drag scale. The scale is restored
             // right away; the bar only changes if the host accepts the data change.
-            double newValue = Convert.ToSingle(varobj);
+            double newValue = (varobj is System.DBNull) ? 0 : Convert.ToSingle(varobj);
             if (vis.DirectManipulationType == DirectManipulationTypeEnum.dmMoveResizeVertical)
                 newValue *= item.Scale.Y;
             else
