@@ -166,8 +166,8 @@ namespace PelviFen
                 alpha = MAX_3D_ALPHA;
             if (CurChartType == ChartType.ct2D || CurChartType == ChartType.ct2DStacked)
             {
-                // 2D series are spread back in z by 0.1 each so the flat sheets don't z-fight, and
-                // the first series sits furthest back.
+                // 2D series are spread back in z by 0.1 each so the flat sheets don't z-fight; like
+                // the 3D lanes, each later series steps further back.
                 pz = -0.1f * CurDataSeriesList.Count;
             }
             bool stacked = CurChartType == ChartType.ct2DStacked || CurChartType == ChartType.ct3DStacked;
@@ -189,9 +189,7 @@ namespace PelviFen
                     r = item.Position;
                     object obj = CurDataTable.Rows[i][row];
                     float itemOffsetHeight = 0.0f;
-                    // Values are truncated to int here, so fractional data loses its decimals in
-                    // area charts.
-                    int val = Convert.ToInt32(obj);
+                    float val = (obj is DBNull) ? 0 : (float)Convert.ToDouble(obj);
                     itemHeight = ItemHeightFromValue(val, series, i, h, ref itemOffsetHeight);
                     if (setPositionForNewItems && item.NewItem)
                         itemHeight = 0.001f;
@@ -208,7 +206,7 @@ namespace PelviFen
                     if (i < CurDataTable.Rows.Count - 1)
                     {
                         obj = CurDataTable.Rows[i + 1][row];
-                        val = Convert.ToInt32(obj);
+                        val = (obj is DBNull) ? 0 : (float)Convert.ToDouble(obj);
                         thisHeight = ItemHeightFromValue(val, series, i + 1, h, ref itemOffsetHeight);
                         // Unlike the first height, this ignores item.NewItem, so every segment's
                         // slope flattens while new items are placed.

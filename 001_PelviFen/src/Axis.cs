@@ -341,6 +341,8 @@ namespace PelviFen
                         mXLabel.Text = label;
                     mXLabel.FixedHeight = (double)labelPixelHeight;
 
+                    if (mXLabelBackground != null)
+                        mXLabelContainer.Remove(mXLabelBackground);
                     if (showBackground)
                     {
                         // remeasure background; it may depend on how large the text measures
@@ -365,6 +367,8 @@ namespace PelviFen
                         mYLabel.Text = label;
                     mYLabel.FixedHeight = (double)labelPixelHeight;
 
+                    if (mYLabelBackground != null)
+                        mYLabelContainer.Remove(mYLabelBackground);
                     if (showBackground)
                     {
                         // remeasure background; it may depend on how large the text measures
@@ -421,8 +425,8 @@ namespace PelviFen
         }
 
         /// <summary>
-        /// Copies one table column into strings, with a non-string cell becoming null, and forwards
-        /// to the list overload.
+        /// Copies one table column into strings, each cell as its text, and forwards to the list
+        /// overload.
         /// </summary>
         public void SetLabelsOld(WhichAxis axis, LabelAction action, bool showGrid,
             float margin, DataTable table, int column, Color textColor,
@@ -431,7 +435,7 @@ namespace PelviFen
             // create a list containing constants from the table
             List<string> texts = new List<string>();
             for (int i = 0; i < table.Rows.Count; i++)
-                texts.Add(table.Rows[i][column] as string);
+                texts.Add(Convert.ToString(table.Rows[i][column]));
             SetLabels(axis, action, showGrid, margin, texts, textColor, labelPixelHeight, angle,bTimeLine, startTime, endTime, duration);
         }
 
@@ -532,7 +536,7 @@ namespace PelviFen
                     if (mXLabel != null)
                         xLabelsHeight = xUnitsPerPixel * mLabelPixelHeight;
                     // add gridlabel height; it depends on angle
-                    xLabelsHeight += (xLabelAngle == 0) ? labelHeight : maxLabelLength; 
+                    xLabelsHeight += (xLabelAngle == 0) ? labelHeight * unitsPerPixel : maxLabelLength; 
                     break;
                 case WhichAxis.Y:
                     yLabelsWidth = 0;
@@ -588,7 +592,7 @@ namespace PelviFen
             // timeline layout
             float timeLineWidth = mVisualization.GetTimeLineWidth();
             TimeSpan diff = endTime.Subtract(startTime);
-            int nDays = diff.Days;
+            int nDays = Math.Max(diff.Days, 1);
 
             switch(axis)
             {
@@ -1369,8 +1373,8 @@ namespace PelviFen
             // Find angles for each slice in the pie
             float[] angles = new float[table.Rows.Count];  // angles needed, from orig
             float[] vals = new float[table.Rows.Count]; // actual values from list per angle
-            // Slice sizes are always read from column 1 of the table. Each cell must convert to
-            // double.
+            // Slice sizes are always read from column 1 of the table. A null cell counts as 0;
+            // any other cell must convert to double.
             int column = 1;
             float xRangeT = 0; // total of all count values
             // Angles start at 180, so the first slice begins half a turn from where coordR puts
@@ -1378,13 +1382,13 @@ namespace PelviFen
             float angleTotal = 180;
             // accumulate a total from the range of greyscale weights
             for (int i = 0; i < table.Rows.Count; i++)
-                xRangeT += (float)Convert.ToDouble(table.Rows[i][column]);
+                xRangeT += (table.Rows[i][column] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][column]);
             // get the angle of each (id cell) slice as a fraction of the whole
             for (int i = 0; i < table.Rows.Count; i++)
             {
                 int id = mVisualization.GetIdFromRow(i);  // id column is zero
                 object bar = table.Rows[i][column];
-                float xValue = (float)Convert.ToDouble(bar);
+                float xValue = (bar is DBNull) ? 0 : (float)Convert.ToDouble(bar);
                 vals[i] = xValue;
                 float fFrac = xValue / xRangeT;
                 float dblvAngle = 360 * fFrac;  // angle for this slice
@@ -1497,7 +1501,7 @@ namespace PelviFen
             // number of days in the range, without caring about a particular scale 
             TimeSpan test = hi.Subtract(lo);
             // number of days in the date range view
-            int days1 = test.Days; // number of days in the range, regardless of scale type
+            int days1 = Math.Max(test.Days, 1); // number of days in the range (at least one), regardless of scale type
 
             float xTextWidth=0;
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
@@ -1671,8 +1675,10 @@ namespace PelviFen
             trans[curAxisGridLeft]["Alpha"] = alpha;
             trans[curAxisGridBottom]["Alpha"] = alpha;
 
-            trans[mXAxis]["Alpha"] = alpha;
-            trans[mYAxis]["Alpha"] = alpha;
+            if (mXAxis != null)
+                trans[mXAxis]["Alpha"] = alpha;
+            if (mYAxis != null)
+                trans[mYAxis]["Alpha"] = alpha;
 
             if (mXLabelContainer != null)
                 trans[mXLabelContainer]["Alpha"] = alpha;
