@@ -53,7 +53,7 @@ namespace PelviFen.WPF
         /// 3D Stacked</param>
         /// <param name="arg">unused</param>
 
-        public CylinderChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<Int32> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg) : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
+        public CylinderChart(VisFramework vf, float leftPercent, float topPercent, float widthPercent, float heightPercent, DataTable table, List<Int32> columnList, FloContainer dataItemContainer, List<List<VisData>> dataSeriesList, Axis previousAxis, bool enableXAxisLabels, bool enableYAxisLabels, AxisScale axScale, ChartType ctype, object arg) : base(vf, leftPercent, topPercent, widthPercent, heightPercent, table, columnList, dataItemContainer, dataSeriesList, previousAxis, enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
         {
         }
 

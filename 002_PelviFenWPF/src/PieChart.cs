@@ -39,7 +39,7 @@ namespace PelviFen.WPF
             object arg)
             : base(vf, leftPercent, topPercent, widthPercent, heightPercent,
                   table, columnList, dataItemContainer, dataSeriesList, previousAxis,
-                  enableXAxisLabels, enableYAxisLabels, axScale, ctype, arg)
+                  enableXAxisLabels, enableYAxisLabels, axScale, ctype, null)
         {
             ;
         }
