@@ -166,8 +166,8 @@ namespace PelviFen
                 alpha = MAX_3D_ALPHA;
             if (CurChartType == ChartType.ct2D || CurChartType == ChartType.ct2DStacked)
             {
-                // 2D series are spread back in z by 0.1 each so the flat sheets don't z-fight; like
-                // the 3D lanes, each later series steps further back.
+                // 2D series are spread in z by 0.1 each so the flat sheets don't z-fight, and
+                // the first series sits furthest back.
                 pz = -0.1f * CurDataSeriesList.Count;
             }
             bool stacked = CurChartType == ChartType.ct2DStacked || CurChartType == ChartType.ct3DStacked;
@@ -266,7 +266,7 @@ namespace PelviFen
                 }
                 else if ((CurChartType == ChartType.ct2D) || (CurChartType == ChartType.ct2DStacked))
                 {
-                    pz = pz - 0.1f;
+                    pz = pz + 0.1f;
                 }
                 xLeft = px;
             }

@@ -208,11 +208,11 @@ namespace PelviFen {
         private void animateToPieSlice(Transitioner trans, VisData item, float x, float y, float z,float depth,float diameter
             , float angle, float rotAngle, float yOffset,System.Windows.Media.Color col) {
             // Slices that are already pie slices of the same depth get a smoother update: PieAngle
-            // is animated and alpha dips to 200 then returns to 255.
+            // is animated and alpha dips to 200 then returns to 255. Others get their sweep up front.
             ItemTransition transItem = trans[item];
             bool isPie = item.ShapeType == ShapeType.Pie;
             transItem.Init["PieScale"] = diameter;
-            if (!isPie)
+            if (!isPie || item.Aspect.Z != depth)
                 transItem.Init["PieAngle"] = angle;
             // Wraps to the range -180 to 180 so rotation runs the short way.
             if (rotAngle > 180)
