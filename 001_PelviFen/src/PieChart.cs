@@ -161,8 +161,8 @@ namespace PelviFen {
                 columnIndex = DataSeriesIndexToColumnIndex(seriesIndex);
                 float totalValueForColumn = 0;
                 for (i = 0; i < CurDataTable.Rows.Count; i++) {
-                    // Totals always come from the first series column; a zero total gives infinite
-                    // or NaN angles.
+                    // Totals always come from the first series column; a zero total gives every
+                    // slice a zero angle.
                     object cell = CurDataTable.Rows[i][firstColumnIndex];
                     totalValueForColumn += (cell is DBNull) ? 0 : (float)Convert.ToDouble(cell);
                 }
@@ -185,7 +185,7 @@ namespace PelviFen {
                         object objval = CurDataTable.Rows[i][columnIndex];
                         float valOriginal = (objval is DBNull) ? 0 : (float)Convert.ToDouble(objval);
                         // Fraction of the total; e.g. 25 of 100 gives 0.25, a 90 degree slice.
-                        thisAngle = ((float)(valOriginal * 1.0 / totalValueForColumn));
+                        thisAngle = (totalValueForColumn != 0) ? ((float)(valOriginal * 1.0 / totalValueForColumn)) : 0;
                         prevAngle = thisAngle * 360;
                         dataItem.DisplayAngle = rotAngle;
                         // Rotation is advanced by half a slice before and after, so each slice is
