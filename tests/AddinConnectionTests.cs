@@ -151,6 +151,24 @@ namespace Tests
             Assert.Equal(new[] { "trident", string.Empty, "Credentials are required for this connection." }, shown);
         }
 
+        [Fact]
+        public void TheEditDialogGivenNoConnectionOpensOnANewOneAndOkStoresIt()
+        {
+            StartAsNewUser(OpenDocument("a.png"));
+            object[] arguments = { null, false };
+            using (new ModalForms(form =>
+            {
+                Fill(form, "Lab", "TRIDENTSQL", null, null, "TridentRegistry");
+                Find<Button>(form, "btnOK").PerformClick();
+            }))
+            using (Form form = (Form)Activator.CreateInstance(typeof(ThisAddIn).Assembly.GetType("Microsoft.TridentWordAddIn.Presentation.ConnectionForm"), arguments))
+            {
+                form.ShowDialog();
+            }
+
+            Assert.Equal("TRIDENTSQL", Controller.Instance(null).UserData.Connections["Lab"].SqlParameters.ServerName);
+        }
+
         /// <summary>
         /// Fills the SQL source's fields; a null user name keeps the trusted connection.
         /// </summary>

@@ -96,14 +96,14 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
         /// <summary>
         /// In edit mode the checkbox is disabled when only one connection exists, or when the
-        /// edited connection is already the current one. For a new connection it is disabled only
-        /// when no connection exists yet. For example, editing with Connections.Count == 1 gives
-        /// false, and a new connection with Count == 0 gives false.
+        /// edited connection is already the current one. For a new connection, or an edit given no
+        /// connection, it is disabled only when no connection exists yet. For example, editing with
+        /// Connections.Count == 1 gives false, and a new connection with Count == 0 gives false.
         /// </summary>
         private void SetDefaultConnectionChkBox(bool editMode)
         {
             int connectionCount = this.controller.UserData.Connections.Count;
-            this.chkMakeDefaultConnection.Enabled = editMode ? ((connectionCount != 1) && !this.orginalConnection.Name.Compare(this.controller.CurrentConnectionName)) : (connectionCount != 0);
+            this.chkMakeDefaultConnection.Enabled = (editMode && this.orginalConnection != null) ? ((connectionCount != 1) && !this.orginalConnection.Name.Compare(this.controller.CurrentConnectionName)) : (connectionCount != 0);
         }
         #endregion Constructors
 
@@ -657,13 +657,14 @@ namespace Microsoft.TridentWordAddIn.Presentation
         /// <summary>
         /// Temporary connections are not written to the user's list. For the others, the old entry
         /// is removed by its original name before the new one is added. This handles a rename and
-        /// avoids a duplicate-key error from Add when the name is unchanged.
+        /// avoids a duplicate-key error from Add when the name is unchanged. An edit given no
+        /// connection has no original name: the new connection's own name stands for it.
         /// </summary>
         private void EditConnection(bool isDefaultConnection)
         {
             if (!isTempConnection)
             {
-                string orginalConnectionName = this.orginalConnection.Name;
+                string orginalConnectionName = this.orginalConnection != null ? this.orginalConnection.Name : this.Connection.Name;
                 this.controller.RemoveConnection(orginalConnectionName);
                 this.controller.UserData.Connections.Add(this.Connection.Name, this.Connection);
                 
