@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -183,6 +184,25 @@ namespace Tests
             Assert.Equal(new[] { "Report" }, Texts(outputs, "lvResults"));
             Assert.NotEqual(original, association.RerunJob.Job.Outputs.Single().Id);
             Assert.Contains("Read samples Depth 200", Find<ListView>(pane, "lvParameters").Items.Cast<ListViewItem>().Select(item => string.Join(" ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text))));
+            this.application.Window.Close();
+        }
+
+        [Fact]
+        public void AnAssociationWhoseWorkflowIsGoneGetsNoRowAndTheSelectionKeepsToItsRow()
+        {
+            this.Associate("Salinity at Pier 3", "a.png");
+            this.Associate("Bases of GATTACAGATTACA", "a.png");
+            List<WorkflowAssociation> associations = this.controller.GetModelByDocumentKey(this.documentKey).WorkflowAssociations;
+            associations.Insert(0, new WorkflowAssociation { Name = "Gone", Job = new WorkflowJob(), Picture = new DocumentPicture { Key = "a.png" }, WorkflowId = Guid.NewGuid() });
+            associations.Add(new WorkflowAssociation { Name = "Gone too", Job = new WorkflowJob(), Picture = new DocumentPicture { Key = "b.png" }, WorkflowId = Guid.NewGuid() });
+            Control pane = this.OpenPane(TaskPaneKey.ViewAssociatedWorkflows);
+            this.Select(0);
+
+            this.controller.AssociationChanged(this.documentKey, new DocumentPicture { Key = "a.png" });
+
+            Assert.Equal(new[] { "Salinity at Pier 3" }, Find<ListView>(pane, "lvWorkflowAssociations").SelectedItems.Cast<ListViewItem>().Select(item => item.Text));
+            this.Select(1);
+            Assert.Empty(Texts(pane, "lvWorkflowAssociations"));
             this.application.Window.Close();
         }
 

@@ -198,7 +198,9 @@ namespace Microsoft.TridentWordAddIn.Presentation
             bool selectedFound = false;
             string associationName = (association == null) ? string.Empty : association.Name;
 
-            foreach (WorkflowAssociation workflowAssociation in workflowAssociationList)
+            // The associations are read from the rows, so that one with no row (its workflow
+            // missing from the model) does not shift the index.
+            foreach (WorkflowAssociation workflowAssociation in lvWorkflowAssociations.Items.Cast<ListViewItem>().Select(item => item.Tag).OfType<WorkflowAssociation>())
             {
                 // An empty name matches the first entry, so a fresh pane or a fresh picture always
                 // starts with its first association selected.
@@ -214,8 +216,9 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
             // When the previous name is gone, for example after a delete, the first row is
             // selected. On an empty list that row is the "No workflow associations present" entry,
-            // whose Tag is null, so SelectedAssociation stays null.
-            if (!selectedFound)
+            // whose Tag is null, so SelectedAssociation stays null. With no row at all (every
+            // association's workflow missing) the details are cleared below.
+            if (!selectedFound && lvWorkflowAssociations.Items.Count > 0)
             {
                 lvWorkflowAssociations.Items[0].Selected = true;
                 selectedFound = true;
