@@ -148,6 +148,17 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ADisposedPaneIsNoLongerCalledByTheController()
+        {
+            Control pane = this.OpenPane(TaskPaneKey.AssociateWorkflow);
+
+            pane.Dispose();
+
+            Assert.DoesNotContain(pane, Listeners(this.controller));
+            this.application.Window.Close();
+        }
+
         private static void SelectJob(Control pane, string jobName)
         {
             Find<ListView>(pane, "lvJobs").Items.Cast<ListViewItem>().Single(item => item.Text == jobName).Selected = true;

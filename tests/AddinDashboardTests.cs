@@ -79,6 +79,18 @@ namespace Tests
             application.Window.Close();
         }
 
+        [Fact]
+        public void ADisposedDashboardIsNoLongerCalledByTheController()
+        {
+            Word.Application application = OpenDocument("a.png");
+            Control pane = Start(application).ShowTaskPane(TaskPaneKey.Dashboard).Control;
+
+            pane.Dispose();
+
+            Assert.DoesNotContain(pane, Listeners(Controller.Instance(null)));
+            application.Window.Close();
+        }
+
         /// <summary>
         /// Opens a document of small pictures saved under these names.
         /// </summary>
@@ -112,6 +124,14 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DirectoryHelper.CreateTemporaryDirectory());
             return Start(application);
+        }
+
+        /// <summary>
+        /// Returns the objects that the controller's events call back.
+        /// </summary>
+        internal static object[] Listeners(IController controller)
+        {
+            return controller.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Select(field => field.GetValue(controller)).OfType<Delegate>().SelectMany(handler => handler.GetInvocationList()).Select(handler => handler.Target).ToArray();
         }
 
         internal static T Find<T>(Control parent, string name) where T : Control

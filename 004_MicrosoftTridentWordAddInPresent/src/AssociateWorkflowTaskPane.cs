@@ -567,7 +567,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
             {
                 components.Dispose();
             }
-            base.Dispose(disposing);
+            // Disposing unhooks the handlers (once) and then disposes the base control.
+            this.Disposing(disposing);
         }
 
         #endregion

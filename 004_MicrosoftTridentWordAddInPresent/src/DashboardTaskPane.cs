@@ -318,6 +318,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
             {
                 this.components.Dispose();
             }
+            this.Disposing(disposing);
             base.Dispose(disposing);
         }
 

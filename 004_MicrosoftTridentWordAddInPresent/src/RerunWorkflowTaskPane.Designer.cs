@@ -17,6 +17,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
             {
                 components.Dispose();
             }
+            Disposing(disposing);
             base.Dispose(disposing);
         }
 

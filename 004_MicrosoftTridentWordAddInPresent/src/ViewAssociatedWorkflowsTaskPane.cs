@@ -1009,6 +1009,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 {
                     ControllerInstance.OnPictureSelectionChanged -= Controller_OnPictureSelectionChanged;
                     ControllerInstance.OnAssociationChanged -= Controller_OnAssociationChanged;
+                    ControllerInstance.OnRerunCompleted -= Controller_OnRerunCompleted;
                     base.Disposing();
                 }
             }
@@ -1021,6 +1022,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
             {
                 components.Dispose();
             }
+            Disposing(disposing);
             base.Dispose(disposing);
         }
 
