@@ -385,6 +385,17 @@ namespace Microsoft.TridentWordAddIn.Presentation
         /// </summary>
         private void SetDataSourceControls(string selectedDataSource)
         {
+            // The controls of the source left are disposed, and their handles and handlers with them.
+            if (this.ctrAccountInformation != null)
+            {
+                this.ctrAccountInformation.Dispose();
+            }
+
+            if (this.ctrStoreInformation != null)
+            {
+                this.ctrStoreInformation.Dispose();
+            }
+
             this.pnlAcountInformation.Controls.Clear();
             this.ctrAccountInformation = this.connectionHelper.GetControlObject(selectedDataSource, "AccountType");
             this.pnlAcountInformation.Controls.Add(this.ctrAccountInformation);
