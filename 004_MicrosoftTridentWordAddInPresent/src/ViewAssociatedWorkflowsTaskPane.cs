@@ -110,6 +110,11 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     {
                         return linkedServer;
                     }
+
+                    if (linkedServer != null)
+                    {
+                        linkedServer.Dispose();
+                    }
                 }
                 else
                 {
@@ -338,11 +343,16 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 return WorkflowJobStatus.Failed;
             }
 
-            association.RerunJob.Job = server.GetJobById(association.RerunJob.JobId);
-
-            // A new server is obtained on every call and is disposed here. The job data stays
-            // cached on the association.
-            server.Dispose();
+            try
+            {
+                association.RerunJob.Job = server.GetJobById(association.RerunJob.JobId);
+            }
+            finally
+            {
+                // A new server is obtained on every call and is disposed here, also when the call
+                // fails. The job data stays cached on the association.
+                server.Dispose();
+            }
 
             return association.RerunJob.JobStatus;
         }
@@ -417,9 +427,11 @@ namespace Microsoft.TridentWordAddIn.Presentation
             processStartInfo.ErrorDialog = true;
             processStartInfo.ErrorDialogParentHandle = this.Handle;
 
-            Process proc = new Process();
-            proc.StartInfo = processStartInfo;
-            proc.Start();
+            using (Process proc = new Process())
+            {
+                proc.StartInfo = processStartInfo;
+                proc.Start();
+            }
 
             Trace.WriteLine(("Started process for file " + path), TraceLevel.Info.ToString());
         }
@@ -879,15 +891,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 // end matches the run whose outputs were inserted.
                 bool isOrginal = this.isOrginal;
                 WorkflowAssociation selectedAssociation = this.SelectedAssociation;
-                using (InsertResultIntoDocumentForm formInsertResult = new InsertResultIntoDocumentForm(fileName, outPutType, this.isOrginal, selectedAssociation))
+                using (InsertResultIntoDocumentForm formInsertResult = new InsertResultIntoDocumentForm(fileName, outPutType, isOrginal, selectedAssociation))
                 {
                     if (formInsertResult.ShowDialog(this) == DialogResult.OK)
                     {
                         if (formInsertResult.Failed == false)
                         {
-                            AppendixResult appendixResult = new AppendixResult(selectedAssociation.Name, formInsertResult.Comment, outPutType, this.isOrginal);
+                            AppendixResult appendixResult = new AppendixResult(selectedAssociation.Name, formInsertResult.Comment, outPutType, isOrginal);
 
-                            if (!this.isOrginal)
+                            if (!isOrginal)
                             {
                                 appendixResult.ScheduledBy = selectedAssociation.RerunJob.Job.ScheduledBy;
                                 appendixResult.ResultFilePaths = SaveJobOutputsToFile(formInsertResult.Outputs, selectedAssociation.RerunJob);
@@ -900,8 +912,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
                             if (formInsertResult.InsertParameters)
                             {
-                                appendixResult.RequiredInputParameters = GetRequiredParameters(selectedAssociation, true, this.isOrginal);
-                                appendixResult.RequiredOutputParameters = GetRequiredParameters(selectedAssociation, false, this.isOrginal);
+                                appendixResult.RequiredInputParameters = GetRequiredParameters(selectedAssociation, true, isOrginal);
+                                appendixResult.RequiredOutputParameters = GetRequiredParameters(selectedAssociation, false, isOrginal);
                             }
 
                             // With a single result, the first saved file decides whether the
