@@ -110,6 +110,11 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     {
                         return linkedServer;
                     }
+
+                    if (linkedServer != null)
+                    {
+                        linkedServer.Dispose();
+                    }
                 }
                 else
                 {
@@ -198,7 +203,9 @@ namespace Microsoft.TridentWordAddIn.Presentation
             bool selectedFound = false;
             string associationName = (association == null) ? string.Empty : association.Name;
 
-            foreach (WorkflowAssociation workflowAssociation in workflowAssociationList)
+            // The associations are read from the rows, so that one with no row (its workflow
+            // missing from the model) does not shift the index.
+            foreach (WorkflowAssociation workflowAssociation in lvWorkflowAssociations.Items.Cast<ListViewItem>().Select(item => item.Tag).OfType<WorkflowAssociation>())
             {
                 // An empty name matches the first entry, so a fresh pane or a fresh picture always
                 // starts with its first association selected.
@@ -214,8 +221,9 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
             // When the previous name is gone, for example after a delete, the first row is
             // selected. On an empty list that row is the "No workflow associations present" entry,
-            // whose Tag is null, so SelectedAssociation stays null.
-            if (!selectedFound)
+            // whose Tag is null, so SelectedAssociation stays null. With no row at all (every
+            // association's workflow missing) the details are cleared below.
+            if (!selectedFound && lvWorkflowAssociations.Items.Count > 0)
             {
                 lvWorkflowAssociations.Items[0].Selected = true;
                 selectedFound = true;
@@ -335,11 +343,16 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 return WorkflowJobStatus.Failed;
             }
 
-            association.RerunJob.Job = server.GetJobById(association.RerunJob.JobId);
-
-            // A new server is obtained on every call and is disposed here. The job data stays
-            // cached on the association.
-            server.Dispose();
+            try
+            {
+                association.RerunJob.Job = server.GetJobById(association.RerunJob.JobId);
+            }
+            finally
+            {
+                // A new server is obtained on every call and is disposed here, also when the call
+                // fails. The job data stays cached on the association.
+                server.Dispose();
+            }
 
             return association.RerunJob.JobStatus;
         }
@@ -414,9 +427,11 @@ namespace Microsoft.TridentWordAddIn.Presentation
             processStartInfo.ErrorDialog = true;
             processStartInfo.ErrorDialogParentHandle = this.Handle;
 
-            Process proc = new Process();
-            proc.StartInfo = processStartInfo;
-            proc.Start();
+            using (Process proc = new Process())
+            {
+                proc.StartInfo = processStartInfo;
+                proc.Start();
+            }
 
             Trace.WriteLine(("Started process for file " + path), TraceLevel.Info.ToString());
         }
@@ -876,15 +891,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 // end matches the run whose outputs were inserted.
                 bool isOrginal = this.isOrginal;
                 WorkflowAssociation selectedAssociation = this.SelectedAssociation;
-                using (InsertResultIntoDocumentForm formInsertResult = new InsertResultIntoDocumentForm(fileName, outPutType, this.isOrginal, selectedAssociation))
+                using (InsertResultIntoDocumentForm formInsertResult = new InsertResultIntoDocumentForm(fileName, outPutType, isOrginal, selectedAssociation))
                 {
                     if (formInsertResult.ShowDialog(this) == DialogResult.OK)
                     {
                         if (formInsertResult.Failed == false)
                         {
-                            AppendixResult appendixResult = new AppendixResult(selectedAssociation.Name, formInsertResult.Comment, outPutType, this.isOrginal);
+                            AppendixResult appendixResult = new AppendixResult(selectedAssociation.Name, formInsertResult.Comment, outPutType, isOrginal);
 
-                            if (!this.isOrginal)
+                            if (!isOrginal)
                             {
                                 appendixResult.ScheduledBy = selectedAssociation.RerunJob.Job.ScheduledBy;
                                 appendixResult.ResultFilePaths = SaveJobOutputsToFile(formInsertResult.Outputs, selectedAssociation.RerunJob);
@@ -897,8 +912,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
                             if (formInsertResult.InsertParameters)
                             {
-                                appendixResult.RequiredInputParameters = GetRequiredParameters(selectedAssociation, true, this.isOrginal);
-                                appendixResult.RequiredOutputParameters = GetRequiredParameters(selectedAssociation, false, this.isOrginal);
+                                appendixResult.RequiredInputParameters = GetRequiredParameters(selectedAssociation, true, isOrginal);
+                                appendixResult.RequiredOutputParameters = GetRequiredParameters(selectedAssociation, false, isOrginal);
                             }
 
                             // With a single result, the first saved file decides whether the
@@ -1006,6 +1021,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 {
                     ControllerInstance.OnPictureSelectionChanged -= Controller_OnPictureSelectionChanged;
                     ControllerInstance.OnAssociationChanged -= Controller_OnAssociationChanged;
+                    ControllerInstance.OnRerunCompleted -= Controller_OnRerunCompleted;
                     base.Disposing();
                 }
             }
@@ -1018,6 +1034,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
             {
                 components.Dispose();
             }
+            Disposing(disposing);
             base.Dispose(disposing);
         }
 
