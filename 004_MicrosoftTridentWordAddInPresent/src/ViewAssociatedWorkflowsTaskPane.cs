@@ -452,17 +452,20 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     ITridentServer server = GetRerunServer(workflowAssociation);
                     if (server != null)
                     {
-                        foreach (ShallowJobOutput output in workflowAssociation.RerunJob.Job.Outputs)
+                        // The server is disposed also when the fetch fails.
+                        using (server)
                         {
-                            if (output.Name.Compare(fileName))
+                            foreach (ShallowJobOutput output in workflowAssociation.RerunJob.Job.Outputs)
                             {
-                                fileName = fileName + output.Extension;
-                                JobOutput jobOuput = server.GetJobOutputById(output.Id);
-                                fileData = jobOuput.Contents;
-                                break;
+                                if (output.Name.Compare(fileName))
+                                {
+                                    fileName = fileName + output.Extension;
+                                    JobOutput jobOuput = server.GetJobOutputById(output.Id);
+                                    fileData = jobOuput.Contents;
+                                    break;
+                                }
                             }
                         }
-                        server.Dispose();
                     }
                     else
                     {
