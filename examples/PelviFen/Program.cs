@@ -1,6 +1,6 @@
 // Example: a window holding a VisChart that shows its sample data, above it a list of the chart
 // types the library supports; choosing one morphs the chart into it. WPF: built, not run here.
-// examples/PelviFenWPF builds this file with PELVIFEN_WPF, on PelviFen.WPF's VisChart (002).
+// examples/PelviFenWPF builds this file with PELVIFEN_WPF, on PelviFen.WPF's VisChart.
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,6 @@
 // Stand-in for the server side of the workflow web service (TridentService.svc, which cannot be
-// had here): the service contract of 005's ITridentService in its plain synchronous form. Its
-// name, namespace, operation and parameter names are those of 005's contract, so the two meet on
+// had here): the service contract of the client's ITridentService in its plain synchronous form. Its
+// name, namespace, operation and parameter names are those of the client's contract, so the two meet on
 // the wire.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the workflow web service (TridentService.svc, which cannot be had here): answers
-// 005's contract from the registry stand-in (stubs/Registry), hosted with ServiceHost and
+// the client's contract from the registry stand-in (stubs/Registry), hosted with ServiceHost and
 // BasicHttpBinding at http://localhost:PORT/trident/TridentService.svc.
 using System;
 using System.Collections.Generic;

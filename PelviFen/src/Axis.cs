@@ -1741,7 +1741,7 @@ namespace PelviFen
             string toolText = text;
             string labelText = abbreviate(text);
 #if PELVIFEN_WPF
-            // 002's label is itself the text.
+            // PelviFen.WPF's label is itself the text.
             VisText VisText = vc;
             vc.SetStuff(labelText, LabelColor(axis), Colors.White);
 #else
