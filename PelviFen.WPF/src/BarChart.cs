@@ -117,8 +117,7 @@ namespace PelviFen.WPF
         public override float GetTimeLineWidth()
         {
             RectangleF rect = CurAxis.GetAxisSize();
-            float fAdjustedChartRight = (rect.Width - GetXMargin() * 2f - mItemSpacing);
-            return fAdjustedChartRight;
+            return rect.Width - GetXMargin() * 2f - mItemSpacing;
         }
 
         // update the axis...

@@ -199,8 +199,7 @@ namespace PelviFen.WPF
         {
             // Semi-transparent white at the centre fading to fully transparent at the edge, so it
             // lightens the item beneath rather than hiding it.
-            Brush newBrush = new RadialGradientBrush(Color.FromArgb(175, 255, 255, 255), Color.FromArgb(0, 255, 255, 255));
-            return newBrush;
+            return new RadialGradientBrush(Color.FromArgb(175, 255, 255, 255), Color.FromArgb(0, 255, 255, 255));
         }
 
         #region change_things
@@ -288,10 +287,7 @@ namespace PelviFen.WPF
 
         private ImageSource OnRenderBrush(Brush brush, int width, int height)
         {
-            System.Windows.Media.Imaging.WriteableBitmap wbm =
-                null;
-
-            return wbm;
+            return null;
         }
 
         #endregion
@@ -352,8 +348,7 @@ namespace PelviFen.WPF
             green = (green < 41) ? 0 : green - 41;
             int blue = color.B;
             blue = (blue < 41) ? 0 : blue - 41;
-            Color newColor = Color.FromArgb(255, (byte)red, (byte)green, (byte)blue);
-            return newColor;
+            return Color.FromArgb(255, (byte)red, (byte)green, (byte)blue);
         }
 
         /// <summary>

@@ -225,8 +225,7 @@ namespace PelviFen.WPF
                         // The line is thick when the rise is more than four times the width. For
                         // example, width 0.1 and rise 0.5 exceeds 0.4, so it is thick.
                         float lineThickness = (Math.Abs(nextItemYOffset) > thisLineWidth * 4) ? thickestWidth : thinnestWidth;
-                        float itemYOffset = nextItemYOffset;
-                        animateToLine(trans, item, x + thisYOffset, clusterY, clusterZ, thisLineWidth, y, ItemDepth, nextItemAlpha, itemYOffset, lineThickness);
+                        animateToLine(trans, item, x + thisYOffset, clusterY, clusterZ, thisLineWidth, y, ItemDepth, nextItemAlpha, nextItemYOffset, lineThickness);
                     }
                     x += ItemWidth;
 
