@@ -18,7 +18,7 @@ namespace PelviFen.WPF
 		protected bool endProcessingDone;
 		
 		protected bool dispose = false;
-		protected InterpolatorType interpType = default(InterpolatorType);
+		protected InterpolatorType interpType = InterpolatorType.Linear;
 		
 		private Dictionary<String, Object> init = null;
 		private Dictionary<String, Object> props = new Dictionary<String, Object>();

@@ -138,7 +138,7 @@ namespace PelviFen.WPF
             float relY = (int)(height * 0.5f) - my;
             // Atan alone only covers half the circle; the quadrant is fixed up below. For example
             // (relX 0, relY 10) gives 90 + 90 = 180, while (relX 10, relY 0) gives 0 + 90 = 90.
-            float angle = relX != 0 ? (float)Math.Atan((double)(relY / relX)) : (float)Math.PI / 2f; // if relX is zero then point straight up
+            float angle = relX != 0 ? (float)Math.Atan(relY / relX) : (float)Math.PI / 2f; // if relX is zero then point straight up
             angle = angle * 180f / (float)Math.PI;
             angle += 90;  // adjust arctan frame of reference from right at Y=0 to up at X=0
             // Points left of center, or straight below it, lie in the other half, so 180 is added.
@@ -174,7 +174,7 @@ namespace PelviFen.WPF
             {
                 // A slice that wraps past 360 is tested in two pieces: from its start up to 360,
                 // and from 0 to its wrapped end.
-                float end = item.DisplayAngle + (float)item.PieAngle;
+                float end = item.DisplayAngle + item.PieAngle;
                 if (end > 360.0f)
                 {
                     end -= 360.0f;
