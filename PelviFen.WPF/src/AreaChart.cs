@@ -226,10 +226,10 @@ namespace PelviFen.WPF
                     item.Series = ds;
                     Vector3D pos = item.Position;
 
-                    object val1 = CurDataTable.Rows[row][columnIndex];
+                    object cell = CurDataTable.Rows[row][columnIndex];
                     float stackVal = 0f;
-                    float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
-                    float newHeight = ItemHeightFromValue(val1f, ds, row, maxHeight, ref stackVal);
+                    float cellValue = (cell is DBNull) ? 0f : Convert.ToSingle(cell);
+                    float newHeight = ItemHeightFromValue(cellValue, ds, row, maxHeight, ref stackVal);
                     if (setPositionForNewItems && item.NewItem)
                     {
                         // New items start at almost zero height so they grow in from the axis
@@ -247,11 +247,11 @@ namespace PelviFen.WPF
                     float newX = currentX + ItemWidth;
                     if (row < CurDataTable.Rows.Count - 1)
                     {
-                        object val2 = CurDataTable.Rows[row + 1][columnIndex];
-                        float val2f = (val2 is DBNull) ? 0f : Convert.ToSingle(val2);
+                        object nextCell = CurDataTable.Rows[row + 1][columnIndex];
+                        float nextCellValue = (nextCell is DBNull) ? 0f : Convert.ToSingle(nextCell);
                         // stackVal is passed by ref and overwritten with the next row's stacking
                         // base; it is not read again this iteration.
-                        nextY = ItemHeightFromValue(val2f, ds, row + 1, maxHeight, ref stackVal);
+                        nextY = ItemHeightFromValue(nextCellValue, ds, row + 1, maxHeight, ref stackVal);
                         if (setPositionForNewItems)
                         {
                             nextY = 0.001f;

@@ -120,12 +120,12 @@ namespace PelviFen.WPF
             float z = clusterZ;
             float thisItemX;
             float thisLineWidth = ItemWidth;
-            int nextItemAlpha;
+            int itemAlpha;
             float nextItemYOffset;
             float thisItemYOffset;
             // In 3D with several series, the ribbons are half transparent so rear ribbons show
             // through the front ones.
-            if (CurChartType == ChartType.ct3D && CurDataSeriesList.Count > 1) nextItemAlpha = 125; else nextItemAlpha = 255;
+            if (CurChartType == ChartType.ct3D && CurDataSeriesList.Count > 1) itemAlpha = 125; else itemAlpha = 255;
             VisData nextItem;
 
             for (int series = 0; series < CurDataSeriesList.Count; series++)
@@ -177,9 +177,9 @@ namespace PelviFen.WPF
                             // When stacked, each point also sits on the series below it, so the
                             // rise must include the change in that stacking base between the two
                             // rows.
-                            float t1 = GetStackingYAdjustment(series, curRow);
-                            float t2 = GetStackingYAdjustment(series, curRow + 1);
-                            nextItemYOffset += Mirror ? -(t2 - t1) : (t2 - t1);
+                            float stackBase = GetStackingYAdjustment(series, curRow);
+                            float nextStackBase = GetStackingYAdjustment(series, curRow + 1);
+                            nextItemYOffset += Mirror ? -(nextStackBase - stackBase) : (nextStackBase - stackBase);
                         }
                         if (IsTimeLine)
                             thisItemX = clusterX + ((sz.Width - margin * 2) * GetTimeLinePercent(curRow + 1));
@@ -213,7 +213,7 @@ namespace PelviFen.WPF
 
                     // Category segments start half their width into the slot; timeline segments
                     // are already positioned.
-                    float thisYOffset = IsTimeLine ? 0 : thisLineWidth * 0.5f;
+                    float thisXOffset = IsTimeLine ? 0 : thisLineWidth * 0.5f;
                     curPos = item.Position;
                     // In the flattening pass, existing items are skipped so they keep their
                     // current geometry until the animated pass moves them.
@@ -225,7 +225,7 @@ namespace PelviFen.WPF
                         // The line is thick when the rise is more than four times the width. For
                         // example, width 0.1 and rise 0.5 exceeds 0.4, so it is thick.
                         float lineThickness = (Math.Abs(nextItemYOffset) > thisLineWidth * 4) ? thickestWidth : thinnestWidth;
-                        animateToLine(trans, item, x + thisYOffset, clusterY, clusterZ, thisLineWidth, y, ItemDepth, nextItemAlpha, nextItemYOffset, lineThickness);
+                        animateToLine(trans, item, x + thisXOffset, clusterY, clusterZ, thisLineWidth, y, ItemDepth, itemAlpha, nextItemYOffset, lineThickness);
                     }
                     x += ItemWidth;
 

@@ -244,9 +244,9 @@ namespace PelviFen.WPF
                         VisData item = seriesList[id];
                         item.DisplayRow = curRow;
                         item.Series = dsi;
-                        object val1 = CurDataTable.Rows[curRow][columnIndex];
-                        float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
-                        float portion = (total != 0f) ? val1f / total : 0f;
+                        object cell = CurDataTable.Rows[curRow][columnIndex];
+                        float cellValue = (cell is DBNull) ? 0f : Convert.ToSingle(cell);
+                        float portion = (total != 0f) ? cellValue / total : 0f;
                         float value = 360f * portion;
                         item.DisplayAngle = curAngle;
                         // Each slice is turned to its midpoint, half its sweep past its start.
