@@ -235,16 +235,16 @@ namespace PelviFen.WPF
                 }
                 else
                 {
+                    Transitioner d = new Transitioner();
+                    vis.UpdateDataTable(d, table, columnList, newmaxValue, newminValue, fUpdateExistingTextures);
                     Transitioner t3 = new Transitioner();
-                    vis.UpdateDataTable(t3, table, columnList, newmaxValue, newminValue, fUpdateExistingTextures);
-                    Transitioner t5 = new Transitioner();
-                    EncodeAll(vis, t5);
+                    EncodeAll(vis, t3);
                     // Default behavior: same stacked maximum,
                     // just transition from old to new state
-                    t1 = t2 = t5;
+                    t1 = t2 = t3;
                     // Same max: the data swap is instant and the layout animates over the full
                     // duration.
-                    comp = S(T(0f, t3), T(duration, t5));;
+                    comp = S(T(0f, d), T(duration, t3));
                 }
             }
 
