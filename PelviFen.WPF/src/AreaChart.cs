@@ -214,8 +214,7 @@ namespace PelviFen.WPF
             {
                 List<VisData> seriesList = CurDataSeriesList[ds];
                 int columnIndex = DataSeriesIndexToColumnIndex(ds);
-                row = 0;
-                for (; row < CurDataTable.Rows.Count; row++)
+                for (row = 0; row < CurDataTable.Rows.Count; row++)
                 {
 
                     id = GetIdFromRow(row);

@@ -132,8 +132,7 @@ namespace PelviFen.WPF
             {
                 List<VisData> dataList = CurDataSeriesList[series];
                 int itemCol = DataSeriesIndexToColumnIndex(series);
-                curRow = 0;
-                for (; curRow < CurDataTable.Rows.Count; curRow++)
+                for (curRow = 0; curRow < CurDataTable.Rows.Count; curRow++)
                 {
                     int itemId = GetIdFromRow(curRow);
                     Vector3D curPos;

@@ -223,8 +223,7 @@ namespace PelviFen.WPF
                 List<VisData> seriesList = CurDataSeriesList[dsi];
                 columnIndex = DataSeriesIndexToColumnIndex(dsi);
                 float total = 0;
-                curRow = 0;
-                for (; curRow < CurDataTable.Rows.Count; curRow++)
+                for (curRow = 0; curRow < CurDataTable.Rows.Count; curRow++)
                     total += (CurDataTable.Rows[curRow][colRotIndex] is DBNull) ? 0f : Convert.ToSingle(CurDataTable.Rows[curRow][colRotIndex]);
 
                 // Slices start at 180 degrees and follow each other around the circle.
