@@ -167,7 +167,6 @@ namespace PelviFen.WPF
         /// </summary>
         public override int GetRowFromMouseXY(int mx, int my)
         {
-            int rowIndex = 0;
             float angle = GetAngleFromMouseXY(mx, my);
 
             foreach (VisData item in CurDataSeriesList[0])
@@ -189,7 +188,7 @@ namespace PelviFen.WPF
             }
 
             // If the angle hits no slice, row 0 is returned.
-            return rowIndex;
+            return 0;
         }
         public override void PlaceDataItems(Transitioner trans)
         {
