@@ -138,7 +138,7 @@ namespace PelviFen.WPF
             float relY = (int)(height * 0.5f) - my;
             // Atan alone only covers half the circle; the quadrant is fixed up below. For example
             // (relX 0, relY 10) gives 90 + 90 = 180, while (relX 10, relY 0) gives 0 + 90 = 90.
-            float angle = relX != 0 ? (float)Math.Atan((double)(relY / relX)) : (float)Math.PI / 2f; // if relX is zero then point straight up
+            float angle = relX != 0 ? (float)Math.Atan(relY / relX) : (float)Math.PI / 2f; // if relX is zero then point straight up
             angle = angle * 180f / (float)Math.PI;
             angle += 90;  // adjust arctan frame of reference from right at Y=0 to up at X=0
             // Points left of center, or straight below it, lie in the other half, so 180 is added.
@@ -167,14 +167,13 @@ namespace PelviFen.WPF
         /// </summary>
         public override int GetRowFromMouseXY(int mx, int my)
         {
-            int rowIndex = 0;
             float angle = GetAngleFromMouseXY(mx, my);
 
             foreach (VisData item in CurDataSeriesList[0])
             {
                 // A slice that wraps past 360 is tested in two pieces: from its start up to 360,
                 // and from 0 to its wrapped end.
-                float end = item.DisplayAngle + (float)item.PieAngle;
+                float end = item.DisplayAngle + item.PieAngle;
                 if (end > 360.0f)
                 {
                     end -= 360.0f;
@@ -189,7 +188,7 @@ namespace PelviFen.WPF
             }
 
             // If the angle hits no slice, row 0 is returned.
-            return rowIndex;
+            return 0;
         }
         public override void PlaceDataItems(Transitioner trans)
         {
@@ -223,8 +222,7 @@ namespace PelviFen.WPF
                 List<VisData> seriesList = CurDataSeriesList[dsi];
                 columnIndex = DataSeriesIndexToColumnIndex(dsi);
                 float total = 0;
-                curRow = 0;
-                for (; curRow < CurDataTable.Rows.Count; curRow++)
+                for (curRow = 0; curRow < CurDataTable.Rows.Count; curRow++)
                     total += (CurDataTable.Rows[curRow][colRotIndex] is DBNull) ? 0f : Convert.ToSingle(CurDataTable.Rows[curRow][colRotIndex]);
 
                 // Slices start at 180 degrees and follow each other around the circle.
@@ -244,9 +242,9 @@ namespace PelviFen.WPF
                         VisData item = seriesList[id];
                         item.DisplayRow = curRow;
                         item.Series = dsi;
-                        object val1 = CurDataTable.Rows[curRow][columnIndex];
-                        float val1f = (val1 is DBNull) ? 0f : Convert.ToSingle(val1);
-                        float portion = (total != 0f) ? val1f / total : 0f;
+                        object cell = CurDataTable.Rows[curRow][columnIndex];
+                        float cellValue = (cell is DBNull) ? 0f : Convert.ToSingle(cell);
+                        float portion = (total != 0f) ? cellValue / total : 0f;
                         float value = 360f * portion;
                         item.DisplayAngle = curAngle;
                         // Each slice is turned to its midpoint, half its sweep past its start.
