@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Color = System.Windows.Media.Color;
 using Size = System.Windows.Size;
-using SysMathMR = System.Windows.Media.Media3D;
+using Media3D = System.Windows.Media.Media3D;
 
 namespace VeldaRia
 {
@@ -136,7 +136,7 @@ namespace VeldaRia
                 return;
 
             string      str;
-            SysMathMR.Vector3D        pos = position;
+            Media3D.Vector3D          pos = position;
             int         rgb = FloUtils.GetRgb(color);
             // Font size is rounded to whole points, so 8.25 becomes 8.
             int         size = (int)System.Math.Round(font.SizeInPoints);
