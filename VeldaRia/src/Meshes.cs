@@ -146,24 +146,24 @@ namespace VeldaRia {
         /// </summary>
         public void AddWedge(float angle, float scale, float offset, float tight, float z, int slices) {
 
-            float fteps = angle / 2;
+            float startDegrees = angle / 2;
             float offScaled = offset * scale;
-            float[] zVals = { tight * scale, scale };
-            foreach (float zVal in zVals) {
-                if (zVal == 0) AddSVGPoint(0, 0);
+            float[] rowScales = { tight * scale, scale };
+            foreach (float rowScale in rowScales) {
+                if (rowScale == 0) AddSVGPoint(0, 0);
                 for (int i = 0; i <= slices; ++i) {
-                    float degrees = fteps + (-i * angle / slices);
+                    float degrees = startDegrees + (-i * angle / slices);
                     float radians = (float)(degrees * Math.PI / 180);
 
                     float x = -(float)Math.Sin(radians) / 2;
                     float y = offset - (float)Math.Cos(radians) / 2;
-                    x *= zVal; y *= zVal;
+                    x *= rowScale; y *= rowScale;
                     // Points exactly on the centre line with y beyond offset × scale are clamped
                     // to it.
                     if (x == 0 && y > offScaled)
                         y = offScaled;
                     AddPoint(x, y, z);
-                    if (zVal != 0)
+                    if (rowScale != 0)
                         AddSVGPoint(x, y);
                 }
             }
