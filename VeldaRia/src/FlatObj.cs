@@ -179,10 +179,10 @@ namespace VeldaRia {
       FloView view = PrimaryView;
       // These hold the full view size and are halved below. An 800x600 view shifts the result by
       // (-400, -300).
-      double halfWidth = view.ActualWidth;
-      double halfHeight = view.ActualHeight;
+      double viewWidth = view.ActualWidth;
+      double viewHeight = view.ActualHeight;
       comp.Translate(new Vector3D(
-        -halfWidth / 2, -halfHeight / 2, 0));
+        -viewWidth / 2, -viewHeight / 2, 0));
 
       Matrix mat = FloUtils.GetMat2DFromMat3D(comp);
       return mat;
