@@ -104,8 +104,8 @@ namespace VeldaRia {
             }
             // Accumulated alpha runs 0 to 255 and becomes a 0.0 to 1.0 opacity; for example 128
             // gives about 0.502.
-            byte alpha = GetAccumAlpha();
-            contain2D.Opacity = (double)alpha / 255.0;
+            byte accumAlpha = GetAccumAlpha();
+            contain2D.Opacity = (double)accumAlpha / 255.0;
         }
         protected override void OnVisibleChanged() {
             base.OnVisibleChanged();
