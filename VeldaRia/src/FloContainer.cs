@@ -105,7 +105,7 @@ namespace VeldaRia {
             // Accumulated alpha runs 0 to 255 and becomes a 0.0 to 1.0 opacity; for example 128
             // gives about 0.502.
             byte accumAlpha = GetAccumAlpha();
-            contain2D.Opacity = (double)accumAlpha / 255.0;
+            contain2D.Opacity = accumAlpha / 255.0;
         }
         protected override void OnVisibleChanged() {
             base.OnVisibleChanged();
