@@ -107,8 +107,7 @@ namespace VeldaRia {
 
     private Point GetScreenLocation() {
       Matrix mat = control.RenderTransform.Value;
-      Point result = new Point(mat.OffsetX, mat.OffsetY);
-      return result;
+      return new Point(mat.OffsetX, mat.OffsetY);
     }
 
     private Size GetScreenSize() {
@@ -184,8 +183,7 @@ namespace VeldaRia {
       comp.Translate(new Vector3D(
         -viewWidth / 2, -viewHeight / 2, 0));
 
-      Matrix mat = FloUtils.GetMat2DFromMat3D(comp);
-      return mat;
+      return FloUtils.GetMat2DFromMat3D(comp);
 
     }
 
@@ -244,8 +242,7 @@ namespace VeldaRia {
     }
 
     private Size GetSize() {
-      Size sz = new Size(control.Width, control.Height);
-      return sz;
+      return new Size(control.Width, control.Height);
     }
 
     private void SetSize(Size value) {
