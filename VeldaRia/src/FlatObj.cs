@@ -107,8 +107,7 @@ namespace VeldaRia {
 
     private Point GetScreenLocation() {
       Matrix mat = control.RenderTransform.Value;
-      Point result = new Point(mat.OffsetX, mat.OffsetY);
-      return result;
+      return new Point(mat.OffsetX, mat.OffsetY);
     }
 
     private Size GetScreenSize() {
@@ -179,13 +178,12 @@ namespace VeldaRia {
       FloView view = PrimaryView;
       // These hold the full view size and are halved below. An 800x600 view shifts the result by
       // (-400, -300).
-      double halfWidth = view.ActualWidth;
-      double halfHeight = view.ActualHeight;
+      double viewWidth = view.ActualWidth;
+      double viewHeight = view.ActualHeight;
       comp.Translate(new Vector3D(
-        -halfWidth / 2, -halfHeight / 2, 0));
+        -viewWidth / 2, -viewHeight / 2, 0));
 
-      Matrix mat = FloUtils.GetMat2DFromMat3D(comp);
-      return mat;
+      return FloUtils.GetMat2DFromMat3D(comp);
 
     }
 
@@ -244,8 +242,7 @@ namespace VeldaRia {
     }
 
     private Size GetSize() {
-      Size sz = new Size(control.Width, control.Height);
-      return sz;
+      return new Size(control.Width, control.Height);
     }
 
     private void SetSize(Size value) {
