@@ -104,8 +104,8 @@ namespace VeldaRia
 
         private void    SetText(string value)
         {
-            // Text is kept in a field as well as on the block because WriteSVG emits the field
-            // verbatim, with no XML escaping.
+            // Text is kept in a field as well as on the block because WriteSVG emits the field,
+            // escaped for XML.
             text = value;
             textBlock.Text = value;
             // Re-applied so a fixed-height control is resized to the new text.
