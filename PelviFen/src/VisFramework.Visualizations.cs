@@ -25,7 +25,7 @@ namespace PelviFen
         /// <summary>
         /// Count of pending layout suspensions.
         /// </summary>
-        byte layoutSuspendCount = new byte();
+        byte layoutSuspendCount = 0;
         public void SuspendLayout()
         {
             // Visualizations keep their own suspend state. Ones added while suspended are not
