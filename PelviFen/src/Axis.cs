@@ -576,7 +576,7 @@ namespace PelviFen
 
             float unitsPerPixel = vf.GetUnitsPerPixel();
 
-            float left, top, z = -0.5f;
+            float left, top, z = labelZOffset;
 
             //all of the calculations stem from mGridX,mGridY and mGridWidth (all in world units).
             left = mGridX - mGridWidth * 0.5f;
@@ -999,7 +999,7 @@ namespace PelviFen
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
             float left = mGridX - mGridWidth * 0.5f;
             float top = mGridY - mGridHeight * 0.5f;
-            float z = -0.5f;
+            float z = labelZOffset;
             float interval;
             float lblStart = 0;
             float lblRange = 0;
@@ -1182,7 +1182,7 @@ namespace PelviFen
             float left = mGridX - mGridWidth * 0.5f;
             float top = mGridY - mGridHeight * 0.5f;
             // A z of -0.5 places labels in front of the grid, which sits near mGridZ.
-            float z = -0.5f;  // Front() override moves them in front of everything
+            float z = labelZOffset;  // Front() override moves them in front of everything
 
             // left, top is the adjusted top left of the graph (labels take space)
             
@@ -1338,7 +1338,7 @@ namespace PelviFen
                 idMap[(int)table.Rows[i][idIndex]] = i;
 
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
-            float left = 0, top = 0, z = -0.5f;
+            float left = 0, top = 0, z = labelZOffset;
             WhichAxis axis = WhichAxis.X;
             List<VisLabel> labelList = mXLabels;
             List<FloBox> gridList = mVBackGridLines;
@@ -1508,7 +1508,7 @@ namespace PelviFen
 
             float left = mGridX - mGridWidth * 0.5f;
             float top = mGridY - mGridHeight * 0.5f;
-            float z = -0.5f;
+            float z = labelZOffset;
 
             float lblStart = 0; 
             float padding = 0;

@@ -683,9 +683,9 @@ namespace PelviFen
             table.PrimaryKey = keys;
 
             // Initial range in absence of data table
-            minValue = 2147483647;
-            maxValue = -2147483647;
-            maxStackedValue = -2147483647;
+            minValue = int.MaxValue;
+            maxValue = -int.MaxValue;
+            maxStackedValue = -int.MaxValue;
             XLabel = "";
             YLabel = "";
 
