@@ -857,8 +857,8 @@ namespace PelviFen
 
 
         /// <summary>
-        /// Rounds a maximum up to a whole leading digit times a power of ten, using mMarginPixels
-        /// (10) as the base. Example: 3.2 becomes 4, 47 becomes 5 scaled to 50, and 0.032 becomes
+        /// Rounds a maximum up to a whole leading digit times a power of ten, using 10 as the
+        /// base. Example: 3.2 becomes 4, 47 becomes 5 scaled to 50, and 0.032 becomes
         /// 0.04.
         /// </summary>
         private float RoundMaxValue(float value)
@@ -869,15 +869,15 @@ namespace PelviFen
             // Round up to the nearest power of ten
             while (roundedValue > 0 && roundedValue < 1)
             {
-                roundedValue *= mMarginPixels;
+                roundedValue *= 10;
                 powerOfTen--;
             }
 
             // Values above 10 are scaled down into (1, 10], so Ceiling then rounds only the
             // leading digit.
-            while (roundedValue > mMarginPixels)
+            while (roundedValue > 10)
             {
-                roundedValue /= mMarginPixels;
+                roundedValue /= 10;
                 powerOfTen++;
             }
 
