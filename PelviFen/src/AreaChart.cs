@@ -147,7 +147,7 @@ namespace PelviFen
             float itemHeight = 1.0f;
             float minItemWidth = 10.0f * framework.GetUnitsPerPixel();
             int i = 0;
-            int row;
+            int column;
             float px = (float)(b.X + marginx);
             float py = (float)(b.Y + itemHeight + .02f);
             float pz = ItemDepth * -1.0f;
@@ -174,9 +174,9 @@ namespace PelviFen
             for (int series = 0; series < CurDataSeriesList.Count; series++)
             {
                 List<VisData> dataSeries = CurDataSeriesList[series];
-                // Despite its name, row holds a table column index, the column that backs this
+                // column holds the index of the table column that backs this
                 // series.
-                row = DataSeriesIndexToColumnIndex(series);
+                column = DataSeriesIndexToColumnIndex(series);
                 for (i = 0; i < CurDataTable.Rows.Count; i++)
                 {
                     // Items are looked up by row id, not by display position, so a re-sorted table
@@ -187,7 +187,7 @@ namespace PelviFen
                     item.DisplayRow = i;
                     item.Series = series;
                     r = item.Position;
-                    object obj = CurDataTable.Rows[i][row];
+                    object obj = CurDataTable.Rows[i][column];
                     float itemOffsetHeight = 0.0f;
                     float val = (obj is DBNull) ? 0 : (float)Convert.ToDouble(obj);
                     itemHeight = ItemHeightFromValue(val, series, i, h, ref itemOffsetHeight);
@@ -205,7 +205,7 @@ namespace PelviFen
                     // successor, so it keeps a zero slope.
                     if (i < CurDataTable.Rows.Count - 1)
                     {
-                        obj = CurDataTable.Rows[i + 1][row];
+                        obj = CurDataTable.Rows[i + 1][column];
                         val = (obj is DBNull) ? 0 : (float)Convert.ToDouble(obj);
                         thisHeight = ItemHeightFromValue(val, series, i + 1, h, ref itemOffsetHeight);
                         // Unlike the first height, this ignores item.NewItem, so every segment's

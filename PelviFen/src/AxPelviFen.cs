@@ -241,12 +241,12 @@ namespace PelviFen
             }
             if (_visualization == null)
             {
-                Type dummy;
+                Type visType;
                 // 最初は
-                Visualization.ChartType ct = GetChartType(chartType, out dummy);
+                Visualization.ChartType ct = GetChartType(chartType, out visType);
 
                 // コンストラクタでわたす
-                _visualization = CreateVisualization(dummy, 0.01f, 0.03f, 0.96f, 0.94f,
+                _visualization = CreateVisualization(visType, 0.01f, 0.03f, 0.96f, 0.94f,
                     _dataTable, null, null, null, Visualization.AxisScale.Linear, ct, null);
                 AddVisualization(_visualization);
                 StartVisualization(_visualization, null, chartType);

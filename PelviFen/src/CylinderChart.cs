@@ -169,7 +169,7 @@ namespace PelviFen
             for (int series = 0; series < CurDataSeriesList.Count; series++)
             {
                 List<VisData> dataSeries = CurDataSeriesList[series];
-                int row = DataSeriesIndexToColumnIndex(series);
+                int column = DataSeriesIndexToColumnIndex(series);
                 for (i = 0; i < CurDataTable.Rows.Count; i++)
                 {
                     int itemId = GetIdFromRow(i);
@@ -177,7 +177,7 @@ namespace PelviFen
                     VisData item = dataSeries[itemId];
                     item.DisplayRow = i;
                     item.Series = series;
-                    object obj = CurDataTable.Rows[i][row];
+                    object obj = CurDataTable.Rows[i][column];
                     float itemOffsetHeight = 0.0f;
                     double val = (obj is DBNull) ? 0 : Convert.ToDouble(obj);
                     itemHeight = ItemHeightFromValue((float)val, series, i, h, ref itemOffsetHeight);

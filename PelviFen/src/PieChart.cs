@@ -85,11 +85,11 @@ namespace PelviFen {
             if (PrimaryView == null)
                 return 0;
 
-            float halfWidth = PrimaryView.Width;
-            float halfHeight = PrimaryView.Height;
+            float viewWidth = PrimaryView.Width;
+            float viewHeight = PrimaryView.Height;
 
-            float mouseX = mx - (int)(halfWidth * .5f);
-            float mouseY = (int)(halfHeight * .5f) - my;
+            float mouseX = mx - (int)(viewWidth * .5f);
+            float mouseY = (int)(viewHeight * .5f) - my;
 
             // Atan gives only half a turn, so the X sign check below adds 180 for the left half.
             float sliceAngle = mouseX == 0f ? (float)Math.PI / 2 : (float)Math.Atan(mouseY / mouseX);
@@ -152,11 +152,11 @@ namespace PelviFen {
 
 
             int i = 0;
-            int rowIndex;
+            int rowId;
             int columnIndex;
             int firstColumnIndex = DataSeriesIndexToColumnIndex(0);
             for (int seriesIndex = 0; seriesIndex < CurDataSeriesList.Count; seriesIndex++) {
-                float thisAngle, prevAngle, rotAngle;
+                float fraction, sliceAngle, rotAngle;
                 List<VisData> dataList = CurDataSeriesList[seriesIndex];
                 columnIndex = DataSeriesIndexToColumnIndex(seriesIndex);
                 float totalValueForColumn = 0;
@@ -178,24 +178,24 @@ namespace PelviFen {
                 } else {
 
                     for (i = 0; i < CurDataTable.Rows.Count; i++) {
-                        rowIndex = GetIdFromRow(i);
-                        VisData dataItem = dataList[rowIndex];
+                        rowId = GetIdFromRow(i);
+                        VisData dataItem = dataList[rowId];
                         dataItem.DisplayRow = i;
                         dataItem.Series = seriesIndex;
                         object objval = CurDataTable.Rows[i][columnIndex];
                         float valOriginal = (objval is DBNull) ? 0 : (float)Convert.ToDouble(objval);
                         // Fraction of the total; e.g. 25 of 100 gives 0.25, a 90 degree slice.
-                        thisAngle = (totalValueForColumn != 0) ? ((float)(valOriginal * 1.0 / totalValueForColumn)) : 0;
-                        prevAngle = thisAngle * 360;
+                        fraction = (totalValueForColumn != 0) ? ((float)(valOriginal * 1.0 / totalValueForColumn)) : 0;
+                        sliceAngle = fraction * 360;
                         dataItem.DisplayAngle = rotAngle;
                         // Rotation is advanced by half a slice before and after, so each slice is
                         // placed at its center angle.
-                        rotAngle += prevAngle * .5f;
+                        rotAngle += sliceAngle * .5f;
                         // Z is offset by row id to keep coplanar slices from fighting for depth.
-                        animateToPieSlice(trans, dataItem, 0, 0, -.01f*rowIndex
+                        animateToPieSlice(trans, dataItem, 0, 0, -.01f*rowId
                             ,
-                            scaleFactor, thisFactor, prevAngle, rotAngle, 0, framework.GetColor(rowIndex));
-                        rotAngle += prevAngle * .5f;
+                            scaleFactor, thisFactor, sliceAngle, rotAngle, 0, framework.GetColor(rowId));
+                        rotAngle += sliceAngle * .5f;
                         if (rotAngle > 360)
                             rotAngle -= 360;
                     }

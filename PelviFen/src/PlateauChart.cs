@@ -134,7 +134,7 @@ namespace PelviFen {
 
             float itemHeight=1f;
             // A fallback width of 10 pixels, used when an item would run past the right margin.
-            float minItemHeight = 10f * framework.GetUnitsPerPixel();
+            float minItemWidth = 10f * framework.GetUnitsPerPixel();
             int i = 0;
 
             float baseX = (r.X + margin);
@@ -166,13 +166,13 @@ namespace PelviFen {
                 int columnIndex = DataSeriesIndexToColumnIndex(seriesIndex);
                 if (columnIndex < CurDataTable.Columns.Count) {
 
-                    int rowIndex = 0;
+                    int rowId = 0;
 
                     for (i = 0; i < CurDataTable.Rows.Count; i++) {
-                        rowIndex = GetIdFromRow(i);
+                        rowId = GetIdFromRow(i);
                         // Indexes the series by row id, not display position, so items follow
                         // their data after sorting.
-                        VisData dataItem = dataList[rowIndex];
+                        VisData dataItem = dataList[rowId];
                         dataItem.DisplayRow = i;
                         dataItem.Series = seriesIndex;
                         Vector3D curPos = dataItem.Position;
@@ -227,7 +227,7 @@ namespace PelviFen {
                             itemMarginX += itemWidth * .5f;
                         } else {
                             if (itemMarginX + itemWidth > r.X + r.Width - margin)
-                                itemWidth = minItemHeight;
+                                itemWidth = minItemWidth;
                         }
                         float centerAdjust = IsTimeLine ? 0f:itemWidth*.5f;
                         if (!setPositionForNewItems || dataItem.NewItem) {

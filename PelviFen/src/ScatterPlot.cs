@@ -143,15 +143,15 @@ namespace PelviFen
             // further down.
             List<VisData> dataSeries = CurDataSeriesList[0];
             VisData item;
-            int xType = CurColumnList[xSeries];
-            int yType = CurColumnList[ySeries];
+            int xColumn = CurColumnList[xSeries];
+            int yColumn = CurColumnList[ySeries];
             for (i = 0; i < table.Rows.Count; i++)
             {
                 itemId = GetIdFromRow(i);
                 item = dataSeries[itemId];
                 item.DisplayRow = i;
-                float valX = (table.Rows[i][xType] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][xType]);
-                float valY = (table.Rows[i][yType] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][yType]);
+                float valX = (table.Rows[i][xColumn] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][xColumn]);
+                float valY = (table.Rows[i][yColumn] is DBNull) ? 0 : (float)Convert.ToDouble(table.Rows[i][yColumn]);
                 // The position is scaled from MinValue to the series max, as the axes are.
                 float xPos = totalX * AdjustValue(valX, MinValue, SeriesMax(xSeries));
                 float yPos = totalY * AdjustValue(valY, MinValue, SeriesMax(ySeries));

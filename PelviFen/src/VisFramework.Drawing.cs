@@ -278,10 +278,10 @@ namespace PelviFen
             toolTipTimer.Stop();
             this.ToolTip = visToolTip;
             visToolTip.Content = text;
-            double ft = ToolTipService.GetInitialShowDelay(this);
+            double delay = ToolTipService.GetInitialShowDelay(this);
             // The timer waits the control's initial show delay. Each call restarts it, so only the
             // latest text opens.
-            toolTipTimer.Interval = TimeSpan.FromMilliseconds(ft);
+            toolTipTimer.Interval = TimeSpan.FromMilliseconds(delay);
             toolTipTimer.Start();
         }
 

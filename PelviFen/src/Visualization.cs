@@ -1509,7 +1509,7 @@ namespace PelviFen
             }
         }
 
-        private static void OnDelayedSingleClickItem(Object myObj, EventArgs e)
+        private static void OnDelayedSingleClickItem(Object sender, EventArgs e)
         {
             Debug.WriteLine("Delayed Click");
             // Stopped first so the delayed click fires exactly once.
