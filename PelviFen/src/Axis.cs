@@ -263,21 +263,21 @@ namespace PelviFen
             }
         }
 
-        private void UpdateXLabelProps(VisText VisText)
+        private void UpdateXLabelProps(VisText visText)
         {
-            if (VisText != null)
+            if (visText != null)
             {
-                VisText.Color = options.xLabelColor;
-                VisText.Font = options.xLabelFont;
+                visText.Color = options.xLabelColor;
+                visText.Font = options.xLabelFont;
             }
         }
 
-        private void UpdateYLabelProps(VisText VisText)
+        private void UpdateYLabelProps(VisText visText)
         {
-            if (VisText != null)
+            if (visText != null)
             {
-                VisText.Color = options.yLabelColor;
-                VisText.Font = options.yLabelFont;
+                visText.Color = options.yLabelColor;
+                visText.Font = options.yLabelFont;
             }
         }
 
@@ -572,7 +572,7 @@ namespace PelviFen
 
             //get current list in use
             List<FloContainer> labelList =  mXLabelContainerList;
-            VisText VisText;
+            VisText visText;
 
             float unitsPerPixel = vf.GetUnitsPerPixel();
 
@@ -682,28 +682,28 @@ namespace PelviFen
                     //create text and add to list
                     FloContainer label = vf.CreateContainer(this, xnew ,ynew, znew);
                     label.SetOrientation(rotTilt);
-                    VisText = new VisText(vf, label, labelText, textColor, Colors.White);
+                    visText = new VisText(vf, label, labelText, textColor, Colors.White);
                     labelList.Add(label);
                 }
 
                 // get containers we plan to use
                 FloContainer vlc = labelList[ordinal];
                 // Each container's first child is the VisText created with it.
-                VisText = vlc.Children[0] as VisText;
-                VisText.FixedHeight = labelPixelHeight;
-                VisText.DrawXAlign = HorizontalAlignment.Right;
-                VisText.Color = textColor;
-                VisText.theTooltipText = labelText;
+                visText = vlc.Children[0] as VisText;
+                visText.FixedHeight = labelPixelHeight;
+                visText.DrawXAlign = HorizontalAlignment.Right;
+                visText.Color = textColor;
+                visText.theTooltipText = labelText;
 
                 // This path cuts to the same total length but with a space: with the limit of 20,
                 // that is 16 characters plus " ...".
                 if (labelText.Length > mMaxLabelLength)
-                    VisText.Text = labelText.Substring(0, mMaxLabelLength - 4) + " ...";
+                    visText.Text = labelText.Substring(0, mMaxLabelLength - 4) + " ...";
                 else
-                    VisText.Text = labelText;
+                    visText.Text = labelText;
                 
                 // now get the textrect, and ether measure it for space or set it
-                rect = VisText.GetTextRect();
+                rect = visText.GetTextRect();
                 
                 //only measureLabel when all labels are brand new
 
@@ -729,7 +729,7 @@ namespace PelviFen
                         float ytilt = ynew;
                         if (axis == WhichAxis.X)
                         {
-                            VisText.DrawXAlign = HorizontalAlignment.Center;
+                            visText.DrawXAlign = HorizontalAlignment.Center;
                             // X labels are dropped by half their text width so that rotated text
                             // hangs below the axis.
                             ytilt = ynew - rect.Width/2.0f;  // moving down
@@ -1742,19 +1742,19 @@ namespace PelviFen
             string labelText = abbreviate(text);
 #if PELVIFEN_WPF
             // PelviFen.WPF's label is itself the text.
-            VisText VisText = vc;
+            VisText visText = vc;
             vc.SetStuff(labelText, LabelColor(axis), Colors.White);
 #else
-            VisText VisText = new VisText(vf, vc, labelText, LabelColor(axis), Colors.White);
+            VisText visText = new VisText(vf, vc, labelText, LabelColor(axis), Colors.White);
 #endif
-            VisText.FixedHeight = labelHeight;
-            VisText.TextAlignment = System.Windows.TextAlignment.Right;
-            VisText.theTooltipText = toolText;
-            VisText.DrawXAlign = HorizontalAlignment.Right;
-            VisText.DrawYAlign = VerticalAlignment.Center;
+            visText.FixedHeight = labelHeight;
+            visText.TextAlignment = System.Windows.TextAlignment.Right;
+            visText.theTooltipText = toolText;
+            visText.DrawXAlign = HorizontalAlignment.Right;
+            visText.DrawYAlign = VerticalAlignment.Center;
             if (axis == WhichAxis.X)
             {
-                VisText.DrawYAlign = VerticalAlignment.Bottom;  // hips not lined up
+                visText.DrawYAlign = VerticalAlignment.Bottom;  // hips not lined up
             }
             // we may make the alignment a variable at some point
             return vc;
