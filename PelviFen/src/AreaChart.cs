@@ -148,8 +148,8 @@ namespace PelviFen
             float minItemWidth = 10.0f * framework.GetUnitsPerPixel();
             int i = 0;
             int column;
-            float px = (float)(b.X + marginx);
-            float py = (float)(b.Y + itemHeight + .02f);
+            float px = b.X + marginx;
+            float py = b.Y + itemHeight + .02f;
             float pz = ItemDepth * -1.0f;
             float x = px;
             float y = py;

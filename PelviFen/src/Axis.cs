@@ -339,7 +339,7 @@ namespace PelviFen
                         mXLabel = vf.CreateText(mXLabelContainer, label, textColor);
                     else
                         mXLabel.Text = label;
-                    mXLabel.FixedHeight = (double)labelPixelHeight;
+                    mXLabel.FixedHeight = labelPixelHeight;
 
                     if (mXLabelBackground != null)
                         mXLabelContainer.Remove(mXLabelBackground);
@@ -365,7 +365,7 @@ namespace PelviFen
                         mYLabel = vf.CreateText(mYLabelContainer, label, textColor);
                     else
                         mYLabel.Text = label;
-                    mYLabel.FixedHeight = (double)labelPixelHeight;
+                    mYLabel.FixedHeight = labelPixelHeight;
 
                     if (mYLabelBackground != null)
                         mYLabelContainer.Remove(mYLabelBackground);
@@ -1223,7 +1223,7 @@ namespace PelviFen
                 int labelI;
                 // Existing labels with this exact value are kept, so their text and gridlines
                 // animate rather than being rebuilt.
-                if ((labelI = FindLabel((float)gridVal,labelList))==-1)
+                if ((labelI = FindLabel(gridVal,labelList))==-1)
                 {
                     // create label, starting at its position in the previous range
                     VisLabel label = CreateLabel(axis, scale, gridVal.ToString(), gridVal, 0);

@@ -156,7 +156,7 @@ namespace PelviFen
             float h = b.Height; // full height of the axis
             float itemHeight = 1.0f;
             int i = 0;
-            float px = (float)(b.X + marginx + mItemSpacing / 2.0f);
+            float px = b.X + marginx + mItemSpacing / 2.0f;
             float py = 0.1f;
             float pz = ItemDepth * -1.0f;
             float x = px;
@@ -192,7 +192,7 @@ namespace PelviFen
                     item.TargetHeight = itemHeight;
                     r = item.Position;
                     if (IsTimeLine)
-                        px = (float)(x + (timeLineWidth * GetTimeLinePercent(i)));
+                        px = x + (timeLineWidth * GetTimeLinePercent(i));
                     if (!setPositionForNewItems || item.NewItem)
                     {
                         // The width never drops below 3 pixels, so the bars stay visible when

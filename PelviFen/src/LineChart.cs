@@ -255,7 +255,7 @@ namespace PelviFen
 
                 item.LineYOffset = yOffset;
                 item.LineThickness = lineThickness;
-                item.SetPosition((double)x, (double)y, (double)z);
+                item.SetPosition(x, y, z);
                 item.Alpha = (byte)inAlpha;
 
 #if DEBUG

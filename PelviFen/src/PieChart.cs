@@ -121,7 +121,7 @@ namespace PelviFen {
 
             List<VisData> list = CurDataSeriesList[0];
             foreach (VisData vd in list) {
-                thisAngle = vd.DisplayAngle + (float)vd.PieAngle;
+                thisAngle = vd.DisplayAngle + vd.PieAngle;
                 // A slice crossing 360 is split into a tail before 360 and a head after 0.
                 if (thisAngle > 360) {
                     thisAngle -= 360;

@@ -260,7 +260,7 @@ namespace PelviFen
 
             // Now set them all to be the same max
             MaxValue = Math.Max(Math.Max(inBarChart.MaxValue, outBarChart.MaxValue),
-                (float)plateauChart.MaxValue);
+                plateauChart.MaxValue);
             inBarChart.MaxValue = MaxValue;
             outBarChart.MaxValue = MaxValue;
             plateauChart.MaxValue = MaxValue;

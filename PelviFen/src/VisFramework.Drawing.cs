@@ -161,8 +161,8 @@ namespace PelviFen
         {
             if (CurrentView.UsingOrthtoCamera)
             {
-                width = (float)floView.Width;
-                height = (float)floView.Height;
+                width = floView.Width;
+                height = floView.Height;
             }
             else
             {
@@ -180,7 +180,7 @@ namespace PelviFen
         /// </summary>
         public float GetUnitsPerPixel()
         {
-            float height = (float)floView.Height;
+            float height = floView.Height;
             Point3D pt = CurrentView.ScreenToWorld(new Point3D(0, 0, 0));
             float myheight = (float)(Math.Abs(pt.Y) * 2.0);
             // This is world height divided by pixel height. For example, 6 world units over 600

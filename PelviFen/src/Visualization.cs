@@ -1090,7 +1090,7 @@ namespace PelviFen
 
             int font_height = 10;
             if (framework.Options.xLabelFont != null)
-                font_height = (int)framework.Options.xLabelFont.Height;
+                font_height = framework.Options.xLabelFont.Height;
 
             if (bEnableXAxisLabels && mLabelsIndex < 0)
                 curAxis.SetAxisLabel(Axis.WhichAxis.X, XLabel, font_height, 
@@ -1328,7 +1328,7 @@ namespace PelviFen
                 // Mark existing items as not new
                 foreach (VisData item in curSeriesList)
                 {
-                    visData = (VisData)item;
+                    visData = item;
                     visData.NewItem = false;
                     if (fUpdateExistingTextures)
                         visData.UpdateBarTexture(framework);
@@ -1358,7 +1358,7 @@ namespace PelviFen
 
                 foreach (VisData item in curSeriesList)
                 {
-                    visData = (VisData)item;
+                    visData = item;
                     // Hooks are attached only when the item belongs to another visualization or
                     // none. This keeps the handlers, which assign with '=', from being reset on
                     // every refresh.
@@ -1710,8 +1710,8 @@ namespace PelviFen
             double viewHeight = CurrentView.Height;
 
             // Translate to bottom-left as 0,0
-            double top = viewHeight - (double)screenRect.Top;
-            double bottom = viewHeight - (double)screenRect.Bottom;
+            double top = viewHeight - screenRect.Top;
+            double bottom = viewHeight - screenRect.Bottom;
             double mouseY = viewHeight - pos.Y;
 
             // See if dragging top lower edge
@@ -1723,7 +1723,7 @@ namespace PelviFen
                 // from its top. Example: span 100, top 300, mouse 250 gives 0.5. At or below the
                 // bar bottom it stays 0.
                 if (mouseY > bottom)
-                    newYScale = 1 - ((double)mResizeYMax - mouseY) / curScale;
+                    newYScale = 1 - (mResizeYMax - mouseY) / curScale;
     
                 // Ignore XZ scale
                 Vector3D scale = item.Scale;
@@ -1759,8 +1759,8 @@ namespace PelviFen
             Point pos = item.Framework.MouseCurPos;
             Rect screenRect = GetScreenBounds(item);
 
-            double maxRight = (double)screenRect.Right;
-            double minLeft = (double)screenRect.Left;
+            double maxRight = screenRect.Right;
+            double minLeft = screenRect.Left;
             double mouseX = pos.X;
 
             // See if dragging top lower edge
@@ -1771,7 +1771,7 @@ namespace PelviFen
                 // Mirrors the vertical case along X, with the right edge as the handle and scale
                 // measured from it.
                 if (mouseX > minLeft)
-                    newXScale = 1 - ((double)mResizeXMax - mouseX) / curScale;
+                    newXScale = 1 - (mResizeXMax - mouseX) / curScale;
 
                 // Ignore XZ scale
                 Vector3D scale = item.Scale;
@@ -2195,7 +2195,7 @@ namespace PelviFen
             float startX = (float)(axisMinXY.X * (scrUnitWidth * 0.5f)) + scrUnitWidth * 0.5f;
             float endX = (float)(axisMaxXY.X * (scrUnitWidth * 0.5f)) + scrUnitWidth * 0.5f;
 
-            float percent = (float)(mx - startX) / (endX - startX);
+            float percent = (mx - startX) / (endX - startX);
 
 
             TimeSpan timeSpan = mTimeEnd.Subtract(mTimeStart);
