@@ -236,8 +236,7 @@ namespace PelviFen
                 {
                     foreach (FloContainer fc in mXLabelContainerList)
                     {
-                        FloContainer vlc = fc;
-                        foreach (IFlo thing in vlc.Children)
+                        foreach (IFlo thing in fc.Children)
                         {
                             VisText vt = (VisText)thing;
                             UpdateXLabelProps(vt);
@@ -252,8 +251,7 @@ namespace PelviFen
                 {
                     foreach (FloContainer fc in mYLabelContainerList)
                     {
-                        FloContainer vlc = fc;
-                        foreach (IFlo thing in vlc.Children)
+                        foreach (IFlo thing in fc.Children)
                         {
                             VisText vt = (VisText)thing;
                             UpdateYLabelProps(vt);

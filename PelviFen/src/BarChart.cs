@@ -96,8 +96,7 @@ namespace PelviFen
         {
             RectangleF axRect = CurAxis.GetAxisSize();
             // Subtracts one item spacing so the last timeline bar still fits inside the axis.
-            float left = axRect.Width - GetXMargin() * 2 - mItemSpacing;
-            return left;
+            return axRect.Width - GetXMargin() * 2 - mItemSpacing;
         }
 
         public override void UpdateAxis(Transitioner trans, float depth)

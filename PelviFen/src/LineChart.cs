@@ -225,9 +225,8 @@ namespace PelviFen
                         if (itemHeight == 0 && yDelta != 0)
                             itemHeight = .1f;
                         float thickness = Math.Abs(yDelta) > textWidth * 4.0f ? xHeight : lineThickness;
-                        float lastPos = yDelta;
                         animateToLine(trans, vizItem, lastX + text3DOffset, lastY, lastZ,
-                            textWidth, itemHeight, ItemDepth, inAlpha, lastPos, thickness);
+                            textWidth, itemHeight, ItemDepth, inAlpha, yDelta, thickness);
                     }
                     lastX += ItemWidth;
                 }//end for(j=0; j<CurDataTable.Rows.Count; j++)

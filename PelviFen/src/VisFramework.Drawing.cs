@@ -185,8 +185,7 @@ namespace PelviFen
             float myheight = (float)(Math.Abs(pt.Y) * 2.0);
             // This is world height divided by pixel height. For example, 6 world units over 600
             // pixels gives 0.01 units per pixel.
-            float unusedHeight = myheight / height;
-            return unusedHeight;
+            return myheight / height;
         }
 
         /// <summary>

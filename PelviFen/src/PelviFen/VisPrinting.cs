@@ -175,10 +175,7 @@ namespace PelviFen.PelviFen
             int iwidth = ev.MarginBounds.Width;
             int iheight = ev.MarginBounds.Height;
 
-            Rectangle m1r;
-            m1r = new Rectangle();
-
-            m1r = ev.MarginBounds;
+            Rectangle imageRect = ev.MarginBounds;
 
             if (formImage != null)
             {
@@ -197,11 +194,11 @@ namespace PelviFen.PelviFen
                     iwidth = (int)(ah * ourAspect);
                 }
 
-                m1r.Width = iwidth;
-                m1r.Height = iheight;
+                imageRect.Width = iwidth;
+                imageRect.Height = iheight;
 
 
-                ev.Graphics.DrawImage(formImage, m1r);
+                ev.Graphics.DrawImage(formImage, imageRect);
             }
         }
 
