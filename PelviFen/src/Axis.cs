@@ -1107,7 +1107,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[vgl.Label]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, false);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 foreach (FloBox gridline in sGridList)
                 {
@@ -1118,7 +1118,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[vgl.Label]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, true);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 //finally, remove all disposable labels and gridlines
                 DisposeItems(trans, labelList, gridList, sGridList);
@@ -1283,7 +1283,7 @@ namespace PelviFen
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, false);
                     }
                     // only enable if we are showing the grids
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 foreach (FloBox gridline in sGridList)
                 {
@@ -1294,7 +1294,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[ol]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, true);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 //finally, remove all disposable labels
                 DisposeItems(trans, labelList, gridList, sGridList);
@@ -1621,7 +1621,7 @@ namespace PelviFen
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, false);
                     }
                     // only enable if we are showing the grids
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 foreach (FloBox gridline in sGridList)
                 {
@@ -1632,7 +1632,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[vgl.Label]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, true);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 //finally, remove all disposable labels
                 DisposeItems(trans, labelList, gridList, sGridList);
