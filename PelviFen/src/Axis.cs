@@ -1385,18 +1385,18 @@ namespace PelviFen
             for (int i = 0; i < table.Rows.Count; i++)
             {
                 int id = mVisualization.GetIdFromRow(i);  // id column is zero
-                object bar = table.Rows[i][column];
-                float xValue = (bar is DBNull) ? 0 : (float)Convert.ToDouble(bar);
+                object cell = table.Rows[i][column];
+                float xValue = (cell is DBNull) ? 0 : (float)Convert.ToDouble(cell);
                 vals[i] = xValue;
                 float fFrac = xValue / xRangeT;
-                float dblvAngle = 360 * fFrac;  // angle for this slice
+                float sliceAngle = 360 * fFrac;  // angle for this slice
                 // Each label angle is the centre of its slice: the running total plus half the
                 // slice width. For values 1, 1, 2 (total 4) the slices are 90, 90 and 180 degrees.
                 // The centres are 225, 315 and 450. The total wraps to 180 only after the last
                 // centre is stored.
-                angleTotal += dblvAngle / 2;
+                angleTotal += sliceAngle / 2;
                 angles[i] = angleTotal;    // correct for 180 degree rotation
-                angleTotal += dblvAngle / 2;
+                angleTotal += sliceAngle / 2;
                 // The wrap is applied after the centre is stored, so a centre can exceed 360 (as
                 // 450 above). The makeTilt test below accounts for that.
                 if (angleTotal > 360)
@@ -1497,9 +1497,9 @@ namespace PelviFen
             float timeLineWidth = mVisualization.GetTimeLineWidth();
 
             // number of days in the range, without caring about a particular scale 
-            TimeSpan test = hi.Subtract(lo);
+            TimeSpan span = hi.Subtract(lo);
             // number of days in the date range view
-            int days1 = Math.Max(test.Days, 1); // number of days in the range (at least one), regardless of scale type
+            int nDays = Math.Max(span.Days, 1); // number of days in the range (at least one), regardless of scale type
 
             float xTextWidth=0;
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
@@ -1565,7 +1565,7 @@ namespace PelviFen
                     VisLabel label = CreateLabel(axis, AxisScale.Temporal, text, lblTime, i);
                     // The position spans timeLineWidth from lblStart, rather than the padded grid
                     // span computed above.
-                    label.Position = coordT(axis, lblTime, lo, days1, lblStart,
+                    label.Position = coordT(axis, lblTime, lo, nDays, lblStart,
                         timeLineWidth, left, top, z);
                     label.Alpha = 0;
                     labelList.Add(label);
@@ -1603,7 +1603,7 @@ namespace PelviFen
                     // get position
                     if (label.Value is DateTime)
                     {
-                        Vector3D finalVal = coordT(axis, (DateTime)label.Value, lo, days1,
+                        Vector3D finalVal = coordT(axis, (DateTime)label.Value, lo, nDays,
                             lblStart, timeLineWidth, left, top, z);
                         trans[label]["Position"] = finalVal;
                     }

@@ -180,15 +180,15 @@ namespace PelviFen {
                         after
                         );
                 } else {
-                    Transitioner tmp = new Transitioner();
-                    vis.UpdateDataTable(tmp, table, columnList, newmaxValue, newminValue, fUpdateExistingTextures);
+                    Transitioner update = new Transitioner();
+                    vis.UpdateDataTable(update, table, columnList, newmaxValue, newminValue, fUpdateExistingTextures);
 
-                    Transitioner itransitioner = new Transitioner();
-                    EncodeAll(vis, itransitioner);
-                    before = after = itransitioner;
+                    Transitioner layout = new Transitioner();
+                    EncodeAll(vis, layout);
+                    before = after = layout;
                     // With the same maximum, the data swap is instant and only the layout change
                     // is animated.
-                    trans = S(T(0, tmp), T(duration, itransitioner));
+                    trans = S(T(0, update), T(duration, layout));
                 }
             }
             trans.Run();
