@@ -167,11 +167,11 @@ namespace PelviFen
             for (int series = 1; series < CurDataSeriesCount; series++)
             {
                 dataSeries = CurDataSeriesList[series];
-                foreach (FloObj item2 in dataSeries)
+                foreach (FloObj hiddenItem in dataSeries)
                 {
                     // Hidden items are made invisible with alpha 0 but not removed, so they keep
                     // their transition state.
-                    trans[item2]["Alpha"] = 0;
+                    trans[hiddenItem]["Alpha"] = 0;
                 }
             }
         }
