@@ -324,10 +324,8 @@ namespace PelviFen
         public FloTile CreateTile(FloContainer container, float x, float y, float z, float ax, float ay, float az, Color col)
         {
             FloTile rect = floView.CreateTile(ax, ay, az, col);
-            {
-                rect.SetContainer(container);
-                rect.SetPosition(x, y, z);
-            }
+            rect.SetContainer(container);
+            rect.SetPosition(x, y, z);
             return rect;
         }
 
