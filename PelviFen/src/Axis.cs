@@ -236,8 +236,7 @@ namespace PelviFen
                 {
                     foreach (FloContainer fc in mXLabelContainerList)
                     {
-                        FloContainer vlc = fc;
-                        foreach (IFlo thing in vlc.Children)
+                        foreach (IFlo thing in fc.Children)
                         {
                             VisText vt = (VisText)thing;
                             UpdateXLabelProps(vt);
@@ -252,8 +251,7 @@ namespace PelviFen
                 {
                     foreach (FloContainer fc in mYLabelContainerList)
                     {
-                        FloContainer vlc = fc;
-                        foreach (IFlo thing in vlc.Children)
+                        foreach (IFlo thing in fc.Children)
                         {
                             VisText vt = (VisText)thing;
                             UpdateYLabelProps(vt);
@@ -263,21 +261,21 @@ namespace PelviFen
             }
         }
 
-        private void UpdateXLabelProps(VisText VisText)
+        private void UpdateXLabelProps(VisText visText)
         {
-            if (VisText != null)
+            if (visText != null)
             {
-                VisText.Color = options.xLabelColor;
-                VisText.Font = options.xLabelFont;
+                visText.Color = options.xLabelColor;
+                visText.Font = options.xLabelFont;
             }
         }
 
-        private void UpdateYLabelProps(VisText VisText)
+        private void UpdateYLabelProps(VisText visText)
         {
-            if (VisText != null)
+            if (visText != null)
             {
-                VisText.Color = options.yLabelColor;
-                VisText.Font = options.yLabelFont;
+                visText.Color = options.yLabelColor;
+                visText.Font = options.yLabelFont;
             }
         }
 
@@ -339,7 +337,7 @@ namespace PelviFen
                         mXLabel = vf.CreateText(mXLabelContainer, label, textColor);
                     else
                         mXLabel.Text = label;
-                    mXLabel.FixedHeight = (double)labelPixelHeight;
+                    mXLabel.FixedHeight = labelPixelHeight;
 
                     if (mXLabelBackground != null)
                         mXLabelContainer.Remove(mXLabelBackground);
@@ -365,7 +363,7 @@ namespace PelviFen
                         mYLabel = vf.CreateText(mYLabelContainer, label, textColor);
                     else
                         mYLabel.Text = label;
-                    mYLabel.FixedHeight = (double)labelPixelHeight;
+                    mYLabel.FixedHeight = labelPixelHeight;
 
                     if (mYLabelBackground != null)
                         mYLabelContainer.Remove(mYLabelBackground);
@@ -572,11 +570,11 @@ namespace PelviFen
 
             //get current list in use
             List<FloContainer> labelList =  mXLabelContainerList;
-            VisText VisText;
+            VisText visText;
 
             float unitsPerPixel = vf.GetUnitsPerPixel();
 
-            float left, top, z = -0.5f;
+            float left, top, z = labelZOffset;
 
             //all of the calculations stem from mGridX,mGridY and mGridWidth (all in world units).
             left = mGridX - mGridWidth * 0.5f;
@@ -682,28 +680,28 @@ namespace PelviFen
                     //create text and add to list
                     FloContainer label = vf.CreateContainer(this, xnew ,ynew, znew);
                     label.SetOrientation(rotTilt);
-                    VisText = new VisText(vf, label, labelText, textColor, Colors.White);
+                    visText = new VisText(vf, label, labelText, textColor, Colors.White);
                     labelList.Add(label);
                 }
 
                 // get containers we plan to use
                 FloContainer vlc = labelList[ordinal];
                 // Each container's first child is the VisText created with it.
-                VisText = vlc.Children[0] as VisText;
-                VisText.FixedHeight = labelPixelHeight;
-                VisText.DrawXAlign = HorizontalAlignment.Right;
-                VisText.Color = textColor;
-                VisText.theTooltipText = labelText;
+                visText = vlc.Children[0] as VisText;
+                visText.FixedHeight = labelPixelHeight;
+                visText.DrawXAlign = HorizontalAlignment.Right;
+                visText.Color = textColor;
+                visText.theTooltipText = labelText;
 
                 // This path cuts to the same total length but with a space: with the limit of 20,
                 // that is 16 characters plus " ...".
                 if (labelText.Length > mMaxLabelLength)
-                    VisText.Text = labelText.Substring(0, mMaxLabelLength - 4) + " ...";
+                    visText.Text = labelText.Substring(0, mMaxLabelLength - 4) + " ...";
                 else
-                    VisText.Text = labelText;
+                    visText.Text = labelText;
                 
                 // now get the textrect, and ether measure it for space or set it
-                rect = VisText.GetTextRect();
+                rect = visText.GetTextRect();
                 
                 //only measureLabel when all labels are brand new
 
@@ -729,7 +727,7 @@ namespace PelviFen
                         float ytilt = ynew;
                         if (axis == WhichAxis.X)
                         {
-                            VisText.DrawXAlign = HorizontalAlignment.Center;
+                            visText.DrawXAlign = HorizontalAlignment.Center;
                             // X labels are dropped by half their text width so that rotated text
                             // hangs below the axis.
                             ytilt = ynew - rect.Width/2.0f;  // moving down
@@ -999,7 +997,7 @@ namespace PelviFen
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
             float left = mGridX - mGridWidth * 0.5f;
             float top = mGridY - mGridHeight * 0.5f;
-            float z = -0.5f;
+            float z = labelZOffset;
             float interval;
             float lblStart = 0;
             float lblRange = 0;
@@ -1109,7 +1107,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[vgl.Label]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, false);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 foreach (FloBox gridline in sGridList)
                 {
@@ -1120,7 +1118,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[vgl.Label]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, true);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 //finally, remove all disposable labels and gridlines
                 DisposeItems(trans, labelList, gridList, sGridList);
@@ -1182,7 +1180,7 @@ namespace PelviFen
             float left = mGridX - mGridWidth * 0.5f;
             float top = mGridY - mGridHeight * 0.5f;
             // A z of -0.5 places labels in front of the grid, which sits near mGridZ.
-            float z = -0.5f;  // Front() override moves them in front of everything
+            float z = labelZOffset;  // Front() override moves them in front of everything
 
             // left, top is the adjusted top left of the graph (labels take space)
             
@@ -1223,7 +1221,7 @@ namespace PelviFen
                 int labelI;
                 // Existing labels with this exact value are kept, so their text and gridlines
                 // animate rather than being rebuilt.
-                if ((labelI = FindLabel((float)gridVal,labelList))==-1)
+                if ((labelI = FindLabel(gridVal,labelList))==-1)
                 {
                     // create label, starting at its position in the previous range
                     VisLabel label = CreateLabel(axis, scale, gridVal.ToString(), gridVal, 0);
@@ -1285,7 +1283,7 @@ namespace PelviFen
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, false);
                     }
                     // only enable if we are showing the grids
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 foreach (FloBox gridline in sGridList)
                 {
@@ -1296,7 +1294,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[ol]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, true);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 //finally, remove all disposable labels
                 DisposeItems(trans, labelList, gridList, sGridList);
@@ -1338,7 +1336,7 @@ namespace PelviFen
                 idMap[(int)table.Rows[i][idIndex]] = i;
 
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
-            float left = 0, top = 0, z = -0.5f;
+            float left = 0, top = 0, z = labelZOffset;
             WhichAxis axis = WhichAxis.X;
             List<VisLabel> labelList = mXLabels;
             List<FloBox> gridList = mVBackGridLines;
@@ -1387,18 +1385,18 @@ namespace PelviFen
             for (int i = 0; i < table.Rows.Count; i++)
             {
                 int id = mVisualization.GetIdFromRow(i);  // id column is zero
-                object bar = table.Rows[i][column];
-                float xValue = (bar is DBNull) ? 0 : (float)Convert.ToDouble(bar);
+                object cell = table.Rows[i][column];
+                float xValue = (cell is DBNull) ? 0 : (float)Convert.ToDouble(cell);
                 vals[i] = xValue;
                 float fFrac = xValue / xRangeT;
-                float dblvAngle = 360 * fFrac;  // angle for this slice
+                float sliceAngle = 360 * fFrac;  // angle for this slice
                 // Each label angle is the centre of its slice: the running total plus half the
                 // slice width. For values 1, 1, 2 (total 4) the slices are 90, 90 and 180 degrees.
                 // The centres are 225, 315 and 450. The total wraps to 180 only after the last
                 // centre is stored.
-                angleTotal += dblvAngle / 2;
+                angleTotal += sliceAngle / 2;
                 angles[i] = angleTotal;    // correct for 180 degree rotation
-                angleTotal += dblvAngle / 2;
+                angleTotal += sliceAngle / 2;
                 // The wrap is applied after the centre is stored, so a centre can exceed 360 (as
                 // 450 above). The makeTilt test below accounts for that.
                 if (angleTotal > 360)
@@ -1499,16 +1497,16 @@ namespace PelviFen
             float timeLineWidth = mVisualization.GetTimeLineWidth();
 
             // number of days in the range, without caring about a particular scale 
-            TimeSpan test = hi.Subtract(lo);
+            TimeSpan span = hi.Subtract(lo);
             // number of days in the date range view
-            int days1 = Math.Max(test.Days, 1); // number of days in the range (at least one), regardless of scale type
+            int nDays = Math.Max(span.Days, 1); // number of days in the range (at least one), regardless of scale type
 
             float xTextWidth=0;
             float unitsPerPixel = mVisualization.Framework.GetUnitsPerPixel();
 
             float left = mGridX - mGridWidth * 0.5f;
             float top = mGridY - mGridHeight * 0.5f;
-            float z = -0.5f;
+            float z = labelZOffset;
 
             float lblStart = 0; 
             float padding = 0;
@@ -1567,7 +1565,7 @@ namespace PelviFen
                     VisLabel label = CreateLabel(axis, AxisScale.Temporal, text, lblTime, i);
                     // The position spans timeLineWidth from lblStart, rather than the padded grid
                     // span computed above.
-                    label.Position = coordT(axis, lblTime, lo, days1, lblStart,
+                    label.Position = coordT(axis, lblTime, lo, nDays, lblStart,
                         timeLineWidth, left, top, z);
                     label.Alpha = 0;
                     labelList.Add(label);
@@ -1605,7 +1603,7 @@ namespace PelviFen
                     // get position
                     if (label.Value is DateTime)
                     {
-                        Vector3D finalVal = coordT(axis, (DateTime)label.Value, lo, days1,
+                        Vector3D finalVal = coordT(axis, (DateTime)label.Value, lo, nDays,
                             lblStart, timeLineWidth, left, top, z);
                         trans[label]["Position"] = finalVal;
                     }
@@ -1623,7 +1621,7 @@ namespace PelviFen
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, false);
                     }
                     // only enable if we are showing the grids
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 foreach (FloBox gridline in sGridList)
                 {
@@ -1634,7 +1632,7 @@ namespace PelviFen
                         Vector3D labelPos = (Vector3D)trans[vgl.Label]["Position"];
                         PlaceLine(trans, vgl, axis, labelPos, lblStart, true);
                     }
-                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && (false != showGrid)) ? 255 : 0;
+                    trans[vgl]["Alpha"] = (!trans[vgl].Dispose && showGrid) ? 255 : 0;
                 }
                 //finally, remove all disposable labels
                 DisposeItems(trans, labelList, gridList, sGridList);
@@ -1742,19 +1740,19 @@ namespace PelviFen
             string labelText = abbreviate(text);
 #if PELVIFEN_WPF
             // PelviFen.WPF's label is itself the text.
-            VisText VisText = vc;
+            VisText visText = vc;
             vc.SetStuff(labelText, LabelColor(axis), Colors.White);
 #else
-            VisText VisText = new VisText(vf, vc, labelText, LabelColor(axis), Colors.White);
+            VisText visText = new VisText(vf, vc, labelText, LabelColor(axis), Colors.White);
 #endif
-            VisText.FixedHeight = labelHeight;
-            VisText.TextAlignment = System.Windows.TextAlignment.Right;
-            VisText.theTooltipText = toolText;
-            VisText.DrawXAlign = HorizontalAlignment.Right;
-            VisText.DrawYAlign = VerticalAlignment.Center;
+            visText.FixedHeight = labelHeight;
+            visText.TextAlignment = System.Windows.TextAlignment.Right;
+            visText.theTooltipText = toolText;
+            visText.DrawXAlign = HorizontalAlignment.Right;
+            visText.DrawYAlign = VerticalAlignment.Center;
             if (axis == WhichAxis.X)
             {
-                VisText.DrawYAlign = VerticalAlignment.Bottom;  // hips not lined up
+                visText.DrawYAlign = VerticalAlignment.Bottom;  // hips not lined up
             }
             // we may make the alignment a variable at some point
             return vc;

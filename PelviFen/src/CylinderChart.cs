@@ -156,7 +156,7 @@ namespace PelviFen
             float h = b.Height; // full height of the axis
             float itemHeight = 1.0f;
             int i = 0;
-            float px = (float)(b.X + marginx + mItemSpacing / 2.0f);
+            float px = b.X + marginx + mItemSpacing / 2.0f;
             float py = 0.1f;
             float pz = ItemDepth * -1.0f;
             float x = px;
@@ -169,7 +169,7 @@ namespace PelviFen
             for (int series = 0; series < CurDataSeriesList.Count; series++)
             {
                 List<VisData> dataSeries = CurDataSeriesList[series];
-                int row = DataSeriesIndexToColumnIndex(series);
+                int column = DataSeriesIndexToColumnIndex(series);
                 for (i = 0; i < CurDataTable.Rows.Count; i++)
                 {
                     int itemId = GetIdFromRow(i);
@@ -177,7 +177,7 @@ namespace PelviFen
                     VisData item = dataSeries[itemId];
                     item.DisplayRow = i;
                     item.Series = series;
-                    object obj = CurDataTable.Rows[i][row];
+                    object obj = CurDataTable.Rows[i][column];
                     float itemOffsetHeight = 0.0f;
                     double val = (obj is DBNull) ? 0 : Convert.ToDouble(obj);
                     itemHeight = ItemHeightFromValue((float)val, series, i, h, ref itemOffsetHeight);
@@ -192,7 +192,7 @@ namespace PelviFen
                     item.TargetHeight = itemHeight;
                     r = item.Position;
                     if (IsTimeLine)
-                        px = (float)(x + (timeLineWidth * GetTimeLinePercent(i)));
+                        px = x + (timeLineWidth * GetTimeLinePercent(i));
                     if (!setPositionForNewItems || item.NewItem)
                     {
                         // The width never drops below 3 pixels, so the bars stay visible when

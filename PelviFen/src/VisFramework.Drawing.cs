@@ -161,8 +161,8 @@ namespace PelviFen
         {
             if (CurrentView.UsingOrthtoCamera)
             {
-                width = (float)floView.Width;
-                height = (float)floView.Height;
+                width = floView.Width;
+                height = floView.Height;
             }
             else
             {
@@ -180,13 +180,12 @@ namespace PelviFen
         /// </summary>
         public float GetUnitsPerPixel()
         {
-            float height = (float)floView.Height;
+            float height = floView.Height;
             Point3D pt = CurrentView.ScreenToWorld(new Point3D(0, 0, 0));
             float myheight = (float)(Math.Abs(pt.Y) * 2.0);
             // This is world height divided by pixel height. For example, 6 world units over 600
             // pixels gives 0.01 units per pixel.
-            float unusedHeight = myheight / height;
-            return unusedHeight;
+            return myheight / height;
         }
 
         /// <summary>
@@ -278,10 +277,10 @@ namespace PelviFen
             toolTipTimer.Stop();
             this.ToolTip = visToolTip;
             visToolTip.Content = text;
-            double ft = ToolTipService.GetInitialShowDelay(this);
+            double delay = ToolTipService.GetInitialShowDelay(this);
             // The timer waits the control's initial show delay. Each call restarts it, so only the
             // latest text opens.
-            toolTipTimer.Interval = TimeSpan.FromMilliseconds(ft);
+            toolTipTimer.Interval = TimeSpan.FromMilliseconds(delay);
             toolTipTimer.Start();
         }
 
@@ -325,10 +324,8 @@ namespace PelviFen
         public FloTile CreateTile(FloContainer container, float x, float y, float z, float ax, float ay, float az, Color col)
         {
             FloTile rect = floView.CreateTile(ax, ay, az, col);
-            {
-                rect.SetContainer(container);
-                rect.SetPosition(x, y, z);
-            }
+            rect.SetContainer(container);
+            rect.SetPosition(x, y, z);
             return rect;
         }
 
