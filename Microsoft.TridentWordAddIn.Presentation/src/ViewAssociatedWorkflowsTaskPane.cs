@@ -308,15 +308,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
             var selectedAssociation = this.SelectedAssociation;
             var workflow = ControllerInstance.WorkflowById(DocumentKey, selectedAssociation.WorkflowId);
             var activities = new List<WorkflowActivity>();
-            foreach (var walknItem in workflow.Activities)
+            foreach (var activity in workflow.Activities)
             {
-                var activitiParameter = workflow.GetActivityParameters(walknItem.Name);
-                if (activitiParameter.Count > 0)
+                var activityParameters = workflow.GetActivityParameters(activity.Name);
+                if (activityParameters.Count > 0)
                 {
                     var wfActivity = new WorkflowActivity();
-                    wfActivity.Name = walknItem.Name;
-                    wfActivity.Label = walknItem.Label;
-                    wfActivity.Parameters = activitiParameter;
+                    wfActivity.Name = activity.Name;
+                    wfActivity.Label = activity.Label;
+                    wfActivity.Parameters = activityParameters;
                     activities.Add(wfActivity);
                 }
             }
