@@ -384,8 +384,7 @@ namespace Microsoft.TridentWordAddIn.Presentation
         private void ctrSelectRerunWorkflow_OnSelectedWorkflowAssociationChanged(object sender, SelectedJobChangedEventArgs e)
         {
             workflow = e.Workflow;
-            // A null job is passed through as null.
-            job = e.Job == null ? null : e.Job;
+            job = e.Job;
 
             //reset serversetting controls
             ctrServerSettings.Reset();
