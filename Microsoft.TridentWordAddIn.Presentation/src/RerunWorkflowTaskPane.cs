@@ -196,12 +196,12 @@ namespace Microsoft.TridentWordAddIn.Presentation
                     isError = true;
                 }
             }
-            catch (DatabaseException ds)
+            catch (DatabaseException ex)
             {
                 isError = true;
-                exceptionMessage = ds.Message;
+                exceptionMessage = ex.Message;
             }
-            catch (NoRecordFoundException nor)
+            catch (NoRecordFoundException)
             {
                 isError = true;
                 exceptionMessage = string.Format(Message.GetString("NoWorkflowFound"), workflow.Id);
@@ -600,13 +600,13 @@ namespace Microsoft.TridentWordAddIn.Presentation
 
             //if the control dock to left or right of the window frame then the 
             // split is done in horizontal direction otherwise in vertical
-            int verticals = controlIsVertical ? splitContainerTop.MinimumSize.Height : splitContainerTop.MinimumSize.Width;
+            int minimumDistance = controlIsVertical ? splitContainerTop.MinimumSize.Height : splitContainerTop.MinimumSize.Width;
 
             // The splitter distances are reset to the minimum size before the orientation changes.
             // This keeps the current distances valid for the new axis.
-            splitContainerBottom.SplitterDistance = verticals;
-            splitContainerMiddle.SplitterDistance = verticals;
-            splitContainerTop.SplitterDistance = verticals;
+            splitContainerBottom.SplitterDistance = minimumDistance;
+            splitContainerMiddle.SplitterDistance = minimumDistance;
+            splitContainerTop.SplitterDistance = minimumDistance;
 
             //if the control dock to left or right of the window frame then direction
             //of the split is horizontal otherwise vertical
