@@ -496,9 +496,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
             // Both splitters are reset to the minimum size first. That way a distance that fitted
             // the old orientation is not carried into the new one before the orientation changes.
             int minimumDimension = (controlIsVertical ? this.splitContainerTop.MinimumSize.Height : this.splitContainerTop.MinimumSize.Width);
-            int currentSplitterDistance = minimumDimension;
-            splitContainerBottom.SplitterDistance = currentSplitterDistance;
-            splitContainerTop.SplitterDistance = currentSplitterDistance;
+            splitContainerBottom.SplitterDistance = minimumDimension;
+            splitContainerTop.SplitterDistance = minimumDimension;
 
             var newOrientation = controlIsVertical ? Orientation.Horizontal : Orientation.Vertical;
             splitContainerTop.Orientation = newOrientation;
