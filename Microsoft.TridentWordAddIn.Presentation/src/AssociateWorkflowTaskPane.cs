@@ -269,8 +269,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
         /// <returns>true if it exists, false if it does not</returns>
         bool AssociationExistsByName(string associationName)
         {
-            var association = ControllerInstance.GetAllWorkflowAssociations(DocumentKey);
-            var associationCollection = from assoc in association
+            var associations = ControllerInstance.GetAllWorkflowAssociations(DocumentKey);
+            var associationCollection = from assoc in associations
                                         where associationName == assoc.Name
                                         select assoc;
 

@@ -141,14 +141,14 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 txtAuthorityID_Validating(this.txtAuthorityID, null);
             }
 
-            ValidationResult contnrIDRes = this.IsValidContainerID();
-            if (!contnrIDRes.IsValid)
+            ValidationResult containerIdResult = this.IsValidContainerID();
+            if (!containerIdResult.IsValid)
             {
                 txtContainerID_Validating(this.txtContainerID, null);
             }
 
             // Merged into the authority result, so the returned object covers both checks.
-            result.Merge(contnrIDRes);
+            result.Merge(containerIdResult);
 
             return result;
         }
