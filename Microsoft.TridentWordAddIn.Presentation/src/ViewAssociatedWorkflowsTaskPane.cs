@@ -103,9 +103,9 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 {
                     // The linked connection is cloned, so the broker works on a copy and not on
                     // the connection stored in the workflow.
-                    TridentConnection c = ExportLinkedWorkflow.DownloadFromAssociatedServer ?
+                    TridentConnection connection = ExportLinkedWorkflow.DownloadFromAssociatedServer ?
                              workflow.LinkedConnection.Clone() as TridentConnection : ControllerInstance.CurrentConnection;
-                    ITridentServer linkedServer = ControllerInstance.ServerBroker.GetVerifiedServer(c);
+                    ITridentServer linkedServer = ControllerInstance.ServerBroker.GetVerifiedServer(connection);
                     if (linkedServer != null && linkedServer.CurrentTridentConnection != null)
                     {
                         return linkedServer;
