@@ -269,8 +269,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
         /// <returns>true if it exists, false if it does not</returns>
         bool AssociationExistsByName(string associationName)
         {
-            var association = ControllerInstance.GetAllWorkflowAssociations(DocumentKey);
-            var associationCollection = from assoc in association
+            var associations = ControllerInstance.GetAllWorkflowAssociations(DocumentKey);
+            var associationCollection = from assoc in associations
                                         where associationName == assoc.Name
                                         select assoc;
 
@@ -496,9 +496,8 @@ namespace Microsoft.TridentWordAddIn.Presentation
             // Both splitters are reset to the minimum size first. That way a distance that fitted
             // the old orientation is not carried into the new one before the orientation changes.
             int minimumDimension = (controlIsVertical ? this.splitContainerTop.MinimumSize.Height : this.splitContainerTop.MinimumSize.Width);
-            int currentSplitterDistance = minimumDimension;
-            splitContainerBottom.SplitterDistance = currentSplitterDistance;
-            splitContainerTop.SplitterDistance = currentSplitterDistance;
+            splitContainerBottom.SplitterDistance = minimumDimension;
+            splitContainerTop.SplitterDistance = minimumDimension;
 
             var newOrientation = controlIsVertical ? Orientation.Horizontal : Orientation.Vertical;
             splitContainerTop.Orientation = newOrientation;

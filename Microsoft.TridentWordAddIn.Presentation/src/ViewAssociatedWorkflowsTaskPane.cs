@@ -103,9 +103,9 @@ namespace Microsoft.TridentWordAddIn.Presentation
                 {
                     // The linked connection is cloned, so the broker works on a copy and not on
                     // the connection stored in the workflow.
-                    TridentConnection c = ExportLinkedWorkflow.DownloadFromAssociatedServer ?
+                    TridentConnection connection = ExportLinkedWorkflow.DownloadFromAssociatedServer ?
                              workflow.LinkedConnection.Clone() as TridentConnection : ControllerInstance.CurrentConnection;
-                    ITridentServer linkedServer = ControllerInstance.ServerBroker.GetVerifiedServer(c);
+                    ITridentServer linkedServer = ControllerInstance.ServerBroker.GetVerifiedServer(connection);
                     if (linkedServer != null && linkedServer.CurrentTridentConnection != null)
                     {
                         return linkedServer;
@@ -308,15 +308,15 @@ namespace Microsoft.TridentWordAddIn.Presentation
             var selectedAssociation = this.SelectedAssociation;
             var workflow = ControllerInstance.WorkflowById(DocumentKey, selectedAssociation.WorkflowId);
             var activities = new List<WorkflowActivity>();
-            foreach (var walknItem in workflow.Activities)
+            foreach (var activity in workflow.Activities)
             {
-                var activitiParameter = workflow.GetActivityParameters(walknItem.Name);
-                if (activitiParameter.Count > 0)
+                var activityParameters = workflow.GetActivityParameters(activity.Name);
+                if (activityParameters.Count > 0)
                 {
                     var wfActivity = new WorkflowActivity();
-                    wfActivity.Name = walknItem.Name;
-                    wfActivity.Label = walknItem.Label;
-                    wfActivity.Parameters = activitiParameter;
+                    wfActivity.Name = activity.Name;
+                    wfActivity.Label = activity.Label;
+                    wfActivity.Parameters = activityParameters;
                     activities.Add(wfActivity);
                 }
             }
